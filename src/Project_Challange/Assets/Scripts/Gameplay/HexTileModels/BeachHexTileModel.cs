@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BeachHexTileModel : MonoBehaviour {
+    public MeshRenderer Mesh;
+    
+    public BeachSideType BeachSideType;
+}

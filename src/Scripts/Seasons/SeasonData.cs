@@ -1,0 +1,5 @@
+public class SeasonData
+{
+    public bool Active;
+    public Season StartSeason;
+}

@@ -1,0 +1,4 @@
+public class StartCityPlacement
+{
+    public PlacementDistanceType PlacementDistanceType { get; set; }
+}

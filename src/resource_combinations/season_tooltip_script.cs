@@ -1,0 +1,8 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class SeasonToolTipScript : MonoBehaviour
+{
+    public TextMeshProUGUI Message;      
+}
