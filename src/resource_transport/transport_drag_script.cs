@@ -1,4 +1,3 @@
-using DDebug;
 using System;
 using System.Collections.Generic;
 using System.Linq;

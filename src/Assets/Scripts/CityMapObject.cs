@@ -644,7 +644,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
                 this.AddUpgradeItem(CityUpgradeLevel.WorkerCity, UpgradeType.TradeProductionSpeed10);
 
                 SteamController.Instance?.StatsAndAchievements?.UnlockAchievement(AchievementType.FIRST_WORKER_CITY_LEVEL2); 
-                SoundController.Instance.PlaySound(SoundController.Instance.WorkerCityUpgrade, loop: false);
+                SoundController.Instance.PlaySound(SoundController.Instance.WorkerCityUpgrade, playLooped: false);
                 break;
             case CityType.Level3_WorkerCity_Trade:
                 cityGameObject = UnityEngine.Object.Instantiate(PrefabController.Instance.City_Level3_Workers_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
@@ -660,7 +660,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
 
                 foreach (var l in WorldController.Instance.Buildings.OfType<LandmarkMapObject>()) { l.ActivateLandmark(); }
 
-                SoundController.Instance.PlaySound(SoundController.Instance.WorkerCityUpgrade, loop: false);
+                SoundController.Instance.PlaySound(SoundController.Instance.WorkerCityUpgrade, playLooped: false);
                 break;
             case CityType.Level3_WorkerCity_Industry:
                 cityGameObject = UnityEngine.Object.Instantiate(PrefabController.Instance.City_Level3_Workers_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
@@ -675,7 +675,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
 
                 foreach (var l in WorldController.Instance.Buildings.OfType<LandmarkMapObject>()) { l.ActivateLandmark(); }
 
-                SoundController.Instance.PlaySound(SoundController.Instance.WorkerCityUpgrade, loop: false);
+                SoundController.Instance.PlaySound(SoundController.Instance.WorkerCityUpgrade, playLooped: false);
                 break;
             case CityType.Level2_ScienceCity:
                 cityGameObject = UnityEngine.Object.Instantiate(PrefabController.Instance.City_Level2_Science_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
@@ -686,7 +686,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
                 this.AddUpgradeItem(CityUpgradeLevel.ScienceCity, UpgradeType.Knowledge10);
 
                 SteamController.Instance?.StatsAndAchievements?.UnlockAchievement(AchievementType.FIRST_SCIENCE_CITY_LEVEL2);
-                SoundController.Instance.PlaySound(SoundController.Instance.ScienceCityUpgrade, loop: false);
+                SoundController.Instance.PlaySound(SoundController.Instance.ScienceCityUpgrade, playLooped: false);
                 break;
             case CityType.Level3_ScienceCity_Storage:
                 cityGameObject = UnityEngine.Object.Instantiate(PrefabController.Instance.City_Level3_Science_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
@@ -701,7 +701,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
                 this.AddUpgradeItem(CityUpgradeLevel.StorageCity, UpgradeType.Knowledge25);
 
                 SteamController.Instance?.StatsAndAchievements?.UnlockAchievement(AchievementType.FIRST_STORAGE_CITY_LEVEL3);
-                SoundController.Instance.PlaySound(SoundController.Instance.ScienceCityUpgrade, loop: false);
+                SoundController.Instance.PlaySound(SoundController.Instance.ScienceCityUpgrade, playLooped: false);
                 break;
             case CityType.Level3_ScienceCity_Commerce:
                 cityGameObject = UnityEngine.Object.Instantiate(PrefabController.Instance.City_Level3_Science_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
@@ -715,7 +715,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
                 this.AddUpgradeItem(CityUpgradeLevel.CommerceCity, UpgradeType.Knowledge20);
 
                 SteamController.Instance?.StatsAndAchievements?.UnlockAchievement(AchievementType.FIRST_COMMERCE_CITY_LEVEL3);
-                SoundController.Instance.PlaySound(SoundController.Instance.ScienceCityUpgrade, loop: false);
+                SoundController.Instance.PlaySound(SoundController.Instance.ScienceCityUpgrade, playLooped: false);
                 break;
             default:
                 break;
@@ -762,7 +762,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
         this.SpawnVillager(cityType);
 
         // Unpause World
-        WorldController.Instance.SetGameSpeed(InputController.Instance.IsInPauseMode ? GameSpeed.Pause : GameSpeed.Normal, false);
+        WorldController.Instance.SetGameSpeed(InputController.Instance.IsInPauseMode ? GameSpeed.Pause : GameSpeed.Speedx1, false);
 
         GlobalDataController.Instance.BlockCameraInteractions = false;
         GlobalDataController.Instance.BlockKeyInteractions = false;

@@ -1,6 +1,5 @@
 using Steamworks;
 using UnityEngine;
-using UnityEngine.PlayerLoop;
 
 public class SteamController : MonoBehaviour
 {

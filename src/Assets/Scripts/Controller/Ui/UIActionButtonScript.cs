@@ -1,4 +1,3 @@
-using Assets.Scripts.Assets.Scripts.Model;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -24,7 +24,7 @@ public class OptionsPopupController : MonoBehaviour
 
         if (!WorldController.Instance.IsInMonthTransition && !PopupController.Instance.TutorialPopup.gameObject.activeInHierarchy && !UIController.Instance.UpgradeCardContainer.gameObject.activeInHierarchy)
         {
-            WorldController.Instance.SetGameSpeed(InputController.Instance.IsInPauseMode ? GameSpeed.paused : GameSpeed.normal, false);
+            WorldController.Instance.SetGameSpeed(InputController.Instance.IsInPauseMode ? GameSpeed.Pause : GameSpeed.Speedx1, false);
             GlobalDataController.Instance.BlockCameraInteractions = false;
             GlobalDataController.Instance.BlockKeyInteractions = false;
         }

@@ -105,7 +105,7 @@ public class ResourceModelScript : MonoBehaviour
 
     private void Update()
     {
-        if (WorldController.Instance.GameSpeed == GameSpeed.Freeze ||
+        if (WorldController.Instance.GameSpeed == GameSpeed.Pause ||
            (WorldController.Instance.OpenTransports.Items.Any(r => r.MapObject_Origin == MapObject_Origin &&
                                                                  r.TransportState == TransportState.InPreperation &&
                                                                  r != this)) && TransportState != TransportState.Active)

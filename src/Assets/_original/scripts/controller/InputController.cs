@@ -554,7 +554,7 @@ public class InputController : MonoBehaviour
             }
 
             // key pressed...
-            if (WorldController.Instance.NewBuildingItemsMode == BuildMenuMode.None)
+            if (WorldController.Instance.NewBuildingItemsMode == NewBuildingItemsMode.None)
             {
                 if (Input.GetKeyUp(KeyCode.Escape))
                 {

@@ -415,7 +415,7 @@ public class IndustryMapObject : StockMapObject, IUpgradeableMapObject
 
     public override void Update() {
         base.Update();
-        if (WorldController.Instance.GameSpeed == EStartGameSpeed.pause) {
+        if (WorldController.Instance.GameSpeed == GameSpeed.Pause) {
             return;
         }
         if (ConnectedCityOrStorageRef == null || ProducingResource == ResourceType.None

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DefaultNamespace;
 using Newtonsoft.Json;
 using TMPro;
 using UnityEngine;

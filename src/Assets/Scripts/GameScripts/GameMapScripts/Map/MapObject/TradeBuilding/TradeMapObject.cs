@@ -129,7 +129,7 @@ public class TradeMapObject : StockMapObject, IConnectableMapObject
         base.Update();
 
         // no current game speed; no processing
-        if (WorldController.Instance.GameSpeed == TimeState.Pause)
+        if (WorldController.Instance.GameSpeed == GameSpeed.Pause)
             return;
 
         // no connection or resource out of season; no production

@@ -1,0 +1,138 @@
+// The Unity player's part: registers the scenes, runs the frames and turns typed commands into input.
+using System;
+using System.IO;
+using System.Linq;
+using Doozy.Engine.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public partial class GameHost
+{
+    public const float FrameTime = 0.05f;
+
+    public GameHost(string dataPath)
+    {
+        Engine.Reset();
+        Directory.CreateDirectory(Path.Combine(dataPath, "Resources"));
+        Application.dataPath = Path.GetFullPath(dataPath);
+        Application.version = "1.0.0";
+        Engine.ResourcesPath = FindResources();
+        Engine.RegisterScene("BootScene", BuildBootScene);
+        Engine.RegisterScene("StartScene", BuildStartScene);
+        Engine.RegisterScene("LevelScene", BuildLevelScene);
+        Engine.RegisterScene("LoadingScene", () => { });
+        Engine.RegisterScene("SettingsScene", () => { });
+        Engine.RegisterScene("CreditsScene", () => { });
+    }
+
+    private static string FindResources()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "src", "Assets", "Resources")))
+            dir = dir.Parent;
+        return Path.Combine(dir.FullName, "src", "Assets", "Resources");
+    }
+
+    public void Boot()
+    {
+        UnityEngine.SceneManagement.SceneManager.LoadScene("BootScene");
+        while (!UnityEngine.SceneManagement.SceneManager.GetSceneByName("StartScene").isLoaded)
+            Run(1);
+        Run(1);
+    }
+
+    public void Run(int frames)
+    {
+        for (var i = 0; i < frames && !Engine.QuitRequested; i++)
+            Engine.Frame(FrameTime);
+    }
+
+    public void Wait(float seconds) => Run(Mathf.CeilToInt(seconds / FrameTime));
+
+    public void Execute(string line)
+    {
+        var args = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (args.Length == 0) return;
+        switch (args[0])
+        {
+            case "wait": Wait(float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+            case "key": PressKeys(args[1]); break;
+            case "click": Click(args[1]); break;
+            case "show": Show(); break;
+            case "quit": Application.Quit(); break;
+            default: Console.WriteLine($"Unknown command: {args[0]}"); break;
+        }
+    }
+
+    private void PressKeys(string keys)
+    {
+        var codes = keys.Split('+').Select(k => Enum.Parse<KeyCode>(k, true)).ToArray();
+        foreach (var code in codes) { Input.SetKey(code, true); Run(1); }
+        foreach (var code in codes.Reverse()) { Input.SetKey(code, false); Run(1); }
+    }
+
+    public static GameObject Find(string name) =>
+        UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+
+    private void Click(string name)
+    {
+        var target = Find(name);
+        if (target == null) { Console.WriteLine($"No active object named {name}"); return; }
+        if (target.GetComponent<UIButton>() is UIButton uiButton) uiButton.ExecuteClick();
+        else if (target.GetComponent<Button>() is Button button && button.interactable) button.onClick.Invoke();
+        else if (target.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = !toggle.isOn;
+        Run(1);
+    }
+
+    public void Show()
+    {
+        foreach (var text in UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)))
+            Console.WriteLine($"{text.gameObject.name}: {text.text}");
+    }
+
+    // Scene building: what an inspector would hold.
+    public static GameObject Ui(string name, Transform parent = null, bool active = true)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        if (parent != null) go.transform.SetParent(parent, false);
+        go.SetActive(active);
+        return go;
+    }
+
+    public static TextMeshProUGUI Label(string name, Transform parent, string text = "")
+    {
+        var label = Ui(name, parent).AddComponent<TextMeshProUGUI>();
+        label.text = text;
+        return label;
+    }
+
+    public static UIButton DoozyButton(string name, Transform parent, UnityAction onClick)
+    {
+        var button = Ui(name, parent).AddComponent<UIButton>();
+        button.OnClick.OnTrigger.Event.AddPersistentListener(onClick);
+        return button;
+    }
+
+    public static Button Button(string name, Transform parent, UnityAction onClick)
+    {
+        var button = Ui(name, parent).AddComponent<Button>();
+        if (onClick != null) button.onClick.AddPersistentListener(onClick);
+        return button;
+    }
+
+    // Blank art and sound for every empty art field: the scripts only pass these around.
+    public static T Placeholders<T>(T component) where T : Component
+    {
+        foreach (var field in component.GetType().GetFields().Where(f => f.GetValue(component) == null))
+        {
+            if (field.FieldType == typeof(AudioClip)) field.SetValue(component, new AudioClip { name = field.Name });
+            else if (field.FieldType == typeof(Sprite)) field.SetValue(component, new Sprite { name = field.Name });
+            else if (field.FieldType == typeof(Material)) field.SetValue(component, new Material { name = field.Name });
+            else if (field.FieldType == typeof(System.Collections.Generic.List<AudioClip>))
+                field.SetValue(component, new System.Collections.Generic.List<AudioClip> { new AudioClip { name = field.Name } });
+        }
+        return component;
+    }
+}

@@ -1,0 +1,24 @@
+// PrefabController's prefabs: objects that live in no scene, built with the components their callers look up.
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class GameHost
+{
+    public static GameObject Prefab(string name)
+    {
+        var prefab = Engine.CreatePrefab(name);
+        prefab.AddComponent<RectTransform>();
+        return prefab;
+    }
+
+    private void BuildPrefabs(PrefabController prefabs)
+    {
+        Placeholders(prefabs);
+        prefabs.TutorialItems = new List<TutorialItem>();
+        prefabs.UILevelButtonPrefab = LevelButtonPrefab();
+        prefabs.UIBuildingIcon = ToolTipIconPrefab("UIBuildingIcon");
+        prefabs.UILevelResourceIcon = ToolTipIconPrefab("UILevelResourceIcon");
+        prefabs.UISeasonPrefab = ToolTipIconPrefab("UISeasonPrefab");
+        prefabs.UIToolTip = ToolTipPrefab();
+    }
+}

@@ -1,0 +1,6 @@
+public enum CityMapObjectColor
+{
+    Default,
+    Inactive,
+    Full
+}

@@ -1,0 +1,9 @@
+public enum CityUpgradeLevel
+{
+    WorkerCity,
+    ScienceCity,
+    TradeCity,
+    IndustryCity,
+    StorageCity,
+    CommerceCity
+}

@@ -1,0 +1,5 @@
+public enum NewBuildingItemsMode
+{
+    None,
+    Connections
+}

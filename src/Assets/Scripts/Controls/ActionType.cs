@@ -1,0 +1,6 @@
+public enum ActionType
+{
+    Button,
+    SwitchButton,
+    Toggle
+}

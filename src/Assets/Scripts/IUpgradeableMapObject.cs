@@ -1,0 +1,7 @@
+public interface IUpgradeableMapObject
+{
+    bool Upgradeable { get; set; }
+
+    void UpdateUpgradeable();
+    void UpdateUpgradeValues();
+}

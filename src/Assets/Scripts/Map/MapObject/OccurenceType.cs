@@ -1,0 +1,5 @@
+public enum OccurenceType
+{
+    Once,
+    Permanent
+}

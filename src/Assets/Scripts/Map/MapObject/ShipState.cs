@@ -1,0 +1,8 @@
+public enum ShipState
+{
+    Start,
+    OnItsWay,
+    Arrived,
+    Leaving,
+    Away
+}

@@ -1,0 +1,7 @@
+public enum NotificationIconType
+{
+    Info,
+    Advice,
+    Tutorial,
+    Warning
+}

@@ -1,0 +1,9 @@
+public enum UpgradeGroup
+{
+    ResourceRequest,
+    ProductionTrade,
+    ProductionIndustry,
+    Knowledge,
+    Growth,
+    Transport
+}

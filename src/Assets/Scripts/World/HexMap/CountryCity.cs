@@ -1,0 +1,8 @@
+public enum CountryCity
+{
+    None,
+    Rome,
+    Berlin,
+    Paris,
+    Madrid
+}

@@ -1,0 +1,10 @@
+public enum SeasonColorType
+{
+    Default,
+    DefaultHovered,
+    SelectionAvailable,
+    SelectionAvailableHovered,
+    SelectedMapObject,
+    SelectedMapObjectHovered,
+    SelectionInvalid
+}

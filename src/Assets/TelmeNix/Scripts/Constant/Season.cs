@@ -1,0 +1,7 @@
+public enum Season
+{
+    Spring,
+    Summer,
+    Autumn,
+    Winter
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TreeSoundHandler : MonoBehaviour
+{
+    [ReadOnly]
+    public TreeScript TreeScript;
+}

@@ -1,0 +1,5 @@
+public class CampaignGoal : ICampaignGoal
+{
+    public CampaignGoalType GoalType { get; set; }
+    public int Amount { get; set; }
+}

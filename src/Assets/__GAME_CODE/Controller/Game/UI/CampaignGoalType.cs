@@ -1,0 +1,5 @@
+public enum CampaignGoalType
+{
+    People,
+    KnowledgePoints
+}

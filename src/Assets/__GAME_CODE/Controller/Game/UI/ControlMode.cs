@@ -1,0 +1,8 @@
+public enum ControlMode
+{
+    Mouse,
+    Keyboard,
+    PC,
+    Mobile,
+    Switch
+}

@@ -1,0 +1,5 @@
+public interface ILevelEvent
+{
+    LevelEventType Type { get; set; }
+    OccurenceType OccurenceType { get; set; }
+}

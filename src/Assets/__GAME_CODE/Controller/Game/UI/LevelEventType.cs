@@ -1,0 +1,8 @@
+public enum LevelEventType
+{
+    CityAppearance,
+    RequestedResource,
+    Season,
+    MonthlySummary,
+    ImportableResource
+}

@@ -1,0 +1,7 @@
+public enum SceneType
+{
+    StartScene,
+    LevelScene,
+    LoadingScene,
+    GameScene
+}

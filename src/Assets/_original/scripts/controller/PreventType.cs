@@ -1,0 +1,9 @@
+using System;
+
+[Flags]
+public enum PreventType
+{
+    None = 0,
+    Click = 1,
+    Hover = 2
+}

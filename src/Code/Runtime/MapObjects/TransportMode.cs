@@ -1,0 +1,5 @@
+public enum TransportMode
+{
+    Manual,
+    Automatic
+}

@@ -1,0 +1,5 @@
+public enum CursorColor
+{
+    White,
+    Black
+}

@@ -1,0 +1,7 @@
+public enum LandmarkType
+{
+    Colosseum,
+    BrandenburgGate,
+    EiffelTower,
+    AqueductOfSegovia
+}

@@ -1,0 +1,5 @@
+public enum BeachSideType
+{
+    One,
+    Two
+}

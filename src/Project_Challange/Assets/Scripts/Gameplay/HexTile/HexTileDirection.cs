@@ -1,0 +1,10 @@
+public enum HexTileDirection
+{
+    None,
+    NW,
+    NE,
+    E,
+    SE,
+    SW,
+    W
+}

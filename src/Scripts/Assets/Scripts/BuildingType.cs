@@ -1,0 +1,21 @@
+public enum BuildingType
+{
+    None,
+    City,
+    StoneTrade,
+    CopperTrade,
+    SugarTrade,
+    CowTrade,
+    WheatTrade,
+    WoodTrade,
+    GrapeTrade,
+    PotatoTrade,
+    SheepTrade,
+    IronTrade,
+    GoldTrade,
+    FishTrade,
+    Industry,
+    Storage,
+    Port,
+    Road
+}

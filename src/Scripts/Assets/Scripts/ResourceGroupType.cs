@@ -1,0 +1,13 @@
+public enum ResourceGroupType
+{
+    None,
+    Wood,
+    Grapes,
+    Potatos,
+    Cow,
+    Iron,
+    Wheat,
+    Gold,
+    Sheep,
+    Fish
+}

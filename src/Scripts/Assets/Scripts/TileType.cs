@@ -1,0 +1,24 @@
+public enum TileType
+{
+    Grass,
+    Water,
+    Beach,
+    Desert,
+    Sunflowers,
+    Mountain,
+    MountainWithWaterfall,
+    Disabled,
+    Stone,
+    Marble,
+    Copper,
+    Sugar,
+    Cow,
+    Wheat,
+    Wood,
+    Grapes,
+    Potatos,
+    Sheep,
+    Iron,
+    Gold,
+    Fish
+}

@@ -1,0 +1,6 @@
+public enum ConnectionState
+{
+    // default of a new LineConnection (nothing sets Visible)
+    Visible,
+    Inactive
+}

@@ -1,0 +1,5 @@
+public enum MediaMode
+{
+    Stop,
+    Pause
+}

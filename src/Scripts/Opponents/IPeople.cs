@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IPeople
+{
+    GameObject gameObject { get; }
+}

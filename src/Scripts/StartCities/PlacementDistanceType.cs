@@ -1,0 +1,5 @@
+public enum PlacementDistanceType
+{
+    Far,
+    VeryFar
+}

@@ -1,0 +1,6 @@
+public enum ResourceConnectionState
+{
+    NotConnected,
+    IndirectlyConnected,
+    DirectlyConnected
+}

@@ -1,0 +1,5 @@
+public class AudioSetting
+{
+    public bool Enabled { get; set; }
+    public float Volume { get; set; }
+}

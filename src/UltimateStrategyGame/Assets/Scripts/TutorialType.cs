@@ -1,0 +1,18 @@
+public enum TutorialType
+{
+    City,
+    GlobalResources,
+    Connections,
+    ConnectionMode,
+    Transport,
+    Trade,
+    Storage,
+    Industry,
+    Port,
+    Seasons,
+    Landmarks,
+    CityUpgrades,
+    IndustryUpgrades,
+    KnowledgePoints,
+    CriticalSituation
+}

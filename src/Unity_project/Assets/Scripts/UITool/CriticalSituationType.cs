@@ -1,0 +1,6 @@
+public enum CriticalSituationType
+{
+    None,
+    NotCompleted,
+    UpToDate
+}

@@ -1,0 +1,4 @@
+public interface ILevelRequestedResource
+{
+    ResourceType ResourceType { get; set; }
+}

@@ -1,0 +1,5 @@
+public class LevelUpgradeAvailability
+{
+    public ResourceLevel ResourceLevel { get; set; }
+    public bool UpgradeAvailable { get; set; }
+}

@@ -1,0 +1,122 @@
+// Stand-in for the Steamworks.NET client API (SteamAPI, SteamUser, SteamFriends, SteamUtils, SteamUserStats): one local user "Player", achievements kept in memory.
+using System.Collections.Generic;
+
+namespace Steamworks
+{
+    public static class SteamAPI
+    {
+        internal static readonly AppId_t AppId = new AppId_t(480);
+        internal static readonly CSteamID User = new CSteamID(76561197960265729);
+
+        // Starts a fresh session (earlier callbacks dropped); like the client, the user's stats and
+        // achievements then arrive as a UserStatsReceived_t.
+        public static bool Init()
+        {
+            CallbackDispatcher.Clear();
+            CallbackDispatcher.Post(new UserStatsReceived_t
+            {
+                m_nGameID = AppId.m_AppId,
+                m_eResult = EResult.k_EResultOK,
+                m_steamIDUser = User
+            });
+            return true;
+        }
+
+        public static void RunCallbacks()
+        {
+            CallbackDispatcher.Run();
+        }
+
+        // Drops registered callbacks and queued results; achievements are kept (use SteamUserStats.ResetAllStats).
+        public static void Shutdown()
+        {
+            CallbackDispatcher.Clear();
+        }
+    }
+
+    public static class SteamUser
+    {
+        public static CSteamID GetSteamID()
+        {
+            return SteamAPI.User;
+        }
+    }
+
+    public static class SteamFriends
+    {
+        internal const int AvatarHandle = 1;
+
+        public static string GetPersonaName()
+        {
+            return "Player";
+        }
+
+        public static int GetLargeFriendAvatar(CSteamID steamIDFriend)
+        {
+            return AvatarHandle;
+        }
+    }
+
+    public static class SteamUtils
+    {
+        private const uint AvatarSize = 64;
+
+        public static AppId_t GetAppID()
+        {
+            return SteamAPI.AppId;
+        }
+
+        public static bool GetImageSize(int iImage, out uint pnWidth, out uint pnHeight)
+        {
+            bool known = iImage == SteamFriends.AvatarHandle;
+            pnWidth = known ? AvatarSize : 0;
+            pnHeight = known ? AvatarSize : 0;
+            return known;
+        }
+
+        // The stand-in avatar is plain opaque grey.
+        public static bool GetImageRGBA(int iImage, byte[] pubDest, int nDestBufferSize)
+        {
+            if (iImage != SteamFriends.AvatarHandle || nDestBufferSize < AvatarSize * AvatarSize * 4)
+            {
+                return false;
+            }
+
+            for (int i = 0; i < AvatarSize * AvatarSize * 4; i++)
+            {
+                pubDest[i] = (byte)(i % 4 == 3 ? 255 : 128);
+            }
+            return true;
+        }
+
+        public static void SetOverlayNotificationPosition(ENotificationPosition eNotificationPosition)
+        {
+        }
+    }
+
+    public static class SteamUserStats
+    {
+        private static readonly Dictionary<string, bool> achievements = new Dictionary<string, bool>();
+
+        public static bool SetAchievement(string pchName)
+        {
+            achievements[pchName] = true;
+            return true;
+        }
+
+        public static bool GetAchievement(string pchName, out bool pbAchieved)
+        {
+            achievements.TryGetValue(pchName, out pbAchieved);
+            return true;
+        }
+
+        public static bool ResetAllStats(bool bAchievementsToo)
+        {
+            if (bAchievementsToo)
+            {
+                achievements.Clear();
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// A fresh host on its own data folder; what it prints is kept for the test to read.
+public sealed class TestHost : IDisposable
+{
+    public readonly string DataPath;
+    public readonly GameHost Host;
+    private readonly StringWriter output = new StringWriter();
+    private readonly TextWriter previous = Console.Out;
+    private readonly bool ownsData;
+
+    public TestHost(string dataPath = null)
+    {
+        ownsData = dataPath == null;
+        DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Console.SetOut(output);
+        Host = new GameHost(DataPath);
+        Host.Boot();
+    }
+
+    public string Run(params string[] commands)
+    {
+        var start = output.GetStringBuilder().Length;
+        foreach (var command in commands)
+            Host.Execute(command);
+        return output.ToString().Substring(start);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(previous);
+        if (ownsData && Directory.Exists(DataPath))
+            Directory.Delete(DataPath, true);
+    }
+}
