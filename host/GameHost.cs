@@ -27,13 +27,8 @@ public partial class GameHost
         Engine.RegisterScene("CreditsScene", () => { });
     }
 
-    private static string FindResources()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "src", "Assets", "Resources")))
-            dir = dir.Parent;
-        return Path.Combine(dir.FullName, "src", "Assets", "Resources");
-    }
+    private static string FindResources() => Path.GetFullPath(typeof(GameHost).Assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyMetadataAttribute), false)
+        .Cast<System.Reflection.AssemblyMetadataAttribute>().First(a => a.Key == "ResourcesPath").Value);
 
     public void Boot()
     {
@@ -59,7 +54,7 @@ public partial class GameHost
         {
             case "wait": Wait(float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture)); break;
             case "key": PressKeys(args[1]); break;
-            case "click": Click(args[1]); break;
+            case "click": Click(args[1], args.Length > 2 ? int.Parse(args[2]) : 1); break;
             case "show": Show(); break;
             case "quit": Application.Quit(); break;
             default: Console.WriteLine($"Unknown command: {args[0]}"); break;
@@ -73,12 +68,12 @@ public partial class GameHost
         foreach (var code in codes.Reverse()) { Input.SetKey(code, false); Run(1); }
     }
 
-    public static GameObject Find(string name) =>
-        UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+    public static GameObject Find(string name, int number = 1) =>
+        UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name && g.activeInHierarchy).Skip(number - 1).FirstOrDefault();
 
-    private void Click(string name)
+    private void Click(string name, int number)
     {
-        var target = Find(name);
+        var target = Find(name, number);
         if (target == null) { Console.WriteLine($"No active object named {name}"); return; }
         if (target.GetComponent<UIButton>() is UIButton uiButton) uiButton.ExecuteClick();
         else if (target.GetComponent<Button>() is Button button && button.interactable) button.onClick.Invoke();

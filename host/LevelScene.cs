@@ -42,6 +42,7 @@ public partial class GameHost
     private static GameObject LevelButtonPrefab()
     {
         var root = Prefab("UILevelButton");
+        root.transform.localScale = Vector3.one * 0.8f;
         var levelButton = root.AddComponent<LevelButton>();
         var action = root.AddComponent<UIActionComponent>();
         action.ActionComponents = new List<GameObject>();

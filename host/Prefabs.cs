@@ -13,6 +13,7 @@ public partial class GameHost
 
     private void BuildPrefabs(PrefabController prefabs)
     {
+        Engine.BuildingPrefabs = true;
         Placeholders(prefabs);
         prefabs.TutorialItems = new List<TutorialItem>();
         prefabs.UILevelButtonPrefab = LevelButtonPrefab();
@@ -20,5 +21,13 @@ public partial class GameHost
         prefabs.UILevelResourceIcon = ToolTipIconPrefab("UILevelResourceIcon");
         prefabs.UISeasonPrefab = ToolTipIconPrefab("UISeasonPrefab");
         prefabs.UIToolTip = ToolTipPrefab();
+        BuildMapPrefabs(prefabs);
+        BuildBuildingPrefabs(prefabs);
+        BuildGameUiPrefabs(prefabs);
+        Engine.BuildingPrefabs = false;
     }
+
+    partial void BuildMapPrefabs(PrefabController prefabs);
+    partial void BuildBuildingPrefabs(PrefabController prefabs);
+    partial void BuildGameUiPrefabs(PrefabController prefabs);
 }

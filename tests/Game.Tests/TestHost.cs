@@ -30,6 +30,9 @@ public sealed class TestHost : IDisposable
         return output.ToString().Substring(start);
     }
 
+    // From the start menu through the level list into the selected level's GameScene.
+    public string StartLevel() => Run("click StartButton", "wait 2", "click PlayButton", "wait 8");
+
     public void Dispose()
     {
         Console.SetOut(previous);
