@@ -22,7 +22,8 @@ public partial class GameHost
         Engine.RegisterScene("BootScene", BuildBootScene);
         Engine.RegisterScene("StartScene", BuildStartScene);
         Engine.RegisterScene("LevelScene", BuildLevelScene);
-        Engine.RegisterScene("LoadingScene", () => { });
+        Engine.RegisterScene("LoadingScene", BuildLoadingScene);
+        Engine.RegisterScene("GameScene", BuildGameScene);
         Engine.RegisterScene("SettingsScene", () => { });
         Engine.RegisterScene("CreditsScene", () => { });
     }
@@ -50,12 +51,35 @@ public partial class GameHost
     {
         var args = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (args.Length == 0) return;
+        try
+        {
+            Command(args);
+        }
+        catch (Exception e)
+        {
+            Engine.LogException(e);
+        }
+    }
+
+    private void Command(string[] args)
+    {
         switch (args[0])
         {
             case "wait": Wait(float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture)); break;
             case "key": PressKeys(args[1]); break;
             case "click": Click(args[1], args.Length > 2 ? int.Parse(args[2]) : 1); break;
             case "show": Show(); break;
+            case "select": Select(args[1], int.Parse(args[2])); break;
+            case "map": PrintMap(); break;
+            case "hover": Hover(args[1], args[2]); break;
+            case "lclick": MouseClick(args[1], args[2], 0); break;
+            case "rclick": MouseClick(args[1], args[2], 1); break;
+            case "drag": Drag(args[1], args[2], args[3], args[4]); break;
+            case "enter": Enter(args[1]); break;
+            case "leave": Leave(args[1]); break;
+            case "transport": Transport(args[1], args[2], args[3], args[4]); break;
+            case "rightclick": RightClick(args[1], args.Length > 2 ? int.Parse(args[2]) : 1); break;
+            case "type": TypeText(args[1], string.Join(" ", args.Skip(2))); break;
             case "quit": Application.Quit(); break;
             default: Console.WriteLine($"Unknown command: {args[0]}"); break;
         }
@@ -78,6 +102,16 @@ public partial class GameHost
         if (target.GetComponent<UIButton>() is UIButton uiButton) uiButton.ExecuteClick();
         else if (target.GetComponent<Button>() is Button button && button.interactable) button.onClick.Invoke();
         else if (target.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = !toggle.isOn;
+        else if (Handlers<UnityEngine.EventSystems.IPointerClickHandler>(target).Any()) { PointerClick(target, 0); return; }
+        Run(1);
+    }
+
+    // Picks the N-th option (counted from 1) of the active dropdown of that name, as choosing it from its open list.
+    private void Select(string name, int number)
+    {
+        var dropdown = Find(name)?.GetComponent<Dropdown>();
+        if (dropdown == null) { Console.WriteLine($"No active dropdown named {name}"); return; }
+        dropdown.value = number - 1;
         Run(1);
     }
 
@@ -85,6 +119,10 @@ public partial class GameHost
     {
         foreach (var text in UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)))
             Console.WriteLine($"{text.gameObject.name}: {text.text}");
+        foreach (var slider in UnityEngine.Object.FindObjectsOfType<Slider>().Where(s => s.gameObject.activeInHierarchy))
+            Console.WriteLine($"{slider.gameObject.name}: {slider.value:0.00}");
+        foreach (var dropdown in UnityEngine.Object.FindObjectsOfType<Dropdown>().Where(d => d.gameObject.activeInHierarchy))
+            Console.WriteLine($"{dropdown.gameObject.name}: " + string.Join(" | ", dropdown.options.Select((o, i) => i == dropdown.value ? $"[{o.text}]" : o.text)));
     }
 
     // Scene building: what an inspector would hold.
@@ -126,7 +164,7 @@ public partial class GameHost
             else if (field.FieldType == typeof(Sprite)) field.SetValue(component, new Sprite { name = field.Name });
             else if (field.FieldType == typeof(Material)) field.SetValue(component, new Material { name = field.Name });
             else if (field.FieldType == typeof(System.Collections.Generic.List<AudioClip>))
-                field.SetValue(component, new System.Collections.Generic.List<AudioClip> { new AudioClip { name = field.Name } });
+                field.SetValue(component, Enumerable.Range(1, 3).Select(i => new AudioClip { name = field.Name + i }).ToList());
         }
         return component;
     }

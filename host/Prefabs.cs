@@ -15,7 +15,7 @@ public partial class GameHost
     {
         Engine.BuildingPrefabs = true;
         Placeholders(prefabs);
-        prefabs.TutorialItems = new List<TutorialItem>();
+        BuildTutorialPrefabs(prefabs);
         prefabs.UILevelButtonPrefab = LevelButtonPrefab();
         prefabs.UIBuildingIcon = ToolTipIconPrefab("UIBuildingIcon");
         prefabs.UILevelResourceIcon = ToolTipIconPrefab("UILevelResourceIcon");
@@ -24,10 +24,15 @@ public partial class GameHost
         BuildMapPrefabs(prefabs);
         BuildBuildingPrefabs(prefabs);
         BuildGameUiPrefabs(prefabs);
+        BuildTransportPrefabs(prefabs);
+        BuildPopupPrefabs(prefabs);
         Engine.BuildingPrefabs = false;
     }
 
     partial void BuildMapPrefabs(PrefabController prefabs);
     partial void BuildBuildingPrefabs(PrefabController prefabs);
     partial void BuildGameUiPrefabs(PrefabController prefabs);
+    partial void BuildTransportPrefabs(PrefabController prefabs);
+    partial void BuildTutorialPrefabs(PrefabController prefabs);
+    partial void BuildPopupPrefabs(PrefabController prefabs);
 }

@@ -18,9 +18,10 @@ public partial class GameHost
         sound.MusicSource1 = sound.gameObject.AddComponent<AudioSource>();
         sound.MusicSource2 = sound.gameObject.AddComponent<AudioSource>();
         sound.SfxSource = sound.gameObject.AddComponent<AudioSource>();
-        sound.ActiveTracks = new List<AudioClip>();
+        // The inspector's playlist of the game's tracks (JumpleTracks reshuffles until another track comes first: it needs two).
 
         new GameObject("SteamManager").AddComponent<SteamManager>();
+        Placeholders(new GameObject("MouseController").AddComponent<MouseController>());
 
         var fade = Ui("FadeController");
         fade.AddComponent<Canvas>();

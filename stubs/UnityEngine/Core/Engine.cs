@@ -462,7 +462,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void LogException(Exception e)
+        public static void LogException(Exception e)
         {
             Exceptions.Add(e);
             Console.WriteLine("Exception: " + e);

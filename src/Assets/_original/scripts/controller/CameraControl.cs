@@ -10,13 +10,44 @@ public class CameraControl : MonoBehaviour
     [ReadOnly]
     public float CurrentZoom = 20f;
 
+    private Camera cameraRef;
+    private Vector3 dragOrigin;
+
     private void Awake()
     {
         Instance = this;
+        cameraRef = GetComponent<Camera>();
     }
 
     public void JumpToPosition(Vector3 position)
     {
         transform.position = new Vector3(position.x, transform.position.y, position.z);
+    }
+
+    // The ground point (y = 0) under the mouse.
+    private Vector3 GetMouseGroundPoint()
+    {
+        Ray ray = cameraRef.ScreenPointToRay(Input.mousePosition);
+        return ray.GetPoint(-ray.origin.y / ray.direction.y);
+    }
+
+    // Middle mouse button held: the map moves with the mouse (InputController shows the move cursor meanwhile).
+    private void Update()
+    {
+        if (GlobalDataController.Instance.BlockCameraInteractions)
+        {
+            return;
+        }
+
+        if (Input.GetMouseButtonDown(2))
+        {
+            dragOrigin = GetMouseGroundPoint();
+        }
+
+        if (Input.GetMouseButton(2))
+        {
+            Vector3 offset = dragOrigin - GetMouseGroundPoint();
+            transform.position += new Vector3(offset.x, 0f, offset.z);
+        }
     }
 }

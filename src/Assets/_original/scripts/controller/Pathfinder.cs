@@ -37,7 +37,8 @@ public static class Pathfinder
 
             foreach (var neighbor in current.NeighborHexTiles.OfType<GrassHexTile>())
             {
-                if (neighbor.InClosedList || !neighbor.IsRoadTile || (neighbor != end && neighbor.MapObject != null))
+                if (neighbor.InClosedList || !neighbor.IsRoadTile || (neighbor != end && neighbor.MapObject != null)
+                    || (current.TileType == TileType.Water && !IsBridge(current, current.Parent, neighbor)))
                     continue;
 
                 var distance = current.DistanceTraveled + Vector3.Distance(current.transform.position, neighbor.transform.position);
@@ -62,5 +63,16 @@ public static class Pathfinder
         for (var tile = end; tile != null; tile = tile.Parent)
             path.Insert(0, tile);
         return path;
+    }
+
+    /// <summary>
+    /// A road crosses water on a bridge (Helper.GetBridgeByRoadType): from the west side of the tile to the east side,
+    /// at least one end straight west or east.
+    /// </summary>
+    private static bool IsBridge(HexTile water, HexTile from, HexTile to)
+    {
+        var fromSide = from.transform.position.x - water.transform.position.x;
+        var toSide = to.transform.position.x - water.transform.position.x;
+        return fromSide * toSide < 0 && (from.MapData.R == water.MapData.R || to.MapData.R == water.MapData.R);
     }
 }

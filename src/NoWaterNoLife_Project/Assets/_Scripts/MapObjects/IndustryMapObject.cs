@@ -286,7 +286,7 @@ public class IndustryMapObject : StockMapObject, IUpgradeableMapObject
         if (resources.Any(r => r.ResourceType == ResourceType.Cow)) {
             //Level 2
             if (resources.Any(r => r.ResourceType == ResourceType.Wood) && ResourceLevel == ResourceLevel.Level2) {
-                ProducingResource = ResourceType.Bread;
+                ProducingResource = ResourceType.Leather;
             }
         }
         //Level 1

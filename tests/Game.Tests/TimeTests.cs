@@ -1,0 +1,307 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+// Issue 5: speed, clock and months, seasons, city requests, the month-end choice and the end of a level.
+public class TimeTests
+{
+    // Tutorials off (the player's setting); unlocks the level so that the level list selects it (the last unlocked one), then plays it.
+    private static TestHost StartLevel(string levelName = "Europe_Switzerland")
+    {
+        var host = new TestHost();
+        GlobalDataController.Instance.Settings.TutorialActive = false;
+        GlobalDataController.Instance.Worlds.First().Levels.First(l => l.Name == levelName).Unlocked = true;
+        host.StartLevel();
+        Assert.Equal(levelName, GlobalDataController.Instance.LevelToLoad);
+        return host;
+    }
+
+    // Runs the game at x4 until the level clock reaches the given time or the game stops (level end), taking the
+    // first item offered at each month end.
+    private static void RunUntil(TestHost host, float levelTime)
+    {
+        var world = WorldController.Instance;
+        while (world.CurrentLevelTime < levelTime)
+        {
+            for (var i = 0; world.IsInMonthTransition && world.GameSpeed == GameSpeed.Pause; i++)
+            {
+                Assert.True(i < 3, "the month-end choice did not end");
+                host.Run("click NewBuildingItem1", "wait 1");
+            }
+            if (world.GameSpeed == GameSpeed.Pause)
+            {
+                return;
+            }
+            if (world.GameSpeed != GameSpeed.Speedx4)
+            {
+                host.Run("key F3");
+            }
+            host.Run("wait 0.25");
+        }
+    }
+
+    private static CityMapObject FirstCity() => WorldController.Instance.Buildings.OfType<CityMapObject>().First();
+
+    [Fact]
+    public void SpeedKeysPauseResumeAndSetTheSpeed()
+    {
+        using var host = StartLevel();
+        var world = WorldController.Instance;
+        var city = FirstCity();
+
+        host.Run("key P");
+        Assert.Equal(GameSpeed.Pause, world.GameSpeed);
+        Assert.NotNull(GameHost.Find("PauseImage"));
+        Assert.Null(GameHost.Find("SpeedImage"));
+        var (levelTime, cityLifeTime) = (world.CurrentLevelTime, city.LifeTime);
+        host.Run("wait 3");
+        Assert.Equal(levelTime, world.CurrentLevelTime);
+        Assert.Equal(cityLifeTime, city.LifeTime);
+
+        host.Run("key Space");
+        Assert.Equal(GameSpeed.Speedx1, world.GameSpeed);
+        Assert.Contains("SpeedLabel: x1", host.Run("show"));
+        Assert.Null(GameHost.Find("PauseImage"));
+        Assert.Contains("SpeedLabel: x2", host.Run("key F2", "show"));
+        Assert.Contains("SpeedLabel: x4", host.Run("key F3", "show"));
+        levelTime = world.CurrentLevelTime;
+        host.Run("wait 2");
+        Assert.Equal(8f, world.CurrentLevelTime - levelTime, 1);
+        Assert.Contains("SpeedLabel: x1", host.Run("key F1", "show"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void LevelClockShowsMinutesAndSecondsAndMonthsPass()
+    {
+        using var host = StartLevel();
+        Assert.Contains("MonthLabel: 1", host.Run("show"));
+
+        var shown = host.Run("key F3", "wait 14", "show");
+
+        // A month is GameplayConfig.DaysInMonth days of DayProgress seconds: 54 s.
+        Assert.Equal(1, WorldController.Instance.Month);
+        Assert.Contains("LevelTimeLabel: 00:54", shown);
+        Assert.Contains("MonthLabel: 2", shown);
+        RunUntil(host, 75f);
+        Assert.Contains("LevelTimeLabel: 01:1", host.Run("show"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SeasonsChangeWithTheirTransitionWeatherAndEvents()
+    {
+        // Czech Republic starts in autumn, year 1: rain, and the autumn event slows production by 10 %.
+        using var host = StartLevel("Europe_CzechRepublic");
+        var world = WorldController.Instance;
+        FirstCity().RequestingResources = false; // no critical situation meanwhile
+        var rain = world.RainParticleSystem;
+        var snow = world.SnowParticleSystem;
+        var shown = host.Run("show");
+        Assert.Contains("SeasonText: Autumn", shown);
+        Assert.Contains("NotificationText: A season event has begun.", shown);
+        Assert.Contains("SeasonToolTipMessage: Slower production", host.Run("enter AutumnSprite", "show", "leave AutumnSprite"));
+        Assert.Equal(0.9f, world.SeasonProductionSpeed, 3);
+        Assert.True(rain.isPlaying);
+        Assert.False(snow.isPlaying);
+
+        RunUntil(host, 90f);
+        Assert.Equal(0.5f, world.SeasonTransitionProgress01(), 1);
+
+        // Snow starts 6 s before winter, rain stops 2 s before autumn ends.
+        RunUntil(host, 175f);
+        Assert.True(snow.isPlaying);
+        Assert.True(rain.isPlaying);
+        RunUntil(host, 179f);
+        Assert.False(rain.isPlaying);
+
+        var grass = world.HexTiles.OfType<GrassHexTile>().First(t => !t.IsDisabled && t.MapObject == null);
+        Color32 autumnColor = grass.DefaultColor;
+        RunUntil(host, 185f);
+        Assert.Equal(Season.Winter, world.CurrentSeason);
+        Assert.Contains("SeasonText: Winter", host.Run("show"));
+        Assert.True(world.SeasonTransition);
+        Assert.True(world.GetSeasonTransitionValue() > 0f && world.GetSeasonTransitionValue() < 1f);
+        Assert.NotEqual(autumnColor, grass.DefaultColor);
+        Assert.Equal(0.75f, world.SeasonTransportSpeed, 3);
+        Assert.All(world.GlobalResources.Keys, r => Assert.Contains(Season.Winter, Helper.GetResourceSeasons(r)));
+        Assert.Equal(1f, world.SeasonProductionSpeed, 3);
+
+        // The winter transition takes 20 s; then the tiles have the winter colour.
+        RunUntil(host, 202f);
+        Assert.False(world.SeasonTransition);
+        Color32 winterColor = world.GetSeasonColor(TileType.Grass, Season.Winter);
+        Assert.InRange(grass.DefaultColor.r, winterColor.r - 1, winterColor.r + 1);
+        Assert.InRange(grass.DefaultColor.g, winterColor.g - 1, winterColor.g + 1);
+        Assert.InRange(grass.DefaultColor.b, winterColor.b - 1, winterColor.b + 1);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void CitiesAskForResourcesGrowShrinkAndLeftAloneEndTheLevel()
+    {
+        using var host = StartLevel();
+        var world = WorldController.Instance;
+        var city = FirstCity();
+        city.PeopleActive = true; // as after its first delivery
+        var popup = city.RequestedResourcesPopup;
+
+        RunUntil(host, 45f);
+        Assert.Equal(2, city.RequestedResources.Count);
+        Assert.True(popup.gameObject.activeSelf);
+        Assert.Equal(2, popup.RequestedResourcesContainer.transform.childCount);
+        Assert.All(city.RequestedResources, r => Assert.Contains(r.ResourceType, new[] { ResourceType.Wood, ResourceType.Stone, ResourceType.Cow, ResourceType.Wheat, ResourceType.Fish }));
+        var grown = city.People;
+        Assert.True(grown > 0);
+
+        // The fifth open request starts the critical situation.
+        RunUntil(host, 101f);
+        Assert.Equal(GameplayConfig.CityMaxRequestedResources, city.RequestedResources.Count);
+        Assert.Contains($"{city.Name}</color> is waiting for too many resources!", host.Run("show"));
+        Assert.True(popup.IsWarningShown());
+        host.Run("click UINotificationItem(Clone)");
+        Assert.Equal(city.transform.position.x, Camera.main.transform.position.x, 3);
+        Assert.Equal(city.transform.position.z, Camera.main.transform.position.z, 3);
+        Assert.True(world.CriticalSituationOccured);
+        Assert.True(SoundController.Instance.IsPlayingMusic(SoundController.Instance.CriticalSituation));
+        Assert.Null(GameHost.Find("GameOverPanel(Clone)"));
+
+        // With four and more open requests the city shrinks; left alone for GameplayConfig.WarningTime, the level is lost.
+        RunUntil(host, 140f);
+        Assert.True(city.People < grown);
+        Assert.Null(GameHost.Find("GameOverPanel(Clone)"));
+        RunUntil(host, 162f);
+        Assert.NotNull(GameHost.Find("GameOverPanel(Clone)"));
+        Assert.Equal(GameSpeed.Pause, world.GameSpeed);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void MonthEndOffersRoadsThenABuildingAndCitiesAppear()
+    {
+        // Hungary starts in summer; its CityAppearance event places a city in summer of year 1.
+        using var host = StartLevel("Europe_Hungary");
+        var world = WorldController.Instance;
+        host.Run("key F3", "wait 14");
+
+        Assert.True(world.IsInMonthTransition);
+        Assert.Equal(GameSpeed.Pause, world.GameSpeed);
+        var shown = host.Run("show");
+        Assert.Contains("NewBuildingItem1Label: Road", shown);
+        Assert.Contains("NewBuildingItem1Counter: 3", shown);
+        Assert.Null(GameHost.Find("NewBuildingItem2"));
+
+        host.Run("click NewBuildingItem1", "wait 1");
+        shown = host.Run("show");
+        Assert.Contains("NewBuildingItem1Label: Trade building", shown);
+        Assert.Contains("NewBuildingItem2Label: Industry", shown);
+        Assert.Contains("NewBuildingItem3Label: Storage", shown);
+        Assert.Equal(GameSpeed.Pause, world.GameSpeed);
+
+        host.Run("click NewBuildingItem1", "wait 6");
+        shown = host.Run("show");
+        Assert.Contains("ConnectionButtonCounter: 9", shown);
+        Assert.Contains("TradeButtonCounter: 5", shown);
+        Assert.False(world.IsInMonthTransition);
+        Assert.Null(GameHost.Find("NewBuildingItemsContainer"));
+        Assert.Equal(GameSpeed.Speedx1, world.GameSpeed);
+        Assert.Contains("SpeedLabel: x1", shown);
+        Assert.Equal(2, world.Buildings.OfType<CityMapObject>().Count());
+        Assert.Contains("NotificationText: A new city has been founded.", shown);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ReachingTheGoalCompletesAndSavesTheLevelAndUnlocksTheNext()
+    {
+        SteamUserStats.ResetAllStats(true);
+        using var host = StartLevel();
+        var world = WorldController.Instance;
+        ((CampaignGoal)world.CurrentCampaignLevel.LevelConfiguration.CampaignGoal).Amount = 5;
+        FirstCity().PeopleActive = true;
+
+        RunUntil(host, 40f);
+        Assert.NotNull(GameHost.Find("SuccessPanel(Clone)"));
+        Assert.Equal(GameSpeed.Pause, world.GameSpeed);
+        var level = LevelController.Instance.CurrentLevel;
+        Assert.True(level.Completed);
+        Assert.Equal(world.CurrentLevelTime, level.Besttime);
+        Assert.Equal(CriticalSituationType.UpToDate, level.CriticalSituationType);
+        var saved = FileEncryption.Load<List<WorldItem>>(Path.Combine(host.DataPath, "Resources", "Worlds.dat"));
+        Assert.True(saved.First().Levels.First(l => l.Name == "Europe_Switzerland").Completed);
+        Assert.True(SteamUserStats.GetAchievement("FIRST_LEVEL_COMPLETED", out var first) && first);
+        Assert.True(SteamUserStats.GetAchievement("LEVEL_WITHOUT_CRITICAL_SITUATION", out var clean) && clean);
+
+        host.Run("click SuccessPanelButton", "wait 3");
+        Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("LevelScene").isLoaded);
+        saved = FileEncryption.Load<List<WorldItem>>(Path.Combine(host.DataPath, "Resources", "Worlds.dat"));
+        Assert.True(saved.First().Levels.First(l => l.Name == "Europe_Latvia").Unlocked);
+        Assert.Equal("Europe_Latvia", LevelController.Instance.SelectedLevel.LevelItem.Name);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ACriticalSituationKeepsTheLevelFromCountingAsClean()
+    {
+        SteamUserStats.ResetAllStats(true);
+        using var host = StartLevel("Europe_Croatia");
+        var level = LevelController.Instance.CurrentLevel;
+
+        // First completion (knowledge goal) after a critical situation: completed, but not without one.
+        WorldController.Instance.CriticalSituationOccured = true;
+        WorldController.Instance.TotalKnowledge = 500;
+        host.Run("wait 1");
+        Assert.True(level.Completed);
+        Assert.Equal(CriticalSituationType.NotCompleted, level.CriticalSituationType);
+        Assert.False(SteamUserStats.GetAchievement("LEVEL_WITHOUT_CRITICAL_SITUATION", out var clean) && clean);
+        var bestTime = level.Besttime;
+
+        // Croatia is the last level of Europe.
+        host.Run("click SuccessPanelButton", "wait 3");
+        Assert.True(SteamUserStats.GetAchievement("EUROPE_COMPLETED", out var europe) && europe);
+
+        // Again, slower but without a critical situation: completed without one, not in the best time.
+        host.Run("click PlayButton", "wait 8", "wait 5");
+        WorldController.Instance.TotalKnowledge = 500;
+        host.Run("wait 1");
+        Assert.Equal(bestTime, level.Besttime);
+        Assert.Equal(CriticalSituationType.None, level.CriticalSituationType);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void RequestsFollowTheSeasonAndTheCityLevel()
+    {
+        // Finland starts in winter: its random requests Fish/Potatos/Sheep can only be sheep; Planks..Milk need a level 2 city.
+        using var host = StartLevel("Europe_Finland");
+        var world = WorldController.Instance;
+        Assert.Equal(new[] { ResourceType.Wood, ResourceType.Stone, ResourceType.Sheep }, world.GlobalResources.Keys.Take(3));
+        Assert.Equal(4, world.GlobalResources.Count);
+        Assert.InRange(world.GlobalResources.Values.Sum(), 99, 101);
+
+        var requested = Enumerable.Range(0, 300).Select(_ => world.RequestNewResource(FirstCity())).Distinct().OrderBy(r => r);
+        Assert.Equal(new[] { ResourceType.Stone, ResourceType.Wood, ResourceType.Sheep }.OrderBy(r => r), requested);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void WithNothingLeftToOfferTheMonthEndsWithoutAChoice()
+    {
+        using var host = StartLevel();
+        var world = WorldController.Instance;
+        foreach (var item in world.CurrentCampaignLevel.LevelConfiguration.Events.OfType<MonthlySummaryEvent>().SelectMany(e => e.Buildings).SelectMany(b => b))
+        {
+            item.Limit = 1;
+        }
+
+        var shown = host.Run("key F3", "wait 15", "show");
+        Assert.Equal(1, world.Month);
+        Assert.False(world.IsInMonthTransition);
+        Assert.Equal(GameSpeed.Speedx4, world.GameSpeed);
+        Assert.Contains("NotificationText: No more new buildings will be offered.", shown);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
