@@ -14,7 +14,9 @@ public partial class GameHost
         prefabs.People_PotatoFarmer_Prefab = PeoplePrefab<PeopleScript>("People_PotatoFarmer").gameObject;
         prefabs.People_SugarCaneFarmer_Prefab = PeoplePrefab<PeopleScript>("People_SugarCaneFarmer").gameObject;
         prefabs.People_StoneMiner_Prefab = PeoplePrefab<PeopleScript>("People_StoneMiner").gameObject;
-        prefabs.People_Woodcutter_Prefab = PeoplePrefab<PeopleWoodcutterScript>("People_Woodcutter").gameObject;
+        var woodcutter = PeoplePrefab<PeopleWoodcutterScript>("People_Woodcutter");
+        woodcutter.NavAgent.speed = 0.2f;
+        prefabs.People_Woodcutter_Prefab = woodcutter.gameObject;
         var fisherman = PeoplePrefab<PeopleScript>("People_Fisherman");
         fisherman.FreeMovement = false;
         fisherman.ConnectedMapObjectNeeded = true;

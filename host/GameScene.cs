@@ -379,7 +379,7 @@ public partial class GameHost
             var tabButton = button.AddComponent<UITabButton>();
             tabButton.LocalizationKey = string.Empty;
             tabButton.Icon = Ui("Icon", button.transform).AddComponent<Image>();
-            var container = Ui(prefix + tab + "Container", control.transform).AddComponent<UITabContainer>();
+            var container = Ui(prefix + tab + "Container", control.transform, tab == tabs[0]).AddComponent<UITabContainer>();
             control.Items.Add(new UITabItem { Button = tabButton, Container = container });
         }
         return control;

@@ -143,18 +143,20 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
+        // The object itself is always searched; children only when active themselves (or includeInactive), as Unity documents.
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            if (includeInactive || activeInHierarchy)
+            T own = GetComponent<T>();
+            if (own != null)
             {
-                T own = GetComponent<T>();
-                if (own != null)
-                {
-                    return own;
-                }
+                return own;
             }
             foreach (Transform child in transformComponent.children)
             {
+                if (!includeInactive && !child.gameObject.activeSelf)
+                {
+                    continue;
+                }
                 T found = child.gameObject.GetComponentInChildren<T>(includeInactive);
                 if (found != null)
                 {
@@ -175,14 +177,13 @@ namespace UnityEngine
 
         private void CollectInChildren<T>(List<T> result, bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy)
-            {
-                return;
-            }
             CollectOwn(result);
             foreach (Transform child in transformComponent.children)
             {
-                child.gameObject.CollectInChildren(result, includeInactive);
+                if (includeInactive || child.gameObject.activeSelf)
+                {
+                    child.gameObject.CollectInChildren(result, includeInactive);
+                }
             }
         }
 

@@ -57,7 +57,7 @@ namespace UnityEngine.AI
 
         public bool pathPending => false;
 
-        public float remainingDistance => Vector3.Distance(transform.position, destination);
+        public float remainingDistance => hasPathValue ? Vector3.Distance(transform.position, destination) : 0f;
 
         public bool SetDestination(Vector3 target)
         {

@@ -68,8 +68,8 @@ public class TutorialPopupScript : MonoBehaviour
         PageContainer.transform.GetChild(itemIndex).GetComponent<UITutorialPageItem>().SetState(true);
 
         LeftButton.Interactable = (Items.Count > 1 && itemIndex != 0);
-        LeftButton.GetComponentInChildren<TextMeshProUGUI>(true).SetText(LocalizationManager.Instance.GetLocalizedValue("Tutorial_LeftButton"));
-        RightButton.GetComponentInChildren<TextMeshProUGUI>(true).SetText(itemIndex == Items.Count - 1 ? LocalizationManager.Instance.GetLocalizedValue("Tutorial_RightButton_Last") : LocalizationManager.Instance.GetLocalizedValue("Tutorial_RightButton"));
+        LeftButton.GetComponentInChildren<TextMeshProUGUI>().SetText(LocalizationManager.Instance.GetLocalizedValue("Tutorial_LeftButton"));
+        RightButton.GetComponentInChildren<TextMeshProUGUI>().SetText(itemIndex == Items.Count - 1 ? LocalizationManager.Instance.GetLocalizedValue("Tutorial_RightButton_Last") : LocalizationManager.Instance.GetLocalizedValue("Tutorial_RightButton"));
 
         GlobalDataController.Instance.Settings.UnlockTutorial(currentItem.Id);
     }
