@@ -7,14 +7,6 @@ using Xunit;
 // every building type, remove mode.
 public class BuildingTests
 {
-    private static TestHost InLevel()
-    {
-        var host = new TestHost();
-        GlobalDataController.Instance.Settings.TutorialActive = false;
-        host.StartLevel();
-        return host;
-    }
-
     private static HexTile Tile(int q, int r) => WorldController.Instance.HexTiles.Single(t => t.MapData.Q == q && t.MapData.R == r);
 
     private static string At(HexTile tile) => $"{tile.MapData.Q} {tile.MapData.R}";
@@ -29,7 +21,7 @@ public class BuildingTests
     [Fact]
     public void KeysAndButtonsChooseTheBuildModeAndRightClickOrEscapeLeaveIt()
     {
-        using var host = InLevel();
+        using var host = TestHost.InLevel();
         var keys = new[] { ("Alpha1", BuildType.Connection), ("Alpha2", BuildType.Trade), ("Alpha3", BuildType.Industry), ("Alpha4", BuildType.Storage), ("Alpha5", BuildType.Port) };
         foreach (var (key, type) in keys)
         {
@@ -66,7 +58,7 @@ public class BuildingTests
     [Fact]
     public void EachTradeBuildingStandsOnItsTileWithItsPeopleAndAnimals()
     {
-        using var host = InLevel();
+        using var host = TestHost.InLevel();
         var buildings = new (int q, int r, Type type, ResourceType resource)[]
         {
             (0, 0, typeof(WoodcutterMapObject), ResourceType.Wood), (8, 0, typeof(StoneMapObject), ResourceType.Stone),
@@ -105,7 +97,7 @@ public class BuildingTests
     [Fact]
     public void IndustryStorageAndPortStandOnlyWhereTheTileAllowsThemAndSpendTheirCounter()
     {
-        using var host = InLevel();
+        using var host = TestHost.InLevel();
         var inside = FreeGrass();
         host.Run("key Alpha3", "lclick 0 0");
         Assert.Null(Tile(0, 0).MapObject);
@@ -138,7 +130,7 @@ public class BuildingTests
     [Fact]
     public void HoverMarksTheTileAndClickSelectsAndDeselectsABuilding()
     {
-        using var host = InLevel();
+        using var host = TestHost.InLevel();
         var grass = FreeGrass();
         host.Run("key Alpha4", "hover " + At(grass));
         Assert.True(grass.IsSelected);
@@ -166,7 +158,7 @@ public class BuildingTests
     [Fact]
     public void RemoveModeShowsTheDeleteButtonOverABuildingAndGivesItsCounterBack()
     {
-        using var host = InLevel();
+        using var host = TestHost.InLevel();
         host.Run("key Alpha2", "lclick 0 0", "rclick 0 0");
         var woodcutter = Tile(0, 0).MapObject;
         Assert.Equal(2, Ui.TradeButton.Counter);
@@ -209,7 +201,7 @@ public class BuildingTests
     [Fact]
     public void TheTileTypeDecidesWhatMayBeBuilt()
     {
-        using var host = InLevel();
+        using var host = TestHost.InLevel();
         var inside = FreeGrass();
         var edge = FreeGrass(inside: false);
         Assert.True(inside.IsAvailable(BuildType.Industry) && inside.IsAvailable(BuildType.Storage));

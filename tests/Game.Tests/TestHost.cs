@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -32,6 +33,18 @@ public sealed class TestHost : IDisposable
 
     // From the start menu through the level list into the selected level's GameScene.
     public string StartLevel() => Run("click StartButton", "wait 2", "click PlayButton", "wait 8");
+
+    // A fresh host in the level: the player's tutorial setting as asked; the level is unlocked so that the level
+    // list selects it (the last unlocked one), then played.
+    public static TestHost InLevel(string levelName = "Europe_Switzerland", bool tutorials = false, string dataPath = null)
+    {
+        var host = new TestHost(dataPath);
+        GlobalDataController.Instance.Settings.TutorialActive = tutorials;
+        GlobalDataController.Instance.Worlds.First().Levels.First(l => l.Name == levelName).Unlocked = true;
+        host.StartLevel();
+        Assert.Equal(levelName, GlobalDataController.Instance.LevelToLoad);
+        return host;
+    }
 
     public void Dispose()
     {

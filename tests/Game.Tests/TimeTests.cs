@@ -8,17 +8,6 @@ using Xunit;
 // Issue 5: speed, clock and months, seasons, city requests, the month-end choice and the end of a level.
 public class TimeTests
 {
-    // Tutorials off (the player's setting); unlocks the level so that the level list selects it (the last unlocked one), then plays it.
-    private static TestHost StartLevel(string levelName = "Europe_Switzerland")
-    {
-        var host = new TestHost();
-        GlobalDataController.Instance.Settings.TutorialActive = false;
-        GlobalDataController.Instance.Worlds.First().Levels.First(l => l.Name == levelName).Unlocked = true;
-        host.StartLevel();
-        Assert.Equal(levelName, GlobalDataController.Instance.LevelToLoad);
-        return host;
-    }
-
     // Runs the game at x4 until the level clock reaches the given time or the game stops (level end), taking the
     // first item offered at each month end.
     private static void RunUntil(TestHost host, float levelTime)
@@ -48,7 +37,7 @@ public class TimeTests
     [Fact]
     public void SpeedKeysPauseResumeAndSetTheSpeed()
     {
-        using var host = StartLevel();
+        using var host = TestHost.InLevel();
         var world = WorldController.Instance;
         var city = FirstCity();
 
@@ -77,7 +66,7 @@ public class TimeTests
     [Fact]
     public void LevelClockShowsMinutesAndSecondsAndMonthsPass()
     {
-        using var host = StartLevel();
+        using var host = TestHost.InLevel();
         Assert.Contains("MonthLabel: 1", host.Run("show"));
 
         var shown = host.Run("key F3", "wait 14", "show");
@@ -95,7 +84,7 @@ public class TimeTests
     public void SeasonsChangeWithTheirTransitionWeatherAndEvents()
     {
         // Czech Republic starts in autumn, year 1: rain, and the autumn event slows production by 10 %.
-        using var host = StartLevel("Europe_CzechRepublic");
+        using var host = TestHost.InLevel("Europe_CzechRepublic");
         var world = WorldController.Instance;
         FirstCity().RequestingResources = false; // no critical situation meanwhile
         var rain = world.RainParticleSystem;
@@ -143,7 +132,7 @@ public class TimeTests
     [Fact]
     public void CitiesAskForResourcesGrowShrinkAndLeftAloneEndTheLevel()
     {
-        using var host = StartLevel();
+        using var host = TestHost.InLevel();
         var world = WorldController.Instance;
         var city = FirstCity();
         city.PeopleActive = true; // as after its first delivery
@@ -183,7 +172,7 @@ public class TimeTests
     public void MonthEndOffersRoadsThenABuildingAndCitiesAppear()
     {
         // Hungary starts in summer; its CityAppearance event places a city in summer of year 1.
-        using var host = StartLevel("Europe_Hungary");
+        using var host = TestHost.InLevel("Europe_Hungary");
         var world = WorldController.Instance;
         host.Run("key F3", "wait 14");
 
@@ -218,7 +207,7 @@ public class TimeTests
     public void ReachingTheGoalCompletesAndSavesTheLevelAndUnlocksTheNext()
     {
         SteamUserStats.ResetAllStats(true);
-        using var host = StartLevel();
+        using var host = TestHost.InLevel();
         var world = WorldController.Instance;
         ((CampaignGoal)world.CurrentCampaignLevel.LevelConfiguration.CampaignGoal).Amount = 5;
         FirstCity().PeopleActive = true;
@@ -247,7 +236,7 @@ public class TimeTests
     public void ACriticalSituationKeepsTheLevelFromCountingAsClean()
     {
         SteamUserStats.ResetAllStats(true);
-        using var host = StartLevel("Europe_Croatia");
+        using var host = TestHost.InLevel("Europe_Croatia");
         var level = LevelController.Instance.CurrentLevel;
 
         // First completion (knowledge goal) after a critical situation: completed, but not without one.
@@ -276,7 +265,7 @@ public class TimeTests
     public void RequestsFollowTheSeasonAndTheCityLevel()
     {
         // Finland starts in winter: its random requests Fish/Potatos/Sheep can only be sheep; Planks..Milk need a level 2 city.
-        using var host = StartLevel("Europe_Finland");
+        using var host = TestHost.InLevel("Europe_Finland");
         var world = WorldController.Instance;
         Assert.Equal(new[] { ResourceType.Wood, ResourceType.Stone, ResourceType.Sheep }, world.GlobalResources.Keys.Take(3));
         Assert.Equal(4, world.GlobalResources.Count);
@@ -290,7 +279,7 @@ public class TimeTests
     [Fact]
     public void WithNothingLeftToOfferTheMonthEndsWithoutAChoice()
     {
-        using var host = StartLevel();
+        using var host = TestHost.InLevel();
         var world = WorldController.Instance;
         foreach (var item in world.CurrentCampaignLevel.LevelConfiguration.Events.OfType<MonthlySummaryEvent>().SelectMany(e => e.Buildings).SelectMany(b => b))
         {

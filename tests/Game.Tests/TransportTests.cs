@@ -6,17 +6,6 @@ using Xunit;
 // Issue 7: roads between buildings (connection mode drags) and the goods that travel them.
 public class TransportTests
 {
-    // Tutorials off (the player's setting); the level is unlocked so that the level list selects it, then played.
-    private static TestHost InLevel(string levelName = "Europe_Switzerland")
-    {
-        var host = new TestHost();
-        GlobalDataController.Instance.Settings.TutorialActive = false;
-        GlobalDataController.Instance.Worlds.First().Levels.First(l => l.Name == levelName).Unlocked = true;
-        host.StartLevel();
-        Assert.Equal(levelName, GlobalDataController.Instance.LevelToLoad);
-        return host;
-    }
-
     private static WorldController World => WorldController.Instance;
 
     private static UIController Ui => UIController.Instance;
@@ -87,7 +76,7 @@ public class TransportTests
     [Fact]
     public void DraggingFromABuildingToAnotherBuildsARoadAndConnectsThem()
     {
-        using var host = InLevel();
+        using var host = TestHost.InLevel();
         var city = City;
         var trade = Build<TradeMapObject>(host, "Alpha2", Nearest(city.HexTileRef, TileType.Wood));
         var path = Pathfinder.FindPath((GrassHexTile)trade.HexTileRef, (GrassHexTile)city.HexTileRef);
@@ -119,7 +108,7 @@ public class TransportTests
     [Fact]
     public void AConnectionAgainstTheRulesIsRefusedAndNothingIsSpent()
     {
-        using var host = InLevel();
+        using var host = TestHost.InLevel();
         var city = City;
         var wood = Nearest(city.HexTileRef, TileType.Wood);
         var trade = Build<TradeMapObject>(host, "Alpha2", wood);
@@ -154,7 +143,7 @@ public class TransportTests
     [Fact]
     public void ATradeBuildingSendsItsGoodsToTheCityWhoseRequestIsMetAndWhosePeopleGrow()
     {
-        using var host = InLevel();
+        using var host = TestHost.InLevel();
         var city = City;
         RunUntil(host, () => city.RequestedResources.Any(), 40f);
         var request = city.RequestedResources.First();
@@ -182,7 +171,7 @@ public class TransportTests
     [Fact]
     public void GoodsGoToTheNearestStorageOnTheWayAndTravelSlowerInASlowSeason()
     {
-        using (var host = InLevel())
+        using (var host = TestHost.InLevel())
         {
             var city = City;
             var stone = Nearest(city.HexTileRef, TileType.Stone);
@@ -202,7 +191,7 @@ public class TransportTests
         }
 
         // Finland starts in winter, whose season event slows transport by 25%: a cart covers 0.75 of its way a frame.
-        using (var host = InLevel("Europe_Finland"))
+        using (var host = TestHost.InLevel("Europe_Finland"))
         {
             Assert.Equal(0.75f, World.SeasonTransportSpeed);
             var city = City;
@@ -226,7 +215,7 @@ public class TransportTests
     [Fact]
     public void AResourceDraggedFromAStockGoesToAConnectedBuildingAndADropThatCannotTakeItIsRefused()
     {
-        using var host = InLevel();
+        using var host = TestHost.InLevel();
         var city = City;
         var stone = Nearest(city.HexTileRef, TileType.Stone);
         var trade = Build<TradeMapObject>(host, "Alpha2", stone);
@@ -260,7 +249,7 @@ public class TransportTests
     [Fact]
     public void RemovingARoadOrABuildingEndsItsConnectionsAndHoveringABuildingShowsItsRoads()
     {
-        using var host = InLevel();
+        using var host = TestHost.InLevel();
         var city = City;
         var trade = Build<TradeMapObject>(host, "Alpha2", Nearest(city.HexTileRef, TileType.Stone));
         Connect(host, trade, city);
@@ -309,7 +298,7 @@ public class TransportTests
     [Fact]
     public void PathfinderFindsTheShortestRoadAroundMountainsAndAcrossWaterOnlyWhereABridgeFits()
     {
-        using var host = InLevel();
+        using var host = TestHost.InLevel();
         List<GrassHexTile> Path(int q1, int r1, int q2, int r2) => Pathfinder.FindPath((GrassHexTile)Tile(q1, r1), (GrassHexTile)Tile(q2, r2));
 
         // Open grass (a row of four free grass tiles, rows 3 or 5): the straight road.
@@ -342,7 +331,7 @@ public class TransportTests
     [Fact]
     public void ConnectionTypesAndMaxConnectionsDecideWhichRoadsABuildingTakesAndTheNearestConnectedBuildingIsFound()
     {
-        using var host = InLevel();
+        using var host = TestHost.InLevel();
         var city = City;
         Ui.TradeButton.Counter = 6;
         var trades = new List<TradeMapObject>();

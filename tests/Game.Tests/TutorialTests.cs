@@ -10,15 +10,6 @@ public class TutorialTests
 {
     private static readonly string[] InitialPages = { "Cities", "Requested resources", "Trade buildings", "Storage", "Industry", "Port", "Knowledge points" };
 
-    private static TestHost StartLevel(bool tutorials, string levelName = "Europe_Switzerland", string dataPath = null)
-    {
-        var host = new TestHost(dataPath);
-        GlobalDataController.Instance.Settings.TutorialActive = tutorials;
-        GlobalDataController.Instance.Worlds.First().Levels.First(l => l.Name == levelName).Unlocked = true;
-        host.StartLevel();
-        return host;
-    }
-
     private static string Header() => GameHost.Find("TutorialHeaderLabel")?.GetComponent<TMPro.TMP_Text>().text;
 
     // Pages through the open tutorial popup to its end; returns the headers seen.
@@ -42,7 +33,7 @@ public class TutorialTests
         var dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         try
         {
-            using (var host = StartLevel(true, dataPath: dataPath))
+            using (var host = TestHost.InLevel(tutorials: true, dataPath: dataPath))
             {
                 var global = GlobalDataController.Instance;
                 Assert.Equal("Cities", Header());
@@ -81,7 +72,7 @@ public class TutorialTests
     [Fact]
     public void ASituationalTutorialShowsOnceWhenItsMomentComes()
     {
-        using var host = StartLevel(true);
+        using var host = TestHost.InLevel(tutorials: true);
         ReadTutorial(host);
         var wood = FreeTile(TileType.Wood);
         host.Run("key Alpha2", $"lclick {wood.MapData.Q} {wood.MapData.R}", "wait 1.5");
@@ -101,7 +92,7 @@ public class TutorialTests
     [Fact]
     public void WithTutorialsOffNoneIsShown()
     {
-        using var host = StartLevel(false);
+        using var host = TestHost.InLevel();
         host.Run("wait 2");
         Assert.Null(GameHost.Find("TutorialPopup"));
         Assert.False(GlobalDataController.Instance.Settings.TutorialStillUnlocked(TutorialType.Connections));
@@ -115,7 +106,7 @@ public class TutorialTests
     [Fact]
     public void HelpPopupListsTheSeenTutorialsOpensOneAndCloses()
     {
-        using var host = StartLevel(true);
+        using var host = TestHost.InLevel(tutorials: true);
         ReadTutorial(host);
         var shown = host.Run("click HelpButton", "show");
         Assert.Contains("HelpTopicDropDown: [Cities] | Requested resources | Locked | Locked | Locked | Trade buildings | Storage | Industry | Port | Locked | Locked | Locked | Locked | Knowledge points | Locked", shown);
@@ -136,7 +127,7 @@ public class TutorialTests
     [Fact]
     public void WithTutorialsOffHelpOffersToUnlockThemAll()
     {
-        using var host = StartLevel(false);
+        using var host = TestHost.InLevel();
         var shown = host.Run("click HelpButton", "show");
         Assert.Contains("HelpTopicDropDown: [Locked] | Locked", shown);
         Assert.Contains("UnlockAllTutorialsButtonLabel: Unlock all tutorials", shown);
@@ -154,7 +145,7 @@ public class TutorialTests
     [Fact]
     public void EscapePausesHidesTheUiAndBackToGameResumes()
     {
-        using var host = StartLevel(false);
+        using var host = TestHost.InLevel();
         var world = WorldController.Instance;
         host.Run("key F3", "key Escape");
         Assert.NotNull(GameHost.Find("OptionsMenuPopup"));
@@ -178,7 +169,7 @@ public class TutorialTests
     [Fact]
     public void PausedBeforeTheMenuStaysPausedAndEscapeClosesIt()
     {
-        using var host = StartLevel(false);
+        using var host = TestHost.InLevel();
         host.Run("key P", "key Escape");
         Assert.NotNull(GameHost.Find("OptionsMenuPopup"));
         host.Run("key Escape");
@@ -190,7 +181,7 @@ public class TutorialTests
     [Fact]
     public void TheMenuRestartsTheLevelGoesBackToStartAndExits()
     {
-        using var host = StartLevel(false);
+        using var host = TestHost.InLevel();
         var world = WorldController.Instance;
         host.Run("wait 3", "key Escape", "click RestartButton", "wait 8");
         Assert.NotSame(world, WorldController.Instance);
@@ -211,7 +202,7 @@ public class TutorialTests
     public void ClickingANotificationMovesTheCameraToItsObject()
     {
         // Hungary: after the first month's choice its CityAppearance event founds a city (notified).
-        using var host = StartLevel(false, "Europe_Hungary");
+        using var host = TestHost.InLevel("Europe_Hungary");
         host.Run("key F3", "wait 14", "click NewBuildingItem1", "wait 1", "click NewBuildingItem2", "wait 6");
         var city = WorldController.Instance.Buildings.OfType<CityMapObject>().Last();
         var notifications = UnityEngine.Object.FindObjectsOfType<NotificationItem>().Where(n => n.gameObject.activeInHierarchy).ToList();
@@ -230,7 +221,7 @@ public class TutorialTests
     [Fact]
     public void TheCursorPointsOverTilesAndButtons()
     {
-        using var host = StartLevel(false);
+        using var host = TestHost.InLevel();
         var mouse = MouseController.Instance;
         var tile = WorldController.Instance.HexTiles.First(t => t.TileType == TileType.Grass && t.MapObject == null);
         host.Run($"hover {tile.MapData.Q} {tile.MapData.R}");
@@ -245,7 +236,7 @@ public class TutorialTests
     [Fact]
     public void TheMiddleButtonMovesTheMapWithTheMoveCursorUnlessBlocked()
     {
-        using var host = StartLevel(false);
+        using var host = TestHost.InLevel();
         var camera = Camera.main;
         var start = camera.transform.position;
         Input.mousePosition = new Vector3(960f, 540f, 0f);
@@ -301,7 +292,7 @@ public class TutorialTests
     public void ASeasonWithAnEventShowsItsTooltipOthersDoNot()
     {
         // The Czech Republic starts in autumn with a season event in its first year.
-        using var host = StartLevel(false, "Europe_CzechRepublic");
+        using var host = TestHost.InLevel("Europe_CzechRepublic");
         Assert.DoesNotContain("SeasonToolTipMessage", host.Run("enter SpringSprite", "show"));
         var shown = host.Run("leave SpringSprite", "enter AutumnSprite", "show");
         Assert.Contains("SeasonToolTipMessage: Slower production", shown);
