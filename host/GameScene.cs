@@ -477,7 +477,8 @@ public partial class GameHost
         var export = tabs.Items[2].Container.transform;
         popup.ExportShipStateValue = Label("ExportShipStateValue", export);
         popup.ExportShipArrivalTimeValue = Label("ExportShipArrivalTimeValue", export);
-        popup.ExportResources = StockResourceSlots("ExportResource", export, 4);
+        // The ship may ask for any resource of the map (ChooseExportResources): a slot for each level 1 resource.
+        popup.ExportResources = StockResourceSlots("ExportResource", export, 12);
         popup.ExportBalanceLabel = Label("ExportBalanceLabel", export);
         popup.ExportButton = DoozyButton("ExportButton", export, popup.OnExportClick);
         return popup;

@@ -7,10 +7,6 @@ using Xunit;
 // every building type, remove mode.
 public class BuildingTests
 {
-    private static HexTile Tile(int q, int r) => WorldController.Instance.HexTiles.Single(t => t.MapData.Q == q && t.MapData.R == r);
-
-    private static string At(HexTile tile) => $"{tile.MapData.Q} {tile.MapData.R}";
-
     // A free grass tile, inside the map (six neighbours) or at its edge, with no building next to it.
     private static HexTile FreeGrass(bool inside = true, int skip = 0) => WorldController.Instance.HexTiles
         .Where(t => t.TileType == TileType.Grass && (t.NeighborHexTiles.Count == 6) == inside && t.MapObject == null && t.NeighborHexTiles.All(n => n.MapObject == null))
@@ -36,7 +32,7 @@ public class BuildingTests
         host.Run("click TradeButton");
         Assert.Equal(BuildType.Trade, Ui.SelectedBuildType);
         Assert.False(WorldController.Instance.DeleteMode);
-        Assert.True(Tile(0, 0).ResourceSprite.gameObject.activeSelf);
+        Assert.True(TestHost.Tile(0, 0).ResourceSprite.gameObject.activeSelf);
 
         var screen = host.Run("enter StorageButton", "wait 0.5", "show");
         Assert.Contains("BuildingLabel: Storage", screen);
@@ -45,10 +41,10 @@ public class BuildingTests
         Assert.False(Ui.UIBuildToolTip.activeSelf);
         Assert.Null(Ui.SelectedComponent);
 
-        host.Run("rclick " + At(FreeGrass()));
+        host.Run("rclick " + TestHost.At(FreeGrass()));
         Assert.Equal(BuildType.None, Ui.SelectedBuildType);
         Assert.Null(Ui.SelectedBuildOption);
-        Assert.False(Tile(0, 0).ResourceSprite.gameObject.activeSelf);
+        Assert.False(TestHost.Tile(0, 0).ResourceSprite.gameObject.activeSelf);
 
         host.Run("click IndustryButton", "key Escape");
         Assert.Equal(BuildType.None, Ui.SelectedBuildType);
@@ -76,7 +72,7 @@ public class BuildingTests
 
         foreach (var (q, r, type, resource) in buildings)
         {
-            var building = Assert.IsAssignableFrom<TradeMapObject>(Tile(q, r).MapObject);
+            var building = Assert.IsAssignableFrom<TradeMapObject>(TestHost.Tile(q, r).MapObject);
             Assert.Equal(type, building.GetType());
             Assert.Equal(resource, building.ResourceType);
             Assert.Contains(building, WorldController.Instance.Buildings);
@@ -84,10 +80,10 @@ public class BuildingTests
         Assert.Equal(0, Ui.TradeButton.Counter);
         Assert.Equal(BuildType.None, Ui.SelectedBuildType);
         Assert.Contains(" 0 WT  W.", host.Run("map"));
-        Assert.NotNull(Tile(0, 0).MapObject.GetComponentInChildren<PeopleWoodcutterScript>(true));
-        Assert.NotNull(Tile(11, 3).MapObject.GetComponentInChildren<PeopleScript>(true));
+        Assert.NotNull(TestHost.Tile(0, 0).MapObject.GetComponentInChildren<PeopleWoodcutterScript>(true));
+        Assert.NotNull(TestHost.Tile(11, 3).MapObject.GetComponentInChildren<PeopleScript>(true));
 
-        var sheep = Tile(0, 3).MapObject.GetComponentInChildren<WalkAnimationScript>();
+        var sheep = TestHost.Tile(0, 3).MapObject.GetComponentInChildren<WalkAnimationScript>();
         var start = sheep.transform.position;
         host.Run("wait 3");
         Assert.NotEqual(start, sheep.transform.position);
@@ -100,9 +96,9 @@ public class BuildingTests
         using var host = TestHost.InLevel();
         var inside = FreeGrass();
         host.Run("key Alpha3", "lclick 0 0");
-        Assert.Null(Tile(0, 0).MapObject);
+        Assert.Null(TestHost.Tile(0, 0).MapObject);
         Assert.Equal(1, Ui.IndustryButton.Counter);
-        host.Run("lclick " + At(inside));
+        host.Run("lclick " + TestHost.At(inside));
         Assert.IsType<IndustryMapObject>(inside.MapObject);
         Assert.Equal(0, Ui.IndustryButton.Counter);
         Assert.Equal(BuildType.None, Ui.SelectedBuildType);
@@ -110,17 +106,17 @@ public class BuildingTests
         host.Run("key Alpha3");
         Assert.Equal(BuildType.None, Ui.SelectedBuildType);
         var other = FreeGrass(skip: 1);
-        host.Run("click IndustryButton", "lclick " + At(other));
+        host.Run("click IndustryButton", "lclick " + TestHost.At(other));
         Assert.Null(other.MapObject);
 
         var edge = FreeGrass(inside: false);
-        host.Run("key Alpha5", "lclick " + At(other));
+        host.Run("key Alpha5", "lclick " + TestHost.At(other));
         Assert.Null(other.MapObject);
         Assert.Equal(1, Ui.PortButton.Counter);
-        host.Run("lclick " + At(edge));
+        host.Run("lclick " + TestHost.At(edge));
         Assert.IsType<PortMapObject>(edge.MapObject);
 
-        host.Run("key Alpha4", "lclick " + At(other));
+        host.Run("key Alpha4", "lclick " + TestHost.At(other));
         Assert.IsType<StorageMapObject>(other.MapObject);
         Assert.Equal(0, Ui.StorageButton.Counter);
         host.Run("wait 2");
@@ -132,24 +128,24 @@ public class BuildingTests
     {
         using var host = TestHost.InLevel();
         var grass = FreeGrass();
-        host.Run("key Alpha4", "hover " + At(grass));
+        host.Run("key Alpha4", "hover " + TestHost.At(grass));
         Assert.True(grass.IsSelected);
         Assert.True(grass.ValidSelection);
         Assert.True(Ui.ValidBuild);
         host.Run("hover 0 0");
         Assert.False(grass.IsSelected);
-        Assert.False(Tile(0, 0).ValidSelection);
+        Assert.False(TestHost.Tile(0, 0).ValidSelection);
         Assert.False(Ui.ValidBuild);
 
-        host.Run("lclick " + At(grass), "wait 1");
+        host.Run("lclick " + TestHost.At(grass), "wait 1");
         var storage = Assert.IsType<StorageMapObject>(grass.MapObject);
         Assert.Same(storage, WorldController.Instance.HoveredMapObject);
         Assert.Null(WorldController.Instance.SelectedMapObject);
-        host.Run("lclick " + At(grass));
+        host.Run("lclick " + TestHost.At(grass));
         Assert.Same(storage, WorldController.Instance.SelectedMapObject);
         Assert.True(PopupController.Instance.StorageMapObjectPopupScript.gameObject.activeSelf);
 
-        host.Run("lclick " + At(FreeGrass()));
+        host.Run("lclick " + TestHost.At(FreeGrass()));
         Assert.Null(WorldController.Instance.SelectedMapObject);
         Assert.False(storage.IsSelected);
         Assert.Empty(Engine.Exceptions);
@@ -160,17 +156,17 @@ public class BuildingTests
     {
         using var host = TestHost.InLevel();
         host.Run("key Alpha2", "lclick 0 0", "rclick 0 0");
-        var woodcutter = Tile(0, 0).MapObject;
+        var woodcutter = TestHost.Tile(0, 0).MapObject;
         Assert.Equal(2, Ui.TradeButton.Counter);
 
-        host.Run("key Alpha0", "hover " + At(FreeGrass()));
+        host.Run("key Alpha0", "hover " + TestHost.At(FreeGrass()));
         Assert.False(Ui.UIDeleteButtonContainer.gameObject.activeSelf);
         host.Run("hover 0 0");
         Assert.True(Ui.UIDeleteButtonContainer.RemoveObjectButton.gameObject.activeSelf);
         Assert.False(Ui.UIDeleteButtonContainer.RemoveConnectionsButton.gameObject.activeSelf);
 
         host.Run("click RemoveObjectButton");
-        Assert.Null(Tile(0, 0).MapObject);
+        Assert.Null(TestHost.Tile(0, 0).MapObject);
         Assert.True(woodcutter.Destroyed);
         host.Run("wait 6");
         Assert.True(woodcutter == null);
@@ -192,8 +188,8 @@ public class BuildingTests
         Assert.Equal(LandmarkType.Colosseum, landmark.LandmarkType);
         Assert.Contains(" 5   ..  ..  ..  c.  ..  ..  .L", host.Run("map"));
 
-        Assert.Contains("LandmarkName: Colosseum", host.Run("lclick " + At(tile), "show"));
-        host.Run("key Alpha0", "hover " + At(tile));
+        Assert.Contains("LandmarkName: Colosseum", host.Run("lclick " + TestHost.At(tile), "show"));
+        host.Run("key Alpha0", "hover " + TestHost.At(tile));
         Assert.False(Ui.UIDeleteButtonContainer.gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
@@ -207,9 +203,9 @@ public class BuildingTests
         Assert.True(inside.IsAvailable(BuildType.Industry) && inside.IsAvailable(BuildType.Storage));
         Assert.False(inside.IsAvailable(BuildType.Trade) || inside.IsAvailable(BuildType.Port) || inside.IsAvailable(BuildType.None));
         Assert.True(edge.IsAvailable(BuildType.Port));
-        Assert.True(Tile(11, 3).IsAvailable(BuildType.Trade));
-        Assert.False(Tile(11, 3).IsAvailable(BuildType.Storage));
-        Assert.True(Tile(11, 3).IsAvailable(BuildType.Connection));
+        Assert.True(TestHost.Tile(11, 3).IsAvailable(BuildType.Trade));
+        Assert.False(TestHost.Tile(11, 3).IsAvailable(BuildType.Storage));
+        Assert.True(TestHost.Tile(11, 3).IsAvailable(BuildType.Connection));
 
         Assert.Equal(BuildingType.FishTrade, Helper.GetBuildingType(BuildType.Trade, TileType.Fish));
         Assert.Equal(BuildingType.None, Helper.GetBuildingType(BuildType.Trade, TileType.Beach));
@@ -218,7 +214,7 @@ public class BuildingTests
 
         // a mountain is "available" for trade, but no trade building belongs there: the click builds nothing
         host.Run("key Alpha2", "lclick 4 0");
-        Assert.Null(Tile(4, 0).MapObject);
+        Assert.Null(TestHost.Tile(4, 0).MapObject);
         Assert.Equal(3, Ui.TradeButton.Counter);
         Assert.Empty(Engine.Exceptions);
     }

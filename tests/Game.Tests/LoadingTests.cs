@@ -17,8 +17,6 @@ public class LoadingTests
         return host;
     }
 
-    private static HexTile Tile(int q, int r) => WorldController.Instance.HexTiles.Single(t => t.MapData.Q == q && t.MapData.R == r);
-
     [Fact]
     public void LoadingSceneShowsItsProgressRisingThenLoadsGameScene()
     {
@@ -50,18 +48,18 @@ public class LoadingTests
         var level = WorldController.Instance.CurrentCampaignLevel;
         Assert.Equal(level.Items.Count, WorldController.Instance.TilesContainer.transform.childCount);
         Assert.All(WorldController.Instance.HexTiles, t => Assert.Equal(t.MapData.GetPosition(), t.transform.position));
-        Assert.All(Tile(5, 1).GetComponentsInChildren<MeshRenderer>(), r => Assert.False(r.enabled));
-        Assert.IsType<WaterfallHexTile>(Tile(5, 0));
-        Assert.NotNull(Tile(10, 1).GetComponentInChildren<BeachHexTileModel>());
-        var trees = Tile(0, 0).LandscapeGameObject.GetComponentsInChildren<TreeScript>().Where(t => t.TreeType != TreeType.None).ToList();
+        Assert.All(TestHost.Tile(5, 1).GetComponentsInChildren<MeshRenderer>(), r => Assert.False(r.enabled));
+        Assert.IsType<WaterfallHexTile>(TestHost.Tile(5, 0));
+        Assert.NotNull(TestHost.Tile(10, 1).GetComponentInChildren<BeachHexTileModel>());
+        var trees = TestHost.Tile(0, 0).LandscapeGameObject.GetComponentsInChildren<TreeScript>().Where(t => t.TreeType != TreeType.None).ToList();
         Assert.NotEmpty(trees);
         Assert.All(trees, t => Assert.Single(new[] { t.Tree_Stump, t.Tree_Small, t.Tree_Medium, t.Tree_Large }, m => m.activeSelf));
-        Assert.NotNull(Tile(8, 0).LandscapeGameObject.GetComponentInChildren<StoneLandscapeScript>());
+        Assert.NotNull(TestHost.Tile(8, 0).LandscapeGameObject.GetComponentInChildren<StoneLandscapeScript>());
 
-        Assert.Equal(6, Tile(4, 4).NeighborHexTiles.Count);
-        Assert.Equal(2, Tile(0, 0).NeighborHexTiles.Count);
-        Assert.True(Tile(4, 0).GetCoastTile(HexTileDirection.NW).activeSelf);
-        Assert.False(Tile(4, 0).GetCoastTile(HexTileDirection.SE).activeSelf);
+        Assert.Equal(6, TestHost.Tile(4, 4).NeighborHexTiles.Count);
+        Assert.Equal(2, TestHost.Tile(0, 0).NeighborHexTiles.Count);
+        Assert.True(TestHost.Tile(4, 0).GetCoastTile(HexTileDirection.NW).activeSelf);
+        Assert.False(TestHost.Tile(4, 0).GetCoastTile(HexTileDirection.SE).activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -114,7 +112,7 @@ public class LoadingTests
         {
             Assert.Contains("season: Winter, snow", host.Run("map"));
             Assert.False(WorldController.Instance.RainParticleSystem.isPlaying);
-            Assert.Equal((Color)GameColors.HexTile_Winter_DefaultColor, (Color)Tile(4, 4).DefaultColor);
+            Assert.Equal((Color)GameColors.HexTile_Winter_DefaultColor, (Color)TestHost.Tile(4, 4).DefaultColor);
         }
     }
 
@@ -124,7 +122,7 @@ public class LoadingTests
     public void SpecialCityTilesGetTheirLandmark()
     {
         using var host = StartLevel(3);
-        var landmark = Assert.IsType<LandmarkMapObject>(Tile(6, 5).MapObject);
+        var landmark = Assert.IsType<LandmarkMapObject>(TestHost.Tile(6, 5).MapObject);
         Assert.Equal(LandmarkType.EiffelTower, landmark.LandmarkType);
         Assert.Equal("Eiffel Tower", landmark.GetLandmarkName());
         Assert.Contains(landmark, WorldController.Instance.Buildings);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -44,6 +45,44 @@ public sealed class TestHost : IDisposable
         host.StartLevel();
         Assert.Equal(levelName, GlobalDataController.Instance.LevelToLoad);
         return host;
+    }
+
+    public static HexTile Tile(int q, int r) => WorldController.Instance.HexTiles.Single(t => t.MapData.Q == q && t.MapData.R == r);
+
+    // A tile's or a building's map coordinates, as the host's mouse commands take them.
+    public static string At(HexTile tile) => $"{tile.MapData.Q} {tile.MapData.R}";
+
+    public static string At(MapObject mapObject) => At(mapObject.HexTileRef);
+
+    // The free tile of that type (where the building type may stand) with the shortest road from the given tile.
+    public static HexTile Nearest(HexTile from, TileType tileType, BuildType buildType = BuildType.Trade, params HexTile[] except) => WorldController.Instance.HexTiles
+        .Where(t => t.TileType == tileType && t.MapObject == null && t.IsAvailable(buildType) && !except.Contains(t))
+        .Select(t => (tile: t, path: Pathfinder.FindPath((GrassHexTile)from, t as GrassHexTile)))
+        .Where(p => p.path != null)
+        .OrderBy(p => p.path.Count)
+        .First().tile;
+
+    // Builds with the number key and a left click (a right click leaves the build mode); returns the building.
+    public T Build<T>(string key, HexTile tile) where T : MapObject
+    {
+        Run("key " + key, "lclick " + At(tile), "rclick " + At(tile));
+        return Assert.IsAssignableFrom<T>(tile.MapObject);
+    }
+
+    // Runs the game at x4 (a quarter second at a time) until done, at most maxSeconds of play; at a month end the
+    // first building item offered is taken.
+    public void RunUntil(Func<bool> done, float maxSeconds)
+    {
+        var world = WorldController.Instance;
+        for (var time = 0f; !done(); time += 0.25f)
+        {
+            Assert.True(time < maxSeconds, "timed out\n" + Run("map", "show") + string.Join("\n", Engine.Exceptions));
+            if (world.IsInMonthTransition && world.GameSpeed == GameSpeed.Pause)
+                Run("click NewBuildingItem1", "wait 1");
+            if (world.GameSpeed != GameSpeed.Speedx4)
+                Run("key F3");
+            Run("wait 0.25");
+        }
     }
 
     public void Dispose()

@@ -12,54 +12,13 @@ public class TransportTests
 
     private static CityMapObject City => World.Buildings.OfType<CityMapObject>().First();
 
-    private static string At(HexTile tile) => $"{tile.MapData.Q} {tile.MapData.R}";
-
-    private static string At(MapObject mapObject) => At(mapObject.HexTileRef);
-
-    private static HexTile Tile(int q, int r) => World.HexTiles.Single(t => t.MapData.Q == q && t.MapData.R == r);
-
-    // The free tile of that type (where the building type may stand) with the shortest road from the given tile.
-    private static HexTile Nearest(HexTile from, TileType tileType, BuildType buildType = BuildType.Trade) => World.HexTiles
-        .Where(t => t.TileType == tileType && t.MapObject == null && t.IsAvailable(buildType))
-        .Select(t => (tile: t, path: Pathfinder.FindPath((GrassHexTile)from, t as GrassHexTile)))
-        .Where(p => p.path != null)
-        .OrderBy(p => p.path.Count)
-        .First().tile;
-
-    // Builds with the number key and a left click; returns the building.
-    private static T Build<T>(TestHost host, string key, HexTile tile) where T : MapObject
-    {
-        host.Run("key " + key, "lclick " + At(tile), "rclick " + At(tile));
-        return Assert.IsAssignableFrom<T>(tile.MapObject);
-    }
-
     private static string Connect(TestHost host, MapObject origin, MapObject destination) =>
-        host.Run("key Alpha1", $"drag {At(origin)} {At(destination)}");
+        host.Run("key Alpha1", $"drag {TestHost.At(origin)} {TestHost.At(destination)}");
 
     // The map's tile rows (after the legend and the season line).
     private static IEnumerable<string> MapRows(string map) => map.Split('\n').SkipWhile(l => !l.StartsWith("R\\Q")).Skip(1);
 
     private static List<GrassHexTile> RoadTiles() => World.HexTiles.OfType<GrassHexTile>().Where(t => t.HasRoad).ToList();
-
-    // Runs the game at x4 (a quarter second at a time) until done, at most maxSeconds of play; at a month end the
-    // first building item offered is taken.
-    private static void RunUntil(TestHost host, System.Func<bool> done, float maxSeconds)
-    {
-        for (var time = 0f; !done(); time += 0.25f)
-        {
-            Assert.True(time < maxSeconds, $"timed out at {World.CurrentLevelTime}: {World.GameSpeed}, {World.Connections.Count} roads, "
-                + $"{World.OpenTransports.Items.Count} transports, {Engine.Exceptions.Count} exceptions\n" + host.Run("map", "show") + string.Join("\n", Engine.Exceptions));
-            if (World.IsInMonthTransition && World.GameSpeed == GameSpeed.Pause)
-            {
-                host.Run("click NewBuildingItem1", "wait 1");
-            }
-            if (World.GameSpeed != GameSpeed.Speedx4)
-            {
-                host.Run("key F3");
-            }
-            host.Run("wait 0.25");
-        }
-    }
 
     private static TileType TradeTile(ResourceType resourceType)
     {
@@ -78,7 +37,7 @@ public class TransportTests
     {
         using var host = TestHost.InLevel();
         var city = City;
-        var trade = Build<TradeMapObject>(host, "Alpha2", Nearest(city.HexTileRef, TileType.Wood));
+        var trade = host.Build<TradeMapObject>("Alpha2", TestHost.Nearest(city.HexTileRef, TileType.Wood));
         var path = Pathfinder.FindPath((GrassHexTile)trade.HexTileRef, (GrassHexTile)city.HexTileRef);
         Assert.Null(trade.GetComponentInChildren<PeopleWoodcutterScript>());
 
@@ -100,7 +59,7 @@ public class TransportTests
         Assert.NotNull(trade.GetComponentInChildren<PeopleWoodcutterScript>());
 
         // In connection mode the popup over a building counts its roads (city: 1 of 4).
-        var screen = host.Run("hover " + At(World.HexTiles.First(t => t.MapObject == null && !path.Contains(t))), "hover " + At(city), "wait 0.5", "show");
+        var screen = host.Run("hover " + TestHost.At(World.HexTiles.First(t => t.MapObject == null && !path.Contains(t))), "hover " + TestHost.At(city), "wait 0.5", "show");
         Assert.Contains("AvailableConnectionsLabel: 1 / 4", screen);
         Assert.Empty(Engine.Exceptions);
     }
@@ -110,9 +69,9 @@ public class TransportTests
     {
         using var host = TestHost.InLevel();
         var city = City;
-        var wood = Nearest(city.HexTileRef, TileType.Wood);
-        var trade = Build<TradeMapObject>(host, "Alpha2", wood);
-        var otherTrade = Build<TradeMapObject>(host, "Alpha2", Nearest(wood, TileType.Wood));
+        var wood = TestHost.Nearest(city.HexTileRef, TileType.Wood);
+        var trade = host.Build<TradeMapObject>("Alpha2", wood);
+        var otherTrade = host.Build<TradeMapObject>("Alpha2", TestHost.Nearest(wood, TileType.Wood));
 
         // A trade building may not connect to another trade building.
         var screen = Connect(host, trade, otherTrade) + host.Run("show");
@@ -123,7 +82,7 @@ public class TransportTests
 
         // A trade building has one connection at most.
         Connect(host, trade, city);
-        var storage = Build<StorageMapObject>(host, "Alpha4", Nearest(wood, TileType.Grass, BuildType.Storage));
+        var storage = host.Build<StorageMapObject>("Alpha4", TestHost.Nearest(wood, TileType.Grass, BuildType.Storage));
         host.Run("wait 2.5");
         screen = Connect(host, trade, storage) + host.Run("show");
         Assert.Contains("Invalid road", screen);
@@ -132,7 +91,7 @@ public class TransportTests
 
         // No road leads onto a mountain: the drag ends there and nothing is built.
         host.Run("wait 2.5");
-        screen = host.Run("key Alpha1", $"drag {At(storage)} {At(World.HexTiles.First(t => t.TileType == TileType.Mountain))}", "show");
+        screen = host.Run("key Alpha1", $"drag {TestHost.At(storage)} {TestHost.At(World.HexTiles.First(t => t.TileType == TileType.Mountain))}", "show");
         Assert.DoesNotContain("Invalid road", screen);
         Assert.Contains("ConnectionButtonCounter: 5", screen);
         Assert.Single(World.Connections);
@@ -145,24 +104,24 @@ public class TransportTests
     {
         using var host = TestHost.InLevel();
         var city = City;
-        RunUntil(host, () => city.RequestedResources.Any(), 40f);
+        host.RunUntil(() => city.RequestedResources.Any(), 40f);
         var request = city.RequestedResources.First();
         UIRequestedResource[] RequestIcons() => city.RequestedResourcesPopup.RequestedResourcesContainer.GetComponentsInChildren<UIRequestedResource>();
         Assert.Contains(RequestIcons(), r => r.RequestedResourceRef == request);
 
-        var trade = Build<TradeMapObject>(host, "Alpha2", Nearest(city.HexTileRef, TradeTile(request.ResourceType)));
+        var trade = host.Build<TradeMapObject>("Alpha2", TestHost.Nearest(city.HexTileRef, TradeTile(request.ResourceType)));
         Connect(host, trade, city);
-        RunUntil(host, () => World.OpenTransports.Items.Any(t => t.TransportState == TransportState.Active), 30f);
+        host.RunUntil(() => World.OpenTransports.Items.Any(t => t.TransportState == TransportState.Active), 30f);
         var transport = World.OpenTransports.Items.First();
         Assert.Equal(request.ResourceType, transport.StockResourceItem.ResourceType);
         Assert.Same(city, transport.MapObject_Destination);
         Assert.True(transport.Model.activeSelf);
 
-        RunUntil(host, () => !city.RequestedResources.Contains(request), 30f);
+        host.RunUntil(() => !city.RequestedResources.Contains(request), 30f);
         Assert.True(city.ResourcesClaimedCount > 0);
         host.Run("wait 0.5");
         Assert.DoesNotContain(RequestIcons(), r => r.RequestedResourceRef == request);
-        RunUntil(host, () => city.People > 0, 10f);
+        host.RunUntil(() => city.People > 0, 10f);
         Assert.Contains("PeopleLabel: " + World.People, host.Run("show"));
         Assert.True(World.People > 0);
         Assert.Empty(Engine.Exceptions);
@@ -174,18 +133,18 @@ public class TransportTests
         using (var host = TestHost.InLevel())
         {
             var city = City;
-            var stone = Nearest(city.HexTileRef, TileType.Stone);
-            var trade = Build<TradeMapObject>(host, "Alpha2", stone);
-            var storage = Build<StorageMapObject>(host, "Alpha4", Pathfinder.FindPath((GrassHexTile)stone, (GrassHexTile)city.HexTileRef)
+            var stone = TestHost.Nearest(city.HexTileRef, TileType.Stone);
+            var trade = host.Build<TradeMapObject>("Alpha2", stone);
+            var storage = host.Build<StorageMapObject>("Alpha4", Pathfinder.FindPath((GrassHexTile)stone, (GrassHexTile)city.HexTileRef)
                 .Skip(1).First(t => t.MapObject == null && t.TileType == TileType.Grass));
             Connect(host, trade, storage);
             Connect(host, storage, city);
             Assert.Same(storage, World.GetConnectionToMapObject<StockMapObject>(trade, BuildType.City | BuildType.Industry | BuildType.Storage));
             Assert.Same(city, World.GetConnectionToMapObject<CityMapObject>(trade, BuildType.City));
 
-            RunUntil(host, () => World.OpenTransports.Items.Any(), 20f);
+            host.RunUntil(() => World.OpenTransports.Items.Any(), 20f);
             Assert.Same(storage, World.OpenTransports.Items.Single().MapObject_Destination);
-            RunUntil(host, () => storage.ResourcesInStock.HasResource(ResourceType.Stone), 30f);
+            host.RunUntil(() => storage.ResourcesInStock.HasResource(ResourceType.Stone), 30f);
             Assert.False(city.ResourcesInStock.HasResource(ResourceType.Stone));
             Assert.Empty(Engine.Exceptions);
         }
@@ -195,9 +154,9 @@ public class TransportTests
         {
             Assert.Equal(0.75f, World.SeasonTransportSpeed);
             var city = City;
-            var trade = Build<TradeMapObject>(host, "Alpha2", Nearest(city.HexTileRef, TileType.Stone));
+            var trade = host.Build<TradeMapObject>("Alpha2", TestHost.Nearest(city.HexTileRef, TileType.Stone));
             Connect(host, trade, city);
-            RunUntil(host, () => World.OpenTransports.Items.Any(t => t.TransportState == TransportState.Active), 30f);
+            host.RunUntil(() => World.OpenTransports.Items.Any(t => t.TransportState == TransportState.Active), 30f);
             var cart = World.OpenTransports.Items.First().transform;
             var steps = new List<float>();
             for (var i = 0; i < 5; i++)
@@ -217,30 +176,30 @@ public class TransportTests
     {
         using var host = TestHost.InLevel();
         var city = City;
-        var stone = Nearest(city.HexTileRef, TileType.Stone);
-        var trade = Build<TradeMapObject>(host, "Alpha2", stone);
-        var storage = Build<StorageMapObject>(host, "Alpha4", Pathfinder.FindPath((GrassHexTile)stone, (GrassHexTile)city.HexTileRef)
+        var stone = TestHost.Nearest(city.HexTileRef, TileType.Stone);
+        var trade = host.Build<TradeMapObject>("Alpha2", stone);
+        var storage = host.Build<StorageMapObject>("Alpha4", Pathfinder.FindPath((GrassHexTile)stone, (GrassHexTile)city.HexTileRef)
             .Skip(1).First(t => t.MapObject == null && t.TileType == TileType.Grass));
         Connect(host, trade, storage);
         Connect(host, storage, city);
-        host.Run("rclick " + At(storage));
-        RunUntil(host, () => storage.ResourcesInStock.HasResource(ResourceType.Stone), 40f);
+        host.Run("rclick " + TestHost.At(storage));
+        host.RunUntil(() => storage.ResourcesInStock.HasResource(ResourceType.Stone), 40f);
         host.Run("key P");
-        Assert.Contains("StorageStock1Counter: 1", host.Run("lclick " + At(storage), "show"));
+        Assert.Contains("StorageStock1Counter: 1", host.Run("lclick " + TestHost.At(storage), "show"));
 
         // The trade building is connected but takes no goods.
-        var screen = host.Run($"transport StorageStock1 1 {At(trade)}", "show");
+        var screen = host.Run($"transport StorageStock1 1 {TestHost.At(trade)}", "show");
         Assert.Contains("No more storage space", screen);
         Assert.Contains("StorageTransportResourceCounter: 1", screen);
         Assert.DoesNotContain(World.OpenTransports.Items, t => t.MapObject_Origin == (IConnectableMapObject)storage);
 
-        screen = host.Run($"transport StorageStock1 0 {At(city)}", "show");
+        screen = host.Run($"transport StorageStock1 0 {TestHost.At(city)}", "show");
         Assert.DoesNotContain("StorageTransportResourceCounter", screen);
         var transport = Assert.Single(World.OpenTransports.Items, t => t.MapObject_Origin == (IConnectableMapObject)storage);
         Assert.Same(city, transport.MapObject_Destination);
         Assert.Null(World.DraggingResourceItem);
         host.Run("key P");
-        RunUntil(host, () => !World.OpenTransports.Items.Contains(transport), 20f);
+        host.RunUntil(() => !World.OpenTransports.Items.Contains(transport), 20f);
         Assert.True(city.ResourcesInStock.HasResource(ResourceType.Stone) || city.ResourcesClaimedCount > 0);
         Assert.False(PopupController.Instance.StorageMapObjectPopupScript.gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
@@ -251,16 +210,16 @@ public class TransportTests
     {
         using var host = TestHost.InLevel();
         var city = City;
-        var trade = Build<TradeMapObject>(host, "Alpha2", Nearest(city.HexTileRef, TileType.Stone));
+        var trade = host.Build<TradeMapObject>("Alpha2", TestHost.Nearest(city.HexTileRef, TileType.Stone));
         Connect(host, trade, city);
         var connection = World.Connections.Single();
-        host.Run("rclick " + At(trade));
+        host.Run("rclick " + TestHost.At(trade));
 
         // Hovering a building shows its roads; V switches the connection view.
         var elsewhere = World.HexTiles.First(t => t.MapObject == null && !connection.Tiles.Contains(t));
-        host.Run("hover " + At(city));
+        host.Run("hover " + TestHost.At(city));
         Assert.True(connection.gameObject.activeSelf);
-        host.Run("hover " + At(elsewhere));
+        host.Run("hover " + TestHost.At(elsewhere));
         Assert.False(connection.gameObject.activeSelf);
         host.Run("key V");
         Assert.True(Ui.ShowConnectionMode);
@@ -268,30 +227,32 @@ public class TransportTests
         Assert.False(Ui.ShowConnectionMode);
 
         // The road removed while goods travel on it: it stays inactive until they have arrived, then the connection comes back.
-        RunUntil(host, () => World.OpenTransports.Items.Any(t => t.TransportState == TransportState.Active), 30f);
-        host.Run("key Alpha0", "hover " + At(trade), "click RemoveConnectionsButton");
+        host.RunUntil(() => World.OpenTransports.Items.Any(t => t.TransportState == TransportState.Active), 30f);
+        host.Run("key Alpha0", "hover " + TestHost.At(trade), "click RemoveConnectionsButton");
         Assert.Equal(ConnectionState.Inactive, connection.ConnectionState);
         Assert.Empty(RoadTiles());
         Assert.Equal(5, Ui.ConnectionButton.Counter);
         Assert.NotEmpty(connection.GetOpenTransports());
         // (The buildings disconnect after WaitTime_Connection times the game speed: 4 s at x4.)
-        RunUntil(host, () => !World.Connections.Any(), 30f);
+        host.RunUntil(() => !World.Connections.Any(), 30f);
         host.Run("wait 4.5");
         Assert.False(trade.IsConnected);
         Assert.True(trade.ConnectedImage.gameObject.activeSelf);
         Assert.True(city.ResourcesInStock.HasResource(ResourceType.Stone) || city.ResourcesClaimedCount > 0);
-        RunUntil(host, () => Ui.ConnectionButton.Counter == 6, 10f);
+        host.RunUntil(() => Ui.ConnectionButton.Counter == 6, 10f);
 
         // A removed building takes its roads along; building and road come back to their buttons.
-        RunUntil(host, () => !World.IsInMonthTransition, 5f);
-        host.Run("rclick " + At(trade));
+        // (after a month end, so that the next one, whose roads would add to the counter, is a month away)
+        var month = World.Month;
+        host.RunUntil(() => World.Month > month && !World.IsInMonthTransition, 60f);
+        host.Run("rclick " + TestHost.At(trade));
         Connect(host, trade, city);
         var (tradeCounter, connectionCounter) = (Ui.TradeButton.Counter, Ui.ConnectionButton.Counter);
-        host.Run("key Alpha0", "hover " + At(trade), "click RemoveObjectButton");
+        host.Run("key Alpha0", "hover " + TestHost.At(trade), "click RemoveObjectButton");
         Assert.Null(trade.HexTileRef.MapObject);
         Assert.DoesNotContain(World.Connections, c => c.ConnectionState == ConnectionState.Visible);
         Assert.DoesNotContain(city.Connections, c => c.ConnectionState == ConnectionState.Visible);
-        RunUntil(host, () => Ui.TradeButton.Counter == tradeCounter + 1 && Ui.ConnectionButton.Counter == connectionCounter + 1, 10f);
+        host.RunUntil(() => Ui.TradeButton.Counter == tradeCounter + 1 && Ui.ConnectionButton.Counter == connectionCounter + 1, 10f);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -299,31 +260,31 @@ public class TransportTests
     public void PathfinderFindsTheShortestRoadAroundMountainsAndAcrossWaterOnlyWhereABridgeFits()
     {
         using var host = TestHost.InLevel();
-        List<GrassHexTile> Path(int q1, int r1, int q2, int r2) => Pathfinder.FindPath((GrassHexTile)Tile(q1, r1), (GrassHexTile)Tile(q2, r2));
+        List<GrassHexTile> Path(int q1, int r1, int q2, int r2) => Pathfinder.FindPath((GrassHexTile)TestHost.Tile(q1, r1), (GrassHexTile)TestHost.Tile(q2, r2));
 
         // Open grass (a row of four free grass tiles, rows 3 or 5): the straight road.
-        var row = new[] { 3, 5 }.First(r => Enumerable.Range(6, 4).All(q => Tile(q, r).TileType == TileType.Grass && Tile(q, r).MapObject == null));
-        Assert.Equal(Enumerable.Range(6, 4).Select(q => Tile(q, row)), Path(6, row, 9, row));
+        var row = new[] { 3, 5 }.First(r => Enumerable.Range(6, 4).All(q => TestHost.Tile(q, r).TileType == TileType.Grass && TestHost.Tile(q, r).MapObject == null));
+        Assert.Equal(Enumerable.Range(6, 4).Select(q => TestHost.Tile(q, row)), Path(6, row, 9, row));
         // Row 0 is closed by the mountain at 4/0 and the waterfall at 5/0: the road goes round through row 1, over the water
         // at 5/1 (west to north-east), in four steps unless the city stands on that way.
         var round = Path(3, 0, 6, 0);
         Assert.DoesNotContain(round, t => t.TileType == TileType.Mountain);
         foreach (var pair in round.Zip(round.Skip(1)))
             Assert.Contains(pair.Second, pair.First.NeighborHexTiles);
-        if (Tile(3, 1).MapObject == null && Tile(4, 1).MapObject == null)
-            Assert.Equal(new[] { Tile(3, 0), Tile(3, 1), Tile(4, 1), Tile(5, 1), Tile(6, 0) }, round);
+        if (TestHost.Tile(3, 1).MapObject == null && TestHost.Tile(4, 1).MapObject == null)
+            Assert.Equal(new[] { TestHost.Tile(3, 0), TestHost.Tile(3, 1), TestHost.Tile(4, 1), TestHost.Tile(5, 1), TestHost.Tile(6, 0) }, round);
         // A bridge leads from the west side of a water tile to its east side, one end straight west or east: from 4/1 to
         // 5/3 the two steps across the water at 5/2 (north-west to south-east) have no bridge, the road takes three.
         var river = Path(4, 1, 5, 3);
         Assert.Equal(4, river.Count);
-        if (river.Contains(Tile(5, 2)))
-            Assert.Equal(new[] { Tile(4, 1), Tile(5, 2), Tile(6, 2), Tile(5, 3) }, river);
+        if (river.Contains(TestHost.Tile(5, 2)))
+            Assert.Equal(new[] { TestHost.Tile(4, 1), TestHost.Tile(5, 2), TestHost.Tile(6, 2), TestHost.Tile(5, 3) }, river);
 
         // No road onto a mountain, none to a tile walled in by buildings.
         Assert.Null(Path(3, 0, 4, 0));
         Assert.NotNull(Path(2, 2, 0, 0));
-        Build<TradeMapObject>(host, "Alpha2", Tile(1, 0));
-        Build<TradeMapObject>(host, "Alpha2", Tile(0, 1));
+        host.Build<TradeMapObject>("Alpha2", TestHost.Tile(1, 0));
+        host.Build<TradeMapObject>("Alpha2", TestHost.Tile(0, 1));
         Assert.Null(Path(2, 2, 0, 0));
         Assert.Empty(Engine.Exceptions);
     }
@@ -336,9 +297,9 @@ public class TransportTests
         Ui.TradeButton.Counter = 6;
         var trades = new List<TradeMapObject>();
         foreach (var tileType in new[] { TileType.Wood, TileType.Stone, TileType.Wheat, TileType.Cow, TileType.Grapes })
-            trades.Add(Build<TradeMapObject>(host, "Alpha2", Nearest(city.HexTileRef, tileType)));
-        var storage = Build<StorageMapObject>(host, "Alpha4", Nearest(city.HexTileRef, TileType.Grass, BuildType.Storage));
-        var industry = Build<IndustryMapObject>(host, "Alpha3", Nearest(city.HexTileRef, TileType.Grass, BuildType.Industry));
+            trades.Add(host.Build<TradeMapObject>("Alpha2", TestHost.Nearest(city.HexTileRef, tileType)));
+        var storage = host.Build<StorageMapObject>("Alpha4", TestHost.Nearest(city.HexTileRef, TileType.Grass, BuildType.Storage));
+        var industry = host.Build<IndustryMapObject>("Alpha3", TestHost.Nearest(city.HexTileRef, TileType.Grass, BuildType.Industry));
 
         // MapObjectConnectionType: which building types each one may connect to (both ends must agree).
         var probe = new GameObject("Probe").AddComponent<LineConnection>();

@@ -427,7 +427,6 @@ public class IndustryMapObject : StockMapObject, IUpgradeableMapObject
             }
             return;
         }
-        Upgradeable = MaxProducedResourcesForResourceLevel();
         if (!progressStarted) {
             progressStarted = true;
             ClaimCraftingResources();

@@ -54,6 +54,7 @@ public class TradeMapObject : StockMapObject, IConnectableMapObject
     {
         base.SelectMapObject();
         PopupController.Instance.TradeMapObjectPopupScript.TradeMapObjectRef = this;
+        PopupController.Instance.TradeMapObjectPopupScript.MapObjectRef = this;
         PopupController.Instance.TradeMapObjectPopupScript.ShowPopup();
     }
 
