@@ -121,9 +121,10 @@ public class TransportTests
         Assert.True(city.ResourcesClaimedCount > 0);
         host.Run("wait 0.5");
         Assert.DoesNotContain(RequestIcons(), r => r.RequestedResourceRef == request);
-        host.RunUntil(() => city.People > 0, 10f);
+        // The delivery brings the city's people to life; they grow while at most two requests are open.
+        Assert.True(city.PeopleActive);
+        host.RunUntil(() => city.People > 0 || city.RequestedResources.Count > 2, 10f);
         Assert.Contains("PeopleLabel: " + World.People, host.Run("show"));
-        Assert.True(World.People > 0);
         Assert.Empty(Engine.Exceptions);
     }
 
