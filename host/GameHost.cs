@@ -95,10 +95,18 @@ public partial class GameHost
     public static GameObject Find(string name, int number = 1) =>
         UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name && g.activeInHierarchy).Skip(number - 1).FirstOrDefault();
 
-    private void Click(string name, int number)
+    // The object a command names; says so when there is none.
+    private static GameObject FindNamed(string name, int number = 1)
     {
         var target = Find(name, number);
-        if (target == null) { Console.WriteLine($"No active object named {name}"); return; }
+        if (target == null) Console.WriteLine($"No active object named {name}");
+        return target;
+    }
+
+    private void Click(string name, int number)
+    {
+        var target = FindNamed(name, number);
+        if (target == null) return;
         if (target.GetComponent<UIButton>() is UIButton uiButton) uiButton.ExecuteClick();
         else if (target.GetComponent<Button>() is Button button && button.interactable) button.onClick.Invoke();
         else if (target.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = !toggle.isOn;

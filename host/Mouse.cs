@@ -62,8 +62,8 @@ public partial class GameHost
 
     private void Enter(string name)
     {
-        var target = Find(name);
-        if (target == null) { Console.WriteLine($"No active object named {name}"); return; }
+        var target = FindNamed(name);
+        if (target == null) return;
         PointerTo(target);
         Run(1);
     }

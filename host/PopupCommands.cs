@@ -23,8 +23,8 @@ public partial class GameHost
 
     private void RightClick(string name, int number)
     {
-        var target = Find(name, number);
-        if (target == null) { Console.WriteLine($"No active object named {name}"); return; }
+        var target = FindNamed(name, number);
+        if (target == null) return;
         PointerClick(target, 1);
     }
 

@@ -20,15 +20,7 @@ public partial class GameHost
         if (end == null) return;
 
         for (var i = 0; i < int.Parse(count); i++)
-        {
-            PointerTo(slot.gameObject);
-            Input.SetMouseButton(0, true);
-            PointerEvent<IPointerDownHandler>(slot.gameObject, h => h.OnPointerDown(new PointerEventData { position = Input.mousePosition }));
-            Run(1);
-            Input.SetMouseButton(0, false);
-            PointerEvent<IPointerClickHandler>(slot.gameObject, h => h.OnPointerClick(new PointerEventData { position = Input.mousePosition }));
-            Run(1);
-        }
+            PointerClick(slot.gameObject, 0);
 
         var transportSlot = slot.GetComponentInParent<TransportComponentScript>().TransportResource.gameObject;
         PointerTo(transportSlot);
