@@ -74,7 +74,9 @@ public partial class GameHost
             case "hover": Hover(args[1], args[2]); break;
             case "lclick": MouseClick(args[1], args[2], 0); break;
             case "rclick": MouseClick(args[1], args[2], 1); break;
-            case "drag": Drag(args[1], args[2], args[3], args[4]); break;
+            case "drag": Drag(args[1], args[2], args[3], args[4], 0); break;
+            case "mdrag": Drag(args[1], args[2], args[3], args[4], 2); break;
+            case "scroll": Scroll(args[1]); break;
             case "enter": Enter(args[1]); break;
             case "leave": Leave(args[1]); break;
             case "transport": Transport(args[1], args[2], args[3], args[4]); break;
@@ -127,6 +129,8 @@ public partial class GameHost
     {
         foreach (var text in UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)))
             Console.WriteLine($"{text.gameObject.name}: {text.text}");
+        foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.isActiveAndEnabled && i.sprite != null))
+            Console.WriteLine($"{image.gameObject.name}: [{image.sprite.name}]");
         foreach (var slider in UnityEngine.Object.FindObjectsOfType<Slider>().Where(s => s.gameObject.activeInHierarchy))
             Console.WriteLine($"{slider.gameObject.name}: {slider.value:0.00}");
         foreach (var dropdown in UnityEngine.Object.FindObjectsOfType<Dropdown>().Where(d => d.gameObject.activeInHierarchy))

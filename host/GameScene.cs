@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Doozy.Engine.UI;
-using Newtonsoft.Json;
 using TMPro;
 using Unity.AI.Navigation;
 using UnityEngine;
@@ -41,17 +40,14 @@ public partial class GameHost
         BuildPopups(popups);
     }
 
-    // The main camera above the level's map centre, looking straight down.
+    // The main camera above the map's centre (the levels share one map) at the zoom's start distance, looking straight down.
     private static void BuildCamera()
     {
         var camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.AddComponent<Camera>().UnitsPerPixel = 0.025f;
         camera.AddComponent<CameraControl>();
         camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-        var level = JsonConvert.DeserializeObject<CampaignData>(Resources.Load<TextAsset>(GlobalDataController.Instance.WorldToLoad + "/" + GlobalDataController.Instance.LevelToLoad).text,
-            LoadingController.GetJsonSerializerSettings());
-        var positions = level.Items.Select(i => i.GetPosition()).ToList();
-        camera.transform.position = new Vector3((positions.Min(p => p.x) + positions.Max(p => p.x)) / 2f, 30f, (positions.Min(p => p.z) + positions.Max(p => p.z)) / 2f);
+        camera.transform.position = new Vector3(19.895f, 20f, -12f);
     }
 
     private void BuildWorld()
@@ -120,7 +116,6 @@ public partial class GameHost
         ui.KnowledgePanel = Ui("KnowledgePanel", top);
         ui.KnowledgeLabel = Label("KnowledgeLabel", ui.KnowledgePanel.transform);
         ui.LevelTimeLevel = Label("LevelTimeLabel", top);
-        ui.LevelTimeLevel.gameObject.SetActive(GlobalDataController.Instance.Settings.LevelTimeActive);
 
         // The global requested resources: two rows of slots (level 1 resources first, the higher ones second).
         ui.RequestedResourcesValue = Ui("RequestedResourcesValue", top);
@@ -192,7 +187,7 @@ public partial class GameHost
         script.BuildType = BuildType.Remove;
         script.Background = Ui("Background", remove.transform).AddComponent<Image>();
         script.Border = Ui("Border", remove.transform).AddComponent<Image>();
-        script.IconGameObject = Ui("Icon", remove.transform).AddComponent<Image>();
+        script.IconGameObject = Ui("RemoveButtonIcon", remove.transform).AddComponent<Image>();
         script.ToolTipPlaceholder = Ui("ToolTipPlaceholder", remove.transform);
         script.FadeInAnimator = remove.gameObject.AddComponent<Animator>();
         remove.onClick.AddPersistentListener(() => WorldController.Instance.SetBuildMode(BuildType.Remove.ToString()));
@@ -208,7 +203,7 @@ public partial class GameHost
         script.BuildType = buildType;
         script.Background = Ui("Background", button.transform).AddComponent<Image>();
         script.Border = Ui("Border", button.transform).AddComponent<Image>();
-        script.IconGameObject = Ui("Icon", button.transform).AddComponent<Image>();
+        script.IconGameObject = Ui(name + "Icon", button.transform).AddComponent<Image>();
         script.CounterObject = Ui("Counter", button.transform);
         script.CounterText = Label(name + "Counter", script.CounterObject.transform);
         script.ToolTipPlaceholder = Ui("ToolTipPlaceholder", button.transform);
@@ -249,7 +244,7 @@ public partial class GameHost
         {
             var slot = Ui("NewBuildingItem" + n, ui.NewBuildingItemsContainerItems.transform, false);
             var item = slot.AddComponent<UINewBuildingItemScript>();
-            item.Icon = Ui("Icon", slot.transform).AddComponent<Image>();
+            item.Icon = Ui("NewBuildingItem" + n + "Icon", slot.transform).AddComponent<Image>();
             item.CounterText = Label("NewBuildingItem" + n + "Counter", slot.transform);
             item.BuildingLabel = Label("NewBuildingItem" + n + "Label", slot.transform);
             slot.AddComponent<Button>().onClick.AddPersistentListener(item.OnButtonClick);
@@ -337,7 +332,7 @@ public partial class GameHost
         var slot = Ui(name, parent);
         var script = slot.AddComponent<UIStockResource>();
         script.ResourceContainer = slot.AddComponent<Image>();
-        script.ResourceIcon = Ui("ResourceIcon", slot.transform);
+        script.ResourceIcon = Ui(name + "Icon", slot.transform);
         script.ResourceIcon.AddComponent<Image>();
         script.ResourceCounter = Ui("ResourceCounter", slot.transform);
         script.ResourceCounter.AddComponent<Image>();

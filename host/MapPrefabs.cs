@@ -75,6 +75,7 @@ public partial class GameHost
         prefabs.UICityMapObjectRequestedResourcesPopup = RequestedResourcesPopupPrefab();
         prefabs.UIConnectedResourcesPrefab = ConnectedResourcesPopupPrefab();
         prefabs.UICityMapObjectConnectedSprite = ImagePrefab("UICityMapObjectConnectedSprite");
+        prefabs.UICityMapObjectConnectedSprite.GetComponent<Image>().sprite = new Sprite { name = "UICityMapObjectConnectedSprite" };
         prefabs.UICityMapObjectConnectedSprite.AddComponent<UIMapObjectConnectedSprite>();
         prefabs.UIResourceSprite = ImagePrefab("UIResourceSprite");
         prefabs.UIResourceSprite.AddComponent<UIResourceSprite>().Image = prefabs.UIResourceSprite.GetComponent<Image>();

@@ -42,21 +42,30 @@ public partial class GameHost
         Run(1);
     }
 
-    // Left button down on the first tile, held while the mouse moves (one world unit a frame) to the second, released there.
-    private void Drag(string q1, string r1, string q2, string r2)
+    // A button (0 left, 2 middle) down on the first tile, held while the mouse moves (one world unit a frame) to the
+    // second tile's screen point as it was at the start (the middle button moves the map meanwhile), released there.
+    private void Drag(string q1, string r1, string q2, string r2, int button)
     {
         var end = FindTile(q2, r2);
         if (end == null || !Hover(q1, r1)) return;
-        var start = FindTile(q1, r1).transform.position;
-        Input.SetMouseButton(0, true);
+        var start = Input.mousePosition;
+        var target = Camera.main.WorldToScreenPoint(end.transform.position);
+        Input.SetMouseButton(button, true);
         Run(1);
-        var steps = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(start, end.transform.position)));
+        var steps = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(FindTile(q1, r1).transform.position, end.transform.position)));
         for (var i = 1; i <= steps; i++)
         {
-            MouseTo(Vector3.Lerp(start, end.transform.position, i / (float)steps));
+            Input.mousePosition = Vector3.Lerp(start, target, i / (float)steps);
             Run(1);
         }
-        Input.SetMouseButton(0, false);
+        Input.SetMouseButton(button, false);
+        Run(1);
+    }
+
+    // The mouse wheel turned N steps (away from the player: positive) over one frame.
+    private void Scroll(string steps)
+    {
+        Input.mouseScrollDelta = new Vector2(0f, float.Parse(steps, System.Globalization.CultureInfo.InvariantCulture));
         Run(1);
     }
 

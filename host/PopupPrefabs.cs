@@ -24,7 +24,7 @@ public partial class GameHost
     private static T UpgradeIconPrefab<T>(string name) where T : MonoBehaviour
     {
         var icon = Prefab(name);
-        icon.AddComponent<Image>();
+        icon.AddComponent<Image>().sprite = new Sprite { name = name };
         icon.AddComponent<Button>();
         icon.AddComponent<UIComponent>();
         return icon.AddComponent<T>();

@@ -214,7 +214,7 @@ public class TutorialTests
         host.Run($"click {notifications[0].gameObject.name} {number}");
         Assert.Equal(city.transform.position.x, camera.position.x, 3);
         Assert.Equal(city.transform.position.z, camera.position.z, 3);
-        Assert.Equal(30f, camera.position.y);
+        Assert.Equal(20f, camera.position.y);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -234,32 +234,43 @@ public class TutorialTests
     }
 
     [Fact]
-    public void TheMiddleButtonMovesTheMapWithTheMoveCursorUnlessBlocked()
+    public void TheMiddleButtonMovesTheMapUnlessBlocked()
     {
         using var host = TestHost.InLevel();
-        var camera = Camera.main;
-        var start = camera.transform.position;
-        Input.mousePosition = new Vector3(960f, 540f, 0f);
-        Input.SetMouseButton(2, true);
-        host.Run("wait 0.05");
-        Assert.Equal(CursorType.Move, MouseController.Instance.CursorType);
-        Input.mousePosition = new Vector3(760f, 640f, 0f);
-        host.Run("wait 0.05");
-        Assert.Equal(start.x + 200f * camera.UnitsPerPixel, camera.transform.position.x, 3);
-        Assert.Equal(start.z - 100f * camera.UnitsPerPixel, camera.transform.position.z, 3);
-        Input.SetMouseButton(2, false);
-        host.Run("wait 0.05");
-        Assert.NotEqual(CursorType.Move, MouseController.Instance.CursorType);
+        var camera = Camera.main.transform;
+        var start = camera.position;
+        host.Run("mdrag 8 0 4 4");
+        var shift = TestHost.Tile(8, 0).transform.position - TestHost.Tile(4, 4).transform.position;
+        Assert.Equal(start.x + shift.x, camera.position.x, 3);
+        Assert.Equal(start.z + shift.z, camera.position.z, 3);
+        Assert.Equal(CursorType.Pointer, MouseController.Instance.CursorType);
 
-        var moved = camera.transform.position;
-        host.Run("key Escape");
-        Input.SetMouseButton(2, true);
-        host.Run("wait 0.05");
-        Input.mousePosition = new Vector3(960f, 540f, 0f);
-        host.Run("wait 0.05");
-        Input.SetMouseButton(2, false);
-        host.Run("wait 0.05");
-        Assert.Equal(moved, camera.transform.position);
+        var moved = camera.position;
+        host.Run("key Escape", "mdrag 4 4 8 0");
+        Assert.Equal(moved, camera.position);
+    }
+
+    [Fact]
+    public void TheWheelZoomsBetweenTheDistancesUnlessBlockedAndTheCityPopupScaleFollows()
+    {
+        using var host = TestHost.InLevel();
+        var zoom = CameraControl.Instance;
+        var popup = WorldController.Instance.Buildings.OfType<CityMapObject>().First().RequestedResourcesPopup;
+        host.RunUntil(() => popup.gameObject.activeSelf, 60f);
+        host.Run("wait 0.5");
+        var far = popup.transform.localScale.x;
+        host.Run("scroll 5");
+        Assert.Equal(zoom.MaxZoomDistance - 5 * zoom.ZoomSpeed, zoom.CurrentZoom);
+        Assert.Equal(zoom.CurrentZoom, Camera.main.transform.position.y);
+        Assert.True(popup.transform.localScale.x < far);
+        host.Run("scroll 100");
+        Assert.Equal(zoom.MinZoomDistance, zoom.CurrentZoom);
+        host.Run("scroll -100");
+        Assert.Equal(zoom.MaxZoomDistance, zoom.CurrentZoom);
+        Assert.Equal(far, popup.transform.localScale.x);
+
+        host.Run("key Escape", "scroll 5");
+        Assert.Equal(zoom.MaxZoomDistance, zoom.CurrentZoom);
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input (Unity engine): keyboard and mouse state, fed by the host through SetKey/SetMouseButton/mousePosition.
+// Stand-in for UnityEngine.Input (Unity engine): keyboard and mouse state, fed by the host through SetKey/SetMouseButton/mousePosition/mouseScrollDelta.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,6 +10,9 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> Released = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; set; }
+
+        // The wheel's movement this frame (y: steps away from the player); the host sets it for one frame.
+        public static Vector2 mouseScrollDelta { get; set; }
 
         public static bool GetKey(KeyCode key) => Held.Contains(key);
 
@@ -46,6 +49,7 @@ namespace UnityEngine
         {
             Pressed.Clear();
             Released.Clear();
+            mouseScrollDelta = Vector2.zero;
         }
 
         internal static void ResetInput()
@@ -54,6 +58,7 @@ namespace UnityEngine
             Pressed.Clear();
             Released.Clear();
             mousePosition = Vector3.zero;
+            mouseScrollDelta = Vector2.zero;
         }
     }
 }

@@ -7,6 +7,7 @@ public class CameraControl : MonoBehaviour
     [Header("Zoom")]
     public float MinZoomDistance = 5f;
     public float MaxZoomDistance = 20f;
+    public float ZoomSpeed = 1f;
     [ReadOnly]
     public float CurrentZoom = 20f;
 
@@ -32,6 +33,7 @@ public class CameraControl : MonoBehaviour
     }
 
     // Middle mouse button held: the map moves with the mouse (InputController shows the move cursor meanwhile).
+    // Mouse wheel: the camera moves towards the map or away from it, between the zoom distances.
     private void Update()
     {
         if (GlobalDataController.Instance.BlockCameraInteractions)
@@ -48,6 +50,12 @@ public class CameraControl : MonoBehaviour
         {
             Vector3 offset = dragOrigin - GetMouseGroundPoint();
             transform.position += new Vector3(offset.x, 0f, offset.z);
+        }
+
+        if (Input.mouseScrollDelta.y != 0f)
+        {
+            CurrentZoom = Mathf.Clamp(CurrentZoom - Input.mouseScrollDelta.y * ZoomSpeed, MinZoomDistance, MaxZoomDistance);
+            transform.position = new Vector3(transform.position.x, CurrentZoom, transform.position.z);
         }
     }
 }
