@@ -6,11 +6,8 @@ using UnityEngine.UI;
 
 public enum LeanTweenType
 {
-    notUsed,
-    linear,
     easeOutSine,
-    easeInBounce,
-    easeSpring
+    easeInBounce
 }
 
 // One running tween: moves a value linearly from `from` to `to` over `time` seconds (eases are ignored).

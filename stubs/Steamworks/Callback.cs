@@ -1,64 +1,63 @@
 // Stand-in for Steamworks.Callback<T> (Steamworks.NET): registered handlers that SteamAPI.RunCallbacks calls with queued results.
+using System;
 using System.Collections.Generic;
 
 namespace Steamworks
 {
-    internal interface ICallbackHandler
+    internal interface IResultHandler
     {
-        void Dispatch(object data);
+        void Deliver(object result);
     }
 
-    public sealed class Callback<T> : ICallbackHandler
+    public sealed class Callback<T> : IResultHandler
     {
-        public delegate void DispatchDelegate(T param);
+        private readonly Action<T> handler;
 
-        private readonly DispatchDelegate m_Func;
-
-        private Callback(DispatchDelegate func)
+        private Callback(Action<T> handler)
         {
-            m_Func = func;
+            this.handler = handler;
         }
 
-        public static Callback<T> Create(DispatchDelegate func)
+        public static Callback<T> Create(Action<T> handler)
         {
-            Callback<T> callback = new Callback<T>(func);
-            CallbackDispatcher.Register(callback);
+            Callback<T> callback = new Callback<T>(handler);
+            ResultQueue.Register(callback);
             return callback;
         }
 
-        void ICallbackHandler.Dispatch(object data)
+        void IResultHandler.Deliver(object result)
         {
-            if (data is T param)
+            if (result is T typed)
             {
-                m_Func(param);
+                handler(typed);
             }
         }
     }
 
-    internal static class CallbackDispatcher
+    internal static class ResultQueue
     {
-        private static readonly List<ICallbackHandler> handlers = new List<ICallbackHandler>();
+        private static readonly List<IResultHandler> handlers = new List<IResultHandler>();
         private static readonly List<object> pending = new List<object>();
 
-        public static void Register(ICallbackHandler handler)
+        public static void Register(IResultHandler handler)
         {
             handlers.Add(handler);
         }
 
-        public static void Post(object data)
+        public static void Post(object result)
         {
-            pending.Add(data);
+            pending.Add(result);
         }
 
         public static void Run()
         {
             object[] results = pending.ToArray();
             pending.Clear();
-            foreach (object data in results)
+            foreach (object result in results)
             {
-                foreach (ICallbackHandler handler in handlers.ToArray())
+                foreach (IResultHandler handler in handlers.ToArray())
                 {
-                    handler.Dispatch(data);
+                    handler.Deliver(result);
                 }
             }
         }

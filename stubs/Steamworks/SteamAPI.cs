@@ -12,10 +12,10 @@ namespace Steamworks
         // achievements then arrive as a UserStatsReceived_t.
         public static bool Init()
         {
-            CallbackDispatcher.Clear();
-            CallbackDispatcher.Post(new UserStatsReceived_t
+            ResultQueue.Clear();
+            ResultQueue.Post(new UserStatsReceived_t
             {
-                m_nGameID = AppId.m_AppId,
+                m_nGameID = AppId.id,
                 m_eResult = EResult.k_EResultOK,
                 m_steamIDUser = User
             });
@@ -24,13 +24,13 @@ namespace Steamworks
 
         public static void RunCallbacks()
         {
-            CallbackDispatcher.Run();
+            ResultQueue.Run();
         }
 
         // Drops registered callbacks and queued results; achievements are kept (use SteamUserStats.ResetAllStats).
         public static void Shutdown()
         {
-            CallbackDispatcher.Clear();
+            ResultQueue.Clear();
         }
     }
 
@@ -51,7 +51,7 @@ namespace Steamworks
             return "Player";
         }
 
-        public static int GetLargeFriendAvatar(CSteamID steamIDFriend)
+        public static int GetLargeFriendAvatar(CSteamID friend)
         {
             return AvatarHandle;
         }
@@ -66,30 +66,30 @@ namespace Steamworks
             return SteamAPI.AppId;
         }
 
-        public static bool GetImageSize(int iImage, out uint pnWidth, out uint pnHeight)
+        public static bool GetImageSize(int image, out uint width, out uint height)
         {
-            bool known = iImage == SteamFriends.AvatarHandle;
-            pnWidth = known ? AvatarSize : 0;
-            pnHeight = known ? AvatarSize : 0;
+            bool known = image == SteamFriends.AvatarHandle;
+            width = known ? AvatarSize : 0;
+            height = known ? AvatarSize : 0;
             return known;
         }
 
         // The stand-in avatar is plain opaque grey.
-        public static bool GetImageRGBA(int iImage, byte[] pubDest, int nDestBufferSize)
+        public static bool GetImageRGBA(int image, byte[] rgba, int size)
         {
-            if (iImage != SteamFriends.AvatarHandle || nDestBufferSize < AvatarSize * AvatarSize * 4)
+            if (image != SteamFriends.AvatarHandle || size < AvatarSize * AvatarSize * 4)
             {
                 return false;
             }
 
             for (int i = 0; i < AvatarSize * AvatarSize * 4; i++)
             {
-                pubDest[i] = (byte)(i % 4 == 3 ? 255 : 128);
+                rgba[i] = (byte)(i % 4 == 3 ? 255 : 128);
             }
             return true;
         }
 
-        public static void SetOverlayNotificationPosition(ENotificationPosition eNotificationPosition)
+        public static void SetOverlayNotificationPosition(ENotificationPosition position)
         {
         }
     }
@@ -98,21 +98,21 @@ namespace Steamworks
     {
         private static readonly Dictionary<string, bool> achievements = new Dictionary<string, bool>();
 
-        public static bool SetAchievement(string pchName)
+        public static bool SetAchievement(string name)
         {
-            achievements[pchName] = true;
+            achievements[name] = true;
             return true;
         }
 
-        public static bool GetAchievement(string pchName, out bool pbAchieved)
+        public static bool GetAchievement(string name, out bool achieved)
         {
-            achievements.TryGetValue(pchName, out pbAchieved);
+            achievements.TryGetValue(name, out achieved);
             return true;
         }
 
-        public static bool ResetAllStats(bool bAchievementsToo)
+        public static bool ResetAllStats(bool achievementsToo)
         {
-            if (bAchievementsToo)
+            if (achievementsToo)
             {
                 achievements.Clear();
             }

@@ -3,31 +3,26 @@ namespace Steamworks
 {
     public struct AppId_t
     {
-        public uint m_AppId;
+        internal readonly uint id;
 
-        public AppId_t(uint value)
+        public AppId_t(uint id)
         {
-            m_AppId = value;
-        }
-
-        public override string ToString()
-        {
-            return m_AppId.ToString();
+            this.id = id;
         }
     }
 
     public struct CSteamID
     {
-        public ulong m_SteamID;
+        internal readonly ulong id;
 
-        public CSteamID(ulong ulSteamID)
+        public CSteamID(ulong id)
         {
-            m_SteamID = ulSteamID;
+            this.id = id;
         }
 
         public override string ToString()
         {
-            return m_SteamID.ToString();
+            return id.ToString();
         }
     }
 
@@ -35,9 +30,9 @@ namespace Steamworks
     {
         public ulong m_GameID;
 
-        public CGameID(AppId_t nAppID)
+        public CGameID(AppId_t appId)
         {
-            m_GameID = nAppID.m_AppId;
+            m_GameID = appId.id;
         }
 
         public static explicit operator ulong(CGameID gameID)

@@ -16,14 +16,14 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        private float m_FillAmount = 1f;
+        private float fillAmountValue = 1f;
 
         public Sprite sprite { get; set; }
 
         public float fillAmount
         {
-            get => m_FillAmount;
-            set => m_FillAmount = Mathf.Clamp01(value);
+            get => fillAmountValue;
+            set => fillAmountValue = Mathf.Clamp01(value);
         }
     }
 

@@ -6,32 +6,36 @@ namespace UnityEngine.UI
 {
     public abstract class LayoutGroup : UIBehaviour
     {
-        private readonly List<RectTransform> m_RectChildren = new List<RectTransform>();
-
         public RectOffset padding { get; set; } = new RectOffset();
 
         protected RectTransform rectTransform => transform as RectTransform;
 
-        protected List<RectTransform> rectChildren => m_RectChildren;
+        protected List<RectTransform> rectChildren { get; } = new List<RectTransform>();
 
         public virtual void CalculateLayoutInputHorizontal()
         {
-            m_RectChildren.Clear();
+            rectChildren.Clear();
             for (int i = 0; i < transform.childCount; i++)
             {
                 RectTransform child = transform.GetChild(i) as RectTransform;
                 if (child != null && child.gameObject.activeInHierarchy)
                 {
-                    m_RectChildren.Add(child);
+                    rectChildren.Add(child);
                 }
             }
         }
 
-        public abstract void CalculateLayoutInputVertical();
+        public virtual void CalculateLayoutInputVertical()
+        {
+        }
 
-        public abstract void SetLayoutHorizontal();
+        public virtual void SetLayoutHorizontal()
+        {
+        }
 
-        public abstract void SetLayoutVertical();
+        public virtual void SetLayoutVertical()
+        {
+        }
 
         // Places the child's top-left corner at pos (measured right along x, down along y) with the given size.
         protected void SetChildAlongAxis(RectTransform rect, int axis, float pos, float size)
@@ -60,17 +64,6 @@ namespace UnityEngine.UI
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
-        public override void CalculateLayoutInputVertical()
-        {
-        }
-
-        public override void SetLayoutHorizontal()
-        {
-        }
-
-        public override void SetLayoutVertical()
-        {
-        }
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
@@ -81,39 +74,8 @@ namespace UnityEngine.UI
     {
     }
 
-    public class GridLayoutGroup : LayoutGroup
+    // Only named by `using static UnityEngine.UI.GridLayoutGroup;`.
+    public class GridLayoutGroup
     {
-        public enum Corner
-        {
-            UpperLeft = 0,
-            UpperRight = 1,
-            LowerLeft = 2,
-            LowerRight = 3
-        }
-
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
-        }
-
-        public enum Constraint
-        {
-            Flexible = 0,
-            FixedColumnCount = 1,
-            FixedRowCount = 2
-        }
-
-        public override void CalculateLayoutInputVertical()
-        {
-        }
-
-        public override void SetLayoutHorizontal()
-        {
-        }
-
-        public override void SetLayoutVertical()
-        {
-        }
     }
 }

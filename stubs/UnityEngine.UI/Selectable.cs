@@ -44,22 +44,22 @@ namespace UnityEngine.UI
         {
         }
 
-        private bool m_IsOn;
+        private bool isOnValue;
 
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         public bool isOn
         {
-            get => m_IsOn;
+            get => isOnValue;
             set
             {
-                if (m_IsOn == value)
+                if (isOnValue == value)
                 {
                     return;
                 }
 
-                m_IsOn = value;
-                onValueChanged.Invoke(m_IsOn);
+                isOnValue = value;
+                onValueChanged.Invoke(isOnValue);
             }
         }
 
@@ -80,7 +80,7 @@ namespace UnityEngine.UI
         {
         }
 
-        private float m_Value;
+        private float current;
 
         public float minValue = 0f;
         public float maxValue = 1f;
@@ -88,29 +88,29 @@ namespace UnityEngine.UI
 
         public float value
         {
-            get => m_Value;
+            get => current;
             set
             {
                 float newValue = Mathf.Clamp(value, minValue, maxValue);
-                if (m_Value == newValue)
+                if (current == newValue)
                 {
                     return;
                 }
 
-                m_Value = newValue;
-                onValueChanged.Invoke(m_Value);
+                current = newValue;
+                onValueChanged.Invoke(current);
             }
         }
     }
 
     public class Scrollbar : Selectable
     {
-        private float m_Value;
+        private float current;
 
         public float value
         {
-            get => m_Value;
-            set => m_Value = Mathf.Clamp01(value);
+            get => current;
+            set => current = Mathf.Clamp01(value);
         }
     }
 
@@ -130,24 +130,24 @@ namespace UnityEngine.UI
         {
         }
 
-        private int m_Value;
+        private int current;
 
         public List<OptionData> options { get; set; } = new List<OptionData>();
         public DropdownEvent onValueChanged = new DropdownEvent();
 
         public int value
         {
-            get => m_Value;
+            get => current;
             set
             {
                 int newValue = options.Count == 0 ? 0 : Mathf.Clamp(value, 0, options.Count - 1);
-                if (m_Value == newValue)
+                if (current == newValue)
                 {
                     return;
                 }
 
-                m_Value = newValue;
-                onValueChanged.Invoke(m_Value);
+                current = newValue;
+                onValueChanged.Invoke(current);
             }
         }
 

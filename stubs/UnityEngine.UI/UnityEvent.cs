@@ -21,11 +21,6 @@ namespace UnityEngine.Events
             (persistent ? persistentCalls : runtimeCalls).Add(call);
         }
 
-        protected void RemoveCall(Delegate call)
-        {
-            runtimeCalls.Remove(call);
-        }
-
         protected Delegate[] GetCalls()
         {
             Delegate[] calls = new Delegate[persistentCalls.Count + runtimeCalls.Count];
@@ -47,11 +42,6 @@ namespace UnityEngine.Events
             AddCall(call, false);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            RemoveCall(call);
-        }
-
         // Stand-in's own: what a scene wires in the Inspector (survives RemoveAllListeners).
         public void AddPersistentListener(UnityAction call)
         {
@@ -69,16 +59,6 @@ namespace UnityEngine.Events
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call)
-        {
-            AddCall(call, false);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveCall(call);
-        }
-
         // Stand-in's own: what a scene wires in the Inspector (survives RemoveAllListeners).
         public void AddPersistentListener(UnityAction<T0> call)
         {

@@ -347,6 +347,31 @@ public class PopupTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // The middle button drags the map across the screen: the storage goes off screen to the left and back.
+    [Fact]
+    public void ASelectedBuildingsPopupHidesWhileItsBuildingIsOffScreen()
+    {
+        using var host = TestHost.InLevel();
+        var storage = host.Build<StorageMapObject>("Alpha4", TestHost.Nearest(City.HexTileRef, TileType.Grass, BuildType.Storage));
+        host.Run("lclick " + TestHost.At(storage), "wait 1");
+        var popup = PopupController.Instance.StorageMapObjectPopupScript.CanvasGroup;
+        Assert.Equal(1f, popup.alpha);
+        void Drag(float fromX, float toX)
+        {
+            Input.mousePosition = new Vector3(fromX, 540f, 0f);
+            Input.SetMouseButton(2, true);
+            host.Run("wait 0.05");
+            Input.mousePosition = new Vector3(toX, 540f, 0f);
+            host.Run("wait 0.05");
+            Input.SetMouseButton(2, false);
+            host.Run("wait 0.05");
+        }
+        Drag(1900f, 20f);
+        Assert.Equal(0f, popup.alpha);
+        Drag(20f, 1900f);
+        Assert.Equal(1f, popup.alpha);
+    }
+
     [Fact]
     public void APortsShipArrivesImportsAndExportsForKnowledgeThenLeavesAndComesBack()
     {

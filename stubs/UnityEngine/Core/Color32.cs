@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Color32 (Unity engine): an RGBA byte colour.
-using System;
-
 namespace UnityEngine
 {
     public struct Color32
@@ -27,7 +25,5 @@ namespace UnityEngine
                 (byte)(a.b + (b.b - a.b) * t),
                 (byte)(a.a + (b.a - a.a) * t));
         }
-
-        public override string ToString() => string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a);
     }
 }

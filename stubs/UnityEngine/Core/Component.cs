@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Component (Unity engine): something attached to a GameObject.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -27,8 +25,6 @@ namespace UnityEngine
 
         public bool CompareTag(string tag) => gameObjectRef.tag == tag;
 
-        public Component GetComponent(Type type) => gameObjectRef.GetComponent(type);
-
         public T GetComponent<T>() => gameObjectRef.GetComponent<T>();
 
         public T GetComponentInChildren<T>() => gameObjectRef.GetComponentInChildren<T>(false);
@@ -40,7 +36,5 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObjectRef.GetComponentsInChildren<T>(includeInactive);
 
         public T GetComponentInParent<T>() => gameObjectRef.GetComponentInParent<T>(false);
-
-        public T GetComponentInParent<T>(bool includeInactive) => gameObjectRef.GetComponentInParent<T>(includeInactive);
     }
 }

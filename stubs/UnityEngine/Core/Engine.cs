@@ -63,17 +63,6 @@ namespace UnityEngine
             return new GameObject(name, (SceneData)null);
         }
 
-        /// <summary>A prefab with the given components (see CreatePrefab).</summary>
-        public static GameObject CreatePrefab(string name, params Type[] components)
-        {
-            GameObject prefab = CreatePrefab(name);
-            foreach (Type type in components)
-            {
-                prefab.AddComponent(type);
-            }
-            return prefab;
-        }
-
         /// <summary>Forgets all objects, scenes, scene registrations, pending work, input and time.</summary>
         public static void Reset()
         {
@@ -106,6 +95,7 @@ namespace UnityEngine
             Exceptions.Clear();
             Time.ResetTime();
             Input.ResetInput();
+            Cursor.Reset();
             Resources.ClearCache();
         }
 
@@ -227,7 +217,7 @@ namespace UnityEngine
         {
             if (!Object.IsAlive(go))
             {
-                throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+                throw new MissingReferenceException("AddComponent on the destroyed GameObject '" + go.name + "'.");
             }
             if (typeof(Transform).IsAssignableFrom(type))
             {
@@ -242,9 +232,9 @@ namespace UnityEngine
             {
                 foreach (RequireComponent require in (RequireComponent[])type.GetCustomAttributes(typeof(RequireComponent), true))
                 {
-                    if (require.m_Type0 != null && go.GetComponent(require.m_Type0) == null)
+                    if (require.Required != null && go.GetComponent(require.Required) == null)
                     {
-                        AddComponent(go, require.m_Type0, true);
+                        AddComponent(go, require.Required, true);
                     }
                 }
             }
@@ -506,7 +496,7 @@ namespace UnityEngine
             }
             else if (obj is Transform)
             {
-                Debug.LogError("Destroying the transform component is not allowed.");
+                Debug.LogError("A Transform goes only with its GameObject: destroy '" + obj.name + "' instead.");
             }
             else if (obj is Component component)
             {
@@ -591,7 +581,7 @@ namespace UnityEngine
         {
             if (ReferenceEquals(original, null))
             {
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentException("Instantiate needs an original; it was null.");
             }
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null)
@@ -693,7 +683,7 @@ namespace UnityEngine
             }
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("StartCoroutine on '" + owner.name + "', an inactive object: nothing runs.");
                 return null;
             }
             Coroutine c = new Coroutine { owner = owner, routine = routine };
@@ -707,17 +697,6 @@ namespace UnityEngine
             if (c != null)
             {
                 c.done = true;
-            }
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines)
-            {
-                if (c.owner == owner && c.routine == routine)
-                {
-                    c.done = true;
-                }
             }
         }
 
@@ -912,7 +891,7 @@ namespace UnityEngine
         {
             if (!SceneBuilders.TryGetValue(name, out Action build))
             {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+                Debug.LogError("No scene named '" + name + "' is registered: nothing loaded.");
                 return;
             }
             if (mode == LoadSceneMode.Single)

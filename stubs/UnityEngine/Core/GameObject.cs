@@ -12,10 +12,6 @@ namespace UnityEngine
         internal Transform transformComponent;
         private bool activeSelfValue = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -64,8 +60,6 @@ namespace UnityEngine
                 return parent == null || parent.gameObject.activeInHierarchy;
             }
         }
-
-        public Scene scene => new Scene(SceneOfRoot());
 
         // The scene of the tree's root object; null for a prefab.
         internal SceneData SceneOfRoot()

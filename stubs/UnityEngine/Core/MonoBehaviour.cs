@@ -24,15 +24,5 @@ namespace UnityEngine
         {
             Engine.StopCoroutine(routine);
         }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Engine.StopCoroutine(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopAllCoroutines(this);
-        }
     }
 }

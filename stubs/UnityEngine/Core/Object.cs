@@ -83,7 +83,7 @@ namespace UnityEngine
             }
             if (go.transform.parent != null)
             {
-                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+                Debug.LogWarning("DontDestroyOnLoad('" + go.name + "') is skipped: the object has a parent, and only whole trees are kept.");
                 return;
             }
             if (go.sceneData != null)

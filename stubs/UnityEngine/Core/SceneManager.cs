@@ -27,8 +27,6 @@ namespace UnityEngine.SceneManagement
             this.data = data;
         }
 
-        public string name => data?.name;
-
         public bool isLoaded => data != null && data.loaded;
     }
 

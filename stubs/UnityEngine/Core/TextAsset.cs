@@ -7,11 +7,6 @@ namespace UnityEngine
     {
         private readonly byte[] data;
 
-        public TextAsset(string text)
-        {
-            data = Encoding.UTF8.GetBytes(text ?? "");
-        }
-
         internal TextAsset(byte[] data)
         {
             this.data = data;
@@ -25,9 +20,5 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(data, skip, data.Length - skip);
             }
         }
-
-        public byte[] bytes => data;
-
-        public override string ToString() => text;
     }
 }

@@ -22,12 +22,6 @@ namespace UnityEngine
             set => localPositionValue = value;
         }
 
-        public Quaternion localRotation
-        {
-            get => localRotationValue;
-            set => localRotationValue = value;
-        }
-
         public Vector3 localScale
         {
             get => localScaleValue;
@@ -76,11 +70,6 @@ namespace UnityEngine
         {
             get => parentTransform;
             set => SetParent(value, true);
-        }
-
-        public void SetParent(Transform p)
-        {
-            SetParent(p, true);
         }
 
         public void SetParent(Transform p, bool worldPositionStays)

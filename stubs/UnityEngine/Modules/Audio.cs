@@ -114,7 +114,5 @@ namespace UnityEngine.Audio
             values[name] = value;
             return true;
         }
-
-        public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
     }
 }

@@ -44,7 +44,6 @@ namespace UnityEngine.AI
         public float speed = 3.5f;
         public float stoppingDistance;
         public Vector3 velocity;
-        public bool isStopped;
         public NavMeshPath path = new NavMeshPath();
 
         public Vector3 destination
@@ -80,7 +79,7 @@ namespace UnityEngine.AI
 
         private void Update()
         {
-            if (!hasPathValue || isStopped)
+            if (!hasPathValue)
             {
                 velocity = Vector3.zero;
                 return;

@@ -115,8 +115,6 @@ namespace UnityEngine
 
         public Collider collider => colliderValue;
 
-        public Transform transform => colliderValue != null ? colliderValue.transform : null;
-
         public Vector3 point { get; }
 
         public float distance { get; }

@@ -13,8 +13,20 @@ namespace UnityEngine
         private bool ownMaterials;
         private MaterialPropertyBlock propertyBlock;
 
-        // Rendered whenever enabled and active (the stand-in camera sees everything).
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
+        // Seen when enabled, active and its position lies below the main camera and within the screen.
+        public bool isVisible
+        {
+            get
+            {
+                Camera camera = Camera.main;
+                if (!enabled || !gameObject.activeInHierarchy || camera == null)
+                {
+                    return false;
+                }
+                Vector3 point = camera.WorldToScreenPoint(transform.position);
+                return point.z > 0f && point.x >= 0f && point.x <= Screen.width && point.y >= 0f && point.y <= Screen.height;
+            }
+        }
 
         public Material[] sharedMaterials
         {
@@ -24,12 +36,6 @@ namespace UnityEngine
                 materialArray = (Material[])value.Clone();
                 ownMaterials = false;
             }
-        }
-
-        public Material sharedMaterial
-        {
-            get => materialArray.Length > 0 ? materialArray[0] : null;
-            set => sharedMaterials = new[] { value };
         }
 
         public Material[] materials
@@ -106,8 +112,6 @@ namespace UnityEngine
         {
             positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class Material : Object
@@ -135,21 +139,15 @@ namespace UnityEngine
             colors[name] = value;
         }
 
-        public Color GetColor(string name) => colors.TryGetValue(name, out Color value) ? value : default;
-
         public void SetFloat(string name, float value)
         {
             floats[name] = value;
         }
 
-        public float GetFloat(string name) => floats.TryGetValue(name, out float value) ? value : 0f;
-
         public void SetInt(string name, int value)
         {
             floats[name] = value;
         }
-
-        public int GetInt(string name) => (int)GetFloat(name);
 
         internal override Object CloneObject() => new Material(this);
     }
@@ -162,8 +160,6 @@ namespace UnityEngine
         {
             floats[name] = value;
         }
-
-        public int GetInt(string name) => floats.TryGetValue(name, out float value) ? (int)value : 0;
 
         internal void CopyFrom(MaterialPropertyBlock other)
         {

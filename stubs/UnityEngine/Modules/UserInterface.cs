@@ -27,18 +27,9 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        private static int level;
-
-        public static int GetQualityLevel() => level;
-
+        // Nothing is drawn, so the level changes nothing.
         public static void SetQualityLevel(int index)
         {
-            level = index;
-        }
-
-        internal static void Reset()
-        {
-            level = 0;
         }
     }
 
