@@ -347,7 +347,7 @@ public class PopupTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    // The middle button drags the map across the screen: the storage goes off screen to the left and back.
+    // The middle button drags the map across the screen: the storage goes off screen and comes back.
     [Fact]
     public void ASelectedBuildingsPopupHidesWhileItsBuildingIsOffScreen()
     {
@@ -356,19 +356,9 @@ public class PopupTests
         host.Run("lclick " + TestHost.At(storage), "wait 1");
         var popup = PopupController.Instance.StorageMapObjectPopupScript.CanvasGroup;
         Assert.Equal(1f, popup.alpha);
-        void Drag(float fromX, float toX)
-        {
-            Input.mousePosition = new Vector3(fromX, 540f, 0f);
-            Input.SetMouseButton(2, true);
-            host.Run("wait 0.05");
-            Input.mousePosition = new Vector3(toX, 540f, 0f);
-            host.Run("wait 0.05");
-            Input.SetMouseButton(2, false);
-            host.Run("wait 0.05");
-        }
-        Drag(1900f, 20f);
+        host.Run("mdrag 0 4 11 3", "wait 0.05");
         Assert.Equal(0f, popup.alpha);
-        Drag(20f, 1900f);
+        host.Run("mdrag 11 3 0 4", "wait 0.05");
         Assert.Equal(1f, popup.alpha);
     }
 
