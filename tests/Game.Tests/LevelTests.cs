@@ -1,5 +1,6 @@
 using System.Linq;
 using Doozy.Engine.UI;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -31,7 +32,7 @@ public class LevelTests
         Assert.Contains("Season_Spring: Spring (active)", screen);
         Assert.Equal(13, screen.Split('\n').Count(l => l.StartsWith("NotAccessibleLabel")));
 
-        Assert.Contains("LevelGoalText: Reach 300 people", host.Run("click GoalButton", "show"));
+        Assert.Contains("LevelGoalText: Reach 250 people", host.Run("click GoalButton", "show"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -91,5 +92,31 @@ public class LevelTests
         Assert.All(levels, l => Assert.True(l.Unlocked));
         host.Run("key LeftShift+R");
         Assert.Equal(new[] { "Europe_Switzerland" }, levels.Where(l => l.Unlocked).Select(l => l.Name));
+    }
+
+    // A people goal within the start and appearing cities at the most people of the highest city level the upgrades
+    // allow; knowledge grows as long as a trade or industry building can be built.
+    [Fact]
+    public void EveryLevelsGoalIsWithinWhatItsConfigurationAllows()
+    {
+        using var host = new TestHost();
+        foreach (var name in GlobalDataController.Instance.Worlds.SelectMany(w => w.Levels.Select(l => w.Key + "/" + l.Name)))
+        {
+            var config = JsonConvert.DeserializeObject<CampaignData>((Resources.Load(name) as TextAsset).text, LoadingController.GetJsonSerializerSettings()).LevelConfiguration;
+            var goal = (CampaignGoal)config.CampaignGoal;
+            if (goal.GoalType == CampaignGoalType.KnowledgePoints)
+            {
+                Assert.True(config.ActionButtons.Any(b => b.Available && (b.BuildType == BuildType.Trade || b.BuildType == BuildType.Industry)), name);
+                continue;
+            }
+
+            bool Allowed(ResourceLevel level) => config.CityUpgrades.Any(u => u.ResourceLevel == level && u.UpgradeAvailable);
+            var peoplePerCity = !Allowed(ResourceLevel.Level2) ? GameplayConfig.CityMaxPeople_Level1
+                : !Allowed(ResourceLevel.Level3) ? new[] { GameplayConfig.CityMaxPeople_Level2_Workers, GameplayConfig.CityMaxPeople_Level2_Science }.Max()
+                : new[] { GameplayConfig.CityMaxPeople_Level3_WorkerCity_Trade, GameplayConfig.CityMaxPeople_Level3_WorkerCity_Industry,
+                    GameplayConfig.CityMaxPeople_Level3_ScienceCity_Storage, GameplayConfig.CityMaxPeople_Level3_ScienceCity_Commerce }.Max();
+            var cities = config.StartCityPlacements.Count + config.Events.OfType<CityAppearanceLevelEvent>().Count();
+            Assert.True(goal.Amount <= cities * peoplePerCity, $"{name}: {goal.Amount} > {cities} x {peoplePerCity}");
+        }
     }
 }

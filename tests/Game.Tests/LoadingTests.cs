@@ -87,7 +87,7 @@ public class LoadingTests
         using var host = new TestHost();
         host.StartLevel();
         var screen = host.Run("show");
-        Assert.Contains("LevelGoalLabel: Reach 300 people", screen);
+        Assert.Contains("LevelGoalLabel: Reach 250 people", screen);
         Assert.Contains("PeopleLabel: 0", screen);
         Assert.Contains("KnowledgeLabel: 0", screen);
         Assert.Matches("LevelTimeLabel: 00:0[0-9]", screen);
