@@ -127,14 +127,23 @@ public partial class GameHost
 
     public void Show()
     {
-        foreach (var text in UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)))
+        foreach (var text in UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text) && !Transparent(t)))
             Console.WriteLine($"{text.gameObject.name}: {text.text}");
-        foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.isActiveAndEnabled && i.sprite != null))
+        foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.isActiveAndEnabled && i.sprite != null && !Transparent(i)))
             Console.WriteLine($"{image.gameObject.name}: [{image.sprite.name}]");
-        foreach (var slider in UnityEngine.Object.FindObjectsOfType<Slider>().Where(s => s.gameObject.activeInHierarchy))
+        foreach (var slider in UnityEngine.Object.FindObjectsOfType<Slider>().Where(s => s.gameObject.activeInHierarchy && !Transparent(s)))
             Console.WriteLine($"{slider.gameObject.name}: {slider.value:0.00}");
-        foreach (var dropdown in UnityEngine.Object.FindObjectsOfType<Dropdown>().Where(d => d.gameObject.activeInHierarchy))
+        foreach (var dropdown in UnityEngine.Object.FindObjectsOfType<Dropdown>().Where(d => d.gameObject.activeInHierarchy && !Transparent(d)))
             Console.WriteLine($"{dropdown.gameObject.name}: " + string.Join(" | ", dropdown.options.Select((o, i) => i == dropdown.value ? $"[{o.text}]" : o.text)));
+    }
+
+    // Under a canvas group faded out to nothing (e.g. a popup whose building is off screen): the player sees none of it.
+    private static bool Transparent(Component component)
+    {
+        for (var t = component.transform; t != null; t = t.parent)
+            if (t.GetComponent<CanvasGroup>() is { alpha: 0f })
+                return true;
+        return false;
     }
 
     // Scene building: what an inspector would hold.

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Object (Unity engine): base of engine objects: name, destroyed-equals-null, Destroy, Instantiate, Find.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -102,13 +103,10 @@ namespace UnityEngine
             return (T)Engine.Instantiate(original, parent, false, position, rotation);
         }
 
+        // The newest one: a loaded scene's own object before one kept from an earlier scene (the boot scene's fade canvas).
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (Object o in Engine.FindObjects(typeof(T), false, false))
-            {
-                return (T)o;
-            }
-            return null;
+            return (T)Engine.FindObjects(typeof(T), false, false).LastOrDefault();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
