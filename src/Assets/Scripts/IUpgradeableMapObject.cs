@@ -1,7 +1,3 @@
 public interface IUpgradeableMapObject
 {
-    bool Upgradeable { get; set; }
-
-    void UpdateUpgradeable();
-    void UpdateUpgradeValues();
 }

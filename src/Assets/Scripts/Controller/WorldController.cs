@@ -74,12 +74,24 @@ public class WorldController : MonoBehaviour
     [ReadOnly]
     public NewBuildingItemsMode NewBuildingItemsMode = NewBuildingItemsMode.None;
 
+    private int lastId;
+    // Time: what passes is Time.deltaTime times the game speed, so nothing passes at pause.
+    private MonthlySummaryEvent monthlySummaryEvent;
+    private List<MonthlyBuildingType> offeredConnections = new List<MonthlyBuildingType>();
+    private List<MonthlyBuildingType> offeredBuildings = new List<MonthlyBuildingType>();
+    private readonly List<(CityAppearanceLevelEvent, int)> placedCityAppearances = new List<(CityAppearanceLevelEvent, int)>();
+    private List<ILevelRequestedResource> requestableResources = new List<ILevelRequestedResource>();
+    private float monthProgress;
+    private float seasonProgress;
+    private int seasonsPassed;
+    private bool raining;
+    private bool snowing;
+    private bool levelEnded;
+
     private void Awake()
     {
         Instance = this;
     }
-
-    private int lastId;
 
     private void Start()
     {
@@ -268,13 +280,13 @@ public class WorldController : MonoBehaviour
         switch (countryCity)
         {
             case CountryCity.Rome:
-                return new SpecialCityData { CountryCity = countryCity, LandmarkType = LandmarkType.Colosseum, CityName = "Rome" };
+                return new SpecialCityData { LandmarkType = LandmarkType.Colosseum };
             case CountryCity.Berlin:
-                return new SpecialCityData { CountryCity = countryCity, LandmarkType = LandmarkType.BrandenburgGate, CityName = "Berlin" };
+                return new SpecialCityData { LandmarkType = LandmarkType.BrandenburgGate };
             case CountryCity.Paris:
-                return new SpecialCityData { CountryCity = countryCity, LandmarkType = LandmarkType.EiffelTower, CityName = "Paris" };
+                return new SpecialCityData { LandmarkType = LandmarkType.EiffelTower };
             case CountryCity.Madrid:
-                return new SpecialCityData { CountryCity = countryCity, LandmarkType = LandmarkType.AqueductOfSegovia, CityName = "Madrid" };
+                return new SpecialCityData { LandmarkType = LandmarkType.AqueductOfSegovia };
             default:
                 return null;
         }
@@ -285,7 +297,6 @@ public class WorldController : MonoBehaviour
     {
         var landmark = Instantiate(LandmarkPrefab, hexTile.transform.position, Quaternion.identity, hexTile.transform).GetComponent<LandmarkMapObject>();
         landmark.LandmarkType = specialCity.LandmarkType;
-        landmark.Name = specialCity.CityName;
         landmark.PlaceBuilding(hexTile, true);
         landmark.InitConnectedImage(true);
     }
@@ -564,19 +575,6 @@ public class WorldController : MonoBehaviour
         UIController.Instance.NewBuildingItemsContainer.SetActive(true);
         UIController.Instance.NewBuildingItemsContainer.GetComponent<CanvasGroup>().alpha = 1;
     }
-
-    // Time: what passes is Time.deltaTime times the game speed, so nothing passes at pause.
-    private MonthlySummaryEvent monthlySummaryEvent;
-    private List<MonthlyBuildingType> offeredConnections = new List<MonthlyBuildingType>();
-    private List<MonthlyBuildingType> offeredBuildings = new List<MonthlyBuildingType>();
-    private readonly List<(CityAppearanceLevelEvent, int)> placedCityAppearances = new List<(CityAppearanceLevelEvent, int)>();
-    private List<ILevelRequestedResource> requestableResources = new List<ILevelRequestedResource>();
-    private float monthProgress;
-    private float seasonProgress;
-    private int seasonsPassed;
-    private bool raining;
-    private bool snowing;
-    private bool levelEnded;
 
     // The level's years count whole rounds of four seasons from its start season.
     private int Year => 1 + seasonsPassed / 4;

@@ -3,7 +3,5 @@ using System;
 [Serializable]
 public class SpecialCityData
 {
-    public CountryCity CountryCity;
     public LandmarkType LandmarkType;
-    public string CityName;
 }
