@@ -11,9 +11,9 @@ public partial class GameHost
     // The UI object the pointer is over (enter/leave); the map commands move the pointer off it.
     private GameObject pointerOver;
 
-    private static HexTile FindTile(string q, string r)
+    public static HexTile FindTile(int q, int r)
     {
-        var tile = WorldController.Instance?.HexTiles.FirstOrDefault(t => t.MapData.Q == int.Parse(q) && t.MapData.R == int.Parse(r));
+        var tile = WorldController.Instance?.HexTiles.FirstOrDefault(t => t.MapData.Q == q && t.MapData.R == r);
         if (tile == null) Console.WriteLine($"No tile at {q}/{r}");
         return tile;
     }
@@ -25,7 +25,7 @@ public partial class GameHost
 
     private bool Hover(string q, string r)
     {
-        var tile = FindTile(q, r);
+        var tile = FindTile(int.Parse(q), int.Parse(r));
         if (tile == null) return false;
         PointerTo(null);
         MouseTo(tile.transform.position);
@@ -45,9 +45,9 @@ public partial class GameHost
     // Left button down on the first tile, held while the mouse moves (one world unit a frame) to the second, released there.
     private void Drag(string q1, string r1, string q2, string r2)
     {
-        var end = FindTile(q2, r2);
+        var end = FindTile(int.Parse(q2), int.Parse(r2));
         if (end == null || !Hover(q1, r1)) return;
-        var start = FindTile(q1, r1).transform.position;
+        var start = FindTile(int.Parse(q1), int.Parse(r1)).transform.position;
         Input.SetMouseButton(0, true);
         Run(1);
         var steps = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(start, end.transform.position)));

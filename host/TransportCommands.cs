@@ -16,7 +16,7 @@ public partial class GameHost
             Console.WriteLine($"No active resource slot named {slotName}");
             return;
         }
-        var end = FindTile(q, r);
+        var end = FindTile(int.Parse(q), int.Parse(r));
         if (end == null) return;
 
         for (var i = 0; i < int.Parse(count); i++)

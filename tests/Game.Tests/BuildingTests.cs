@@ -32,7 +32,7 @@ public class BuildingTests
         host.Run("click TradeButton");
         Assert.Equal(BuildType.Trade, Ui.SelectedBuildType);
         Assert.False(WorldController.Instance.DeleteMode);
-        Assert.True(TestHost.Tile(0, 0).ResourceSprite.gameObject.activeSelf);
+        Assert.True(GameHost.FindTile(0, 0).ResourceSprite.gameObject.activeSelf);
 
         var screen = host.Run("enter StorageButton", "wait 0.5", "show");
         Assert.Contains("BuildingLabel: Storage", screen);
@@ -44,7 +44,7 @@ public class BuildingTests
         host.Run("rclick " + TestHost.At(FreeGrass()));
         Assert.Equal(BuildType.None, Ui.SelectedBuildType);
         Assert.Null(Ui.SelectedBuildOption);
-        Assert.False(TestHost.Tile(0, 0).ResourceSprite.gameObject.activeSelf);
+        Assert.False(GameHost.FindTile(0, 0).ResourceSprite.gameObject.activeSelf);
 
         host.Run("click IndustryButton", "key Escape");
         Assert.Equal(BuildType.None, Ui.SelectedBuildType);
@@ -72,7 +72,7 @@ public class BuildingTests
 
         foreach (var (q, r, type, resource) in buildings)
         {
-            var building = Assert.IsAssignableFrom<TradeMapObject>(TestHost.Tile(q, r).MapObject);
+            var building = Assert.IsAssignableFrom<TradeMapObject>(GameHost.FindTile(q, r).MapObject);
             Assert.Equal(type, building.GetType());
             Assert.Equal(resource, building.ResourceType);
             Assert.Contains(building, WorldController.Instance.Buildings);
@@ -80,10 +80,10 @@ public class BuildingTests
         Assert.Equal(0, Ui.TradeButton.Counter);
         Assert.Equal(BuildType.None, Ui.SelectedBuildType);
         Assert.Contains(" 0 WT  W.", host.Run("map"));
-        Assert.NotNull(TestHost.Tile(0, 0).MapObject.GetComponentInChildren<PeopleWoodcutterScript>(true));
-        Assert.NotNull(TestHost.Tile(11, 3).MapObject.GetComponentInChildren<PeopleScript>(true));
+        Assert.NotNull(GameHost.FindTile(0, 0).MapObject.GetComponentInChildren<PeopleWoodcutterScript>(true));
+        Assert.NotNull(GameHost.FindTile(11, 3).MapObject.GetComponentInChildren<PeopleScript>(true));
 
-        var sheep = TestHost.Tile(0, 3).MapObject.GetComponentInChildren<WalkAnimationScript>();
+        var sheep = GameHost.FindTile(0, 3).MapObject.GetComponentInChildren<WalkAnimationScript>();
         var start = sheep.transform.position;
         host.Run("wait 3");
         Assert.NotEqual(start, sheep.transform.position);
@@ -96,7 +96,7 @@ public class BuildingTests
         using var host = TestHost.InLevel();
         var inside = FreeGrass();
         host.Run("key Alpha3", "lclick 0 0");
-        Assert.Null(TestHost.Tile(0, 0).MapObject);
+        Assert.Null(GameHost.FindTile(0, 0).MapObject);
         Assert.Equal(1, Ui.IndustryButton.Counter);
         host.Run("lclick " + TestHost.At(inside));
         Assert.IsType<IndustryMapObject>(inside.MapObject);
@@ -134,7 +134,7 @@ public class BuildingTests
         Assert.True(Ui.ValidBuild);
         host.Run("hover 0 0");
         Assert.False(grass.IsSelected);
-        Assert.False(TestHost.Tile(0, 0).ValidSelection);
+        Assert.False(GameHost.FindTile(0, 0).ValidSelection);
         Assert.False(Ui.ValidBuild);
 
         host.Run("lclick " + TestHost.At(grass), "wait 1");
@@ -156,7 +156,7 @@ public class BuildingTests
     {
         using var host = TestHost.InLevel();
         host.Run("key Alpha2", "lclick 0 0", "rclick 0 0");
-        var woodcutter = TestHost.Tile(0, 0).MapObject;
+        var woodcutter = GameHost.FindTile(0, 0).MapObject;
         Assert.Equal(2, Ui.TradeButton.Counter);
 
         host.Run("key Alpha0", "hover " + TestHost.At(FreeGrass()));
@@ -166,7 +166,7 @@ public class BuildingTests
         Assert.False(Ui.UIDeleteButtonContainer.RemoveConnectionsButton.gameObject.activeSelf);
 
         host.Run("click RemoveObjectButton");
-        Assert.Null(TestHost.Tile(0, 0).MapObject);
+        Assert.Null(GameHost.FindTile(0, 0).MapObject);
         Assert.True(woodcutter.Destroyed);
         host.Run("wait 6");
         Assert.True(woodcutter == null);
@@ -178,14 +178,11 @@ public class BuildingTests
     [Fact]
     public void TheLandmarkStandsOnTheCountryCityTileAndCannotBeRemoved()
     {
-        using var host = new TestHost();
-        GlobalDataController.Instance.Settings.TutorialActive = false;
-        host.Run("click StartButton", "wait 2", "key LeftShift+L", "click BackButton", "wait 2", "click StartButton", "wait 2",
-            "click UILevelButton(Clone) 7", "wait 1", "click PlayButton", "wait 8");
-        Assert.Equal("Europe_Italy", GlobalDataController.Instance.LevelToLoad);
+        using var host = TestHost.InLevel("Europe_Italy");
         var tile = WorldController.Instance.HexTiles.Single(t => t.CountryCity == CountryCity.Rome);
         var landmark = Assert.IsType<LandmarkMapObject>(tile.MapObject);
         Assert.Equal(LandmarkType.Colosseum, landmark.LandmarkType);
+        Assert.Contains(landmark, WorldController.Instance.Buildings);
         Assert.Contains(" 5   ..  ..  ..  c.  ..  ..  .L", host.Run("map"));
 
         Assert.Contains("LandmarkName: Colosseum", host.Run("lclick " + TestHost.At(tile), "show"));
@@ -203,9 +200,9 @@ public class BuildingTests
         Assert.True(inside.IsAvailable(BuildType.Industry) && inside.IsAvailable(BuildType.Storage));
         Assert.False(inside.IsAvailable(BuildType.Trade) || inside.IsAvailable(BuildType.Port) || inside.IsAvailable(BuildType.None));
         Assert.True(edge.IsAvailable(BuildType.Port));
-        Assert.True(TestHost.Tile(11, 3).IsAvailable(BuildType.Trade));
-        Assert.False(TestHost.Tile(11, 3).IsAvailable(BuildType.Storage));
-        Assert.True(TestHost.Tile(11, 3).IsAvailable(BuildType.Connection));
+        Assert.True(GameHost.FindTile(11, 3).IsAvailable(BuildType.Trade));
+        Assert.False(GameHost.FindTile(11, 3).IsAvailable(BuildType.Storage));
+        Assert.True(GameHost.FindTile(11, 3).IsAvailable(BuildType.Connection));
 
         Assert.Equal(BuildingType.FishTrade, Helper.GetBuildingType(BuildType.Trade, TileType.Fish));
         Assert.Equal(BuildingType.None, Helper.GetBuildingType(BuildType.Trade, TileType.Beach));
@@ -214,7 +211,7 @@ public class BuildingTests
 
         // a mountain is "available" for trade, but no trade building belongs there: the click builds nothing
         host.Run("key Alpha2", "lclick 4 0");
-        Assert.Null(TestHost.Tile(4, 0).MapObject);
+        Assert.Null(GameHost.FindTile(4, 0).MapObject);
         Assert.Equal(3, Ui.TradeButton.Counter);
         Assert.Empty(Engine.Exceptions);
     }

@@ -6,17 +6,6 @@ using Xunit;
 
 public class LoadingTests
 {
-    // From the start menu, all levels unlocked, `left` levels to the left of the last (Croatia), played.
-    private static TestHost StartLevel(int left)
-    {
-        var host = new TestHost();
-        host.Run("click StartButton", "wait 2", "key LeftShift+L", "click BackButton", "wait 2", "click StartButton", "wait 2");
-        for (var i = 0; i < left; i++)
-            host.Run("key LeftArrow", "wait 1");
-        host.Run("click PlayButton", "wait 8");
-        return host;
-    }
-
     [Fact]
     public void LoadingSceneShowsItsProgressRisingThenLoadsGameScene()
     {
@@ -48,27 +37,26 @@ public class LoadingTests
         var level = WorldController.Instance.CurrentCampaignLevel;
         Assert.Equal(level.Items.Count, WorldController.Instance.TilesContainer.transform.childCount);
         Assert.All(WorldController.Instance.HexTiles, t => Assert.Equal(t.MapData.GetPosition(), t.transform.position));
-        Assert.All(TestHost.Tile(5, 1).GetComponentsInChildren<MeshRenderer>(), r => Assert.False(r.enabled));
-        Assert.IsType<WaterfallHexTile>(TestHost.Tile(5, 0));
-        Assert.NotNull(TestHost.Tile(10, 1).GetComponentInChildren<BeachHexTileModel>());
-        var trees = TestHost.Tile(0, 0).LandscapeGameObject.GetComponentsInChildren<TreeScript>().Where(t => t.TreeType != TreeType.None).ToList();
+        Assert.All(GameHost.FindTile(5, 1).GetComponentsInChildren<MeshRenderer>(), r => Assert.False(r.enabled));
+        Assert.IsType<WaterfallHexTile>(GameHost.FindTile(5, 0));
+        Assert.NotNull(GameHost.FindTile(10, 1).GetComponentInChildren<BeachHexTileModel>());
+        var trees = GameHost.FindTile(0, 0).LandscapeGameObject.GetComponentsInChildren<TreeScript>().Where(t => t.TreeType != TreeType.None).ToList();
         Assert.NotEmpty(trees);
         Assert.All(trees, t => Assert.Single(new[] { t.Tree_Stump, t.Tree_Small, t.Tree_Medium, t.Tree_Large }, m => m.activeSelf));
-        Assert.NotNull(TestHost.Tile(8, 0).LandscapeGameObject.GetComponentInChildren<StoneLandscapeScript>());
+        Assert.NotNull(GameHost.FindTile(8, 0).LandscapeGameObject.GetComponentInChildren<StoneLandscapeScript>());
 
-        Assert.Equal(6, TestHost.Tile(4, 4).NeighborHexTiles.Count);
-        Assert.Equal(2, TestHost.Tile(0, 0).NeighborHexTiles.Count);
-        Assert.True(TestHost.Tile(4, 0).GetCoastTile(HexTileDirection.NW).activeSelf);
-        Assert.False(TestHost.Tile(4, 0).GetCoastTile(HexTileDirection.SE).activeSelf);
+        Assert.Equal(6, GameHost.FindTile(4, 4).NeighborHexTiles.Count);
+        Assert.Equal(2, GameHost.FindTile(0, 0).NeighborHexTiles.Count);
+        Assert.True(GameHost.FindTile(4, 0).GetCoastTile(HexTileDirection.NW).activeSelf);
+        Assert.False(GameHost.FindTile(4, 0).GetCoastTile(HexTileDirection.SE).activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
     public void StartCitiesStandAtTheirDistanceWithTheLevelsNames()
     {
-        using var host = StartLevel(0);
+        using var host = TestHost.InLevel("Europe_Croatia");
         var cities = WorldController.Instance.Buildings.OfType<CityMapObject>().ToList();
-        Assert.Equal("Europe_Croatia", GlobalDataController.Instance.LevelToLoad);
         Assert.Equal(2, cities.Count);
         var names = WorldController.Instance.CurrentCampaignLevel.LevelConfiguration.CityNames;
         Assert.All(cities, c => Assert.Contains(c.Name, names));
@@ -99,35 +87,7 @@ public class LoadingTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact]
-    public void AutumnStartsRainAndWinterStartsSnow()
-    {
-        using (var host = StartLevel(4))
-        {
-            Assert.Contains("season: Autumn, rain", host.Run("map"));
-            Assert.True(WorldController.Instance.RainParticleSystem.GetComponent<AudioSource>().isPlaying);
-            Assert.Same(SoundController.Instance.Environment_Rain, WorldController.Instance.RainParticleSystem.GetComponent<AudioSource>().clip);
-        }
-        using (var host = StartLevel(2))
-        {
-            Assert.Contains("season: Winter, snow", host.Run("map"));
-            Assert.False(WorldController.Instance.RainParticleSystem.isPlaying);
-            Assert.Equal((Color)GameColors.HexTile_Winter_DefaultColor, (Color)TestHost.Tile(4, 4).DefaultColor);
-        }
-    }
-
     // Rules the jobs rest on.
-
-    [Fact]
-    public void SpecialCityTilesGetTheirLandmark()
-    {
-        using var host = StartLevel(3);
-        var landmark = Assert.IsType<LandmarkMapObject>(TestHost.Tile(6, 5).MapObject);
-        Assert.Equal(LandmarkType.EiffelTower, landmark.LandmarkType);
-        Assert.Equal("Eiffel Tower", landmark.GetLandmarkName());
-        Assert.Contains(landmark, WorldController.Instance.Buildings);
-        Assert.Empty(Engine.Exceptions);
-    }
 
     [Fact]
     public void AppearingCitiesKeepTheirDistanceAndFindNoPlaceWhenTheMapIsFull()

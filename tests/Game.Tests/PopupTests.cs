@@ -10,9 +10,6 @@ public class PopupTests
 
     private static CityMapObject City => World.Buildings.OfType<CityMapObject>().First();
 
-    private static void Connect(TestHost host, MapObject origin, MapObject destination) =>
-        host.Run("key Alpha1", $"drag {TestHost.At(origin)} {TestHost.At(destination)}", "rclick " + TestHost.At(destination), "wait 1.5");
-
     private static int Count(StockMapObject stock, ResourceType resourceType) =>
         stock.ResourcesInStock.Resources.Where(r => r.ResourceType == resourceType).Sum(r => r.Items.Count);
 
@@ -63,6 +60,7 @@ public class PopupTests
     [Fact]
     public void ACityAtItsPeopleLimitOffersItsUpgradeCardsAndTheChosenCityTypeChangesTheCity()
     {
+        Steamworks.SteamUserStats.ResetAllStats(true);
         using var host = TestHost.InLevel();
         var city = City;
         Assert.Null(GameHost.Find("UICityUpgradeIcon(Clone)"));
@@ -106,6 +104,7 @@ public class PopupTests
     [Fact]
     public void TheNextCityLevelIsOfferedOnlyWhereTheLevelsCityUpgradesAllowIt()
     {
+        Steamworks.SteamUserStats.ResetAllStats(true);
         // Switzerland allows level 2 cities only: a worker city at its limit offers nothing more.
         using (var host = TestHost.InLevel())
         {
@@ -145,6 +144,7 @@ public class PopupTests
     {
         using var host = TestHost.InLevel();
         var industry = host.Build<IndustryMapObject>("Alpha3", TestHost.Nearest(City.HexTileRef, TileType.Grass, BuildType.Industry));
+        host.Connect(industry, City);
         ResourceType Makes(ResourceLevel level, params ResourceType[] inputs)
         {
             industry.ResourceLevel = level;
@@ -180,6 +180,8 @@ public class PopupTests
             Assert.Equal(result, Makes(ResourceLevel.Level2, first, second));
             Assert.Equal(result, Makes(ResourceLevel.Level2, second, first));
         }
+        // Connected to the city, the industry produces only what its resources make.
+        Assert.True(industry.ProductionState);
         Assert.Equal(ResourceType.None, Makes(ResourceLevel.Level2, ResourceType.Stone, ResourceType.Sugar));
         Assert.False(industry.ProductionState);
         Assert.Empty(Engine.Exceptions);
@@ -194,7 +196,7 @@ public class PopupTests
         Assert.Contains("LandmarkStateText: <color=#D2322D>You need a city of level 2 or higher", host.Run("lclick " + TestHost.At(landmark), "show"));
         UpgradeCity(host, city, 1);
         Assert.Contains("LandmarkStateText: <color=#E6B41E>Connect the landmark", host.Run("lclick " + TestHost.At(landmark), "show"));
-        Connect(host, landmark, city);
+        host.Connect(landmark, city);
         Assert.Contains("LandmarkStateText: <color=#2EA043>The landmark is connected. Well done!", host.Run("lclick " + TestHost.At(landmark), "show"));
 
         // The trade popup: production time, amount and the seasons the resource grows in.
@@ -206,7 +208,7 @@ public class PopupTests
 
         // In connection view the popup over the city lists the level's resources: wood comes straight from the
         // connected woodcutter, the others reach it from nowhere.
-        Connect(host, trade, city);
+        host.Connect(trade, city);
         host.Run("key V", "hover " + TestHost.At(city));
         Assert.True(city.ConnectedResourceTypesPopup.gameObject.activeSelf);
         var resources = city.ConnectedResourceTypesPopup.GetComponentsInChildren<ResourceWithIndicatorScript>().Select(r => r.ConnectedResourceType).ToList();
@@ -236,7 +238,7 @@ public class PopupTests
         // Connected (in pause): from the start at x4 the inputs are taken and the planks are made in their production
         // time at the industry's speed (its own plus the season's).
         host.Run("key P");
-        Connect(host, industry, city);
+        host.Connect(industry, city);
         var seconds = GameplayConfig.Resource_Planks_Frequence / (industry.ProductionSpeed + World.SeasonProductionSpeed) / 4f;
         host.Run("key F3", $"wait {seconds - 0.2f}");
         Assert.Empty(industry.CraftingResources.Resources);
@@ -255,7 +257,7 @@ public class PopupTests
         using var host = TestHost.InLevel();
         var city = City;
         var industry = host.Build<IndustryMapObject>("Alpha3", TestHost.Nearest(city.HexTileRef, TileType.Grass, BuildType.Industry, city.HexTileRef.NeighborHexTiles.ToArray()));
-        Connect(host, industry, city);
+        host.Connect(industry, city);
         industry.ProducedResources = GameplayConfig.IndustryMaxProducedResources_Level1 - 1;
         Assert.False(industry.Upgradeable);
         industry.ProducedResources++;
@@ -285,8 +287,8 @@ public class PopupTests
         var city = City;
         var industry = host.Build<IndustryMapObject>("Alpha3", TestHost.Nearest(city.HexTileRef, TileType.Grass, BuildType.Industry, city.HexTileRef.NeighborHexTiles.ToArray()));
         var trade = host.Build<TradeMapObject>("Alpha2", TestHost.Nearest(industry.HexTileRef, TileType.Potatos));
-        Connect(host, trade, industry);
-        Connect(host, industry, city);
+        host.Connect(trade, industry);
+        host.Connect(industry, city);
         host.RunUntil(() => industry.ResourcesInStock.HasResource(ResourceType.Potatos), 30f);
         host.Run("key P");
 
@@ -328,9 +330,9 @@ public class PopupTests
         var potatos = host.Build<TradeMapObject>("Alpha2", TestHost.Nearest(storage.HexTileRef, TileType.Potatos));
         var stone = host.Build<TradeMapObject>("Alpha2", TestHost.Nearest(storage.HexTileRef, TileType.Stone));
         var industry = host.Build<IndustryMapObject>("Alpha3", TestHost.Nearest(storage.HexTileRef, TileType.Grass, BuildType.Industry, storage.HexTileRef.NeighborHexTiles.ToArray()));
-        Connect(host, potatos, storage);
-        Connect(host, stone, storage);
-        Connect(host, storage, industry);
+        host.Connect(potatos, storage);
+        host.Connect(stone, storage);
+        host.Connect(storage, industry);
         host.RunUntil(() => Count(storage, ResourceType.Potatos) >= 2 && Count(storage, ResourceType.Stone) >= 1, 60f);
         host.Run("key P");
         var potatoCount = Count(storage, ResourceType.Potatos);
@@ -350,6 +352,7 @@ public class PopupTests
     [Fact]
     public void APortsShipArrivesImportsAndExportsForKnowledgeThenLeavesAndComesBack()
     {
+        Steamworks.SteamUserStats.ResetAllStats(true);
         using var host = TestHost.InLevel("Europe_Portugal");
         var city = City;
         var port = host.Build<PortMapObject>("Alpha5", TestHost.Nearest(city.HexTileRef, TileType.Grass, BuildType.Port));

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,29 +8,19 @@ public class StartTests
     [Fact]
     public void BootSavesEncryptedDataAndReadsItBack()
     {
-        var dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        var settingsFile = Path.Combine(dataPath, "Resources", "Settings.dat");
-        try
-        {
-            using (new TestHost(dataPath))
-            {
-                Assert.DoesNotContain("Europe_Alpha", File.ReadAllText(Path.Combine(dataPath, "Resources", "Worlds.dat")));
-                Assert.DoesNotContain("TutorialActive", File.ReadAllText(settingsFile));
-                GlobalDataController.Instance.Settings.Master = 0.25f;
-                GlobalDataController.Instance.SaveSettings();
-            }
-            using (new TestHost(dataPath))
-                Assert.Equal(0.25f, GlobalDataController.Instance.Settings.Master);
+        using var first = new TestHost();
+        var settingsFile = Path.Combine(first.DataPath, "Resources", "Settings.dat");
+        Assert.DoesNotContain("Europe_Alpha", File.ReadAllText(Path.Combine(first.DataPath, "Resources", "Worlds.dat")));
+        Assert.DoesNotContain("TutorialActive", File.ReadAllText(settingsFile));
+        GlobalDataController.Instance.Settings.Master = 0.25f;
+        GlobalDataController.Instance.SaveSettings();
+        using (new TestHost(first.DataPath))
+            Assert.Equal(0.25f, GlobalDataController.Instance.Settings.Master);
 
-            File.WriteAllText(settingsFile, "damaged");
-            using (new TestHost(dataPath))
-                Assert.Equal(new GameSettingScript().Master, GlobalDataController.Instance.Settings.Master);
-            Assert.NotEqual("damaged", File.ReadAllText(settingsFile));
-        }
-        finally
-        {
-            Directory.Delete(dataPath, true);
-        }
+        File.WriteAllText(settingsFile, "damaged");
+        using (new TestHost(first.DataPath))
+            Assert.Equal(new GameSettingScript().Master, GlobalDataController.Instance.Settings.Master);
+        Assert.NotEqual("damaged", File.ReadAllText(settingsFile));
     }
 
     [Fact]

@@ -37,17 +37,15 @@ public sealed class TestHost : IDisposable
 
     // A fresh host in the level: the player's tutorial setting as asked; the level is unlocked so that the level
     // list selects it (the last unlocked one), then played.
-    public static TestHost InLevel(string levelName = "Europe_Switzerland", bool tutorials = false, string dataPath = null)
+    public static TestHost InLevel(string levelName = "Europe_Switzerland", bool tutorials = false)
     {
-        var host = new TestHost(dataPath);
+        var host = new TestHost();
         GlobalDataController.Instance.Settings.TutorialActive = tutorials;
         GlobalDataController.Instance.Worlds.First().Levels.First(l => l.Name == levelName).Unlocked = true;
         host.StartLevel();
         Assert.Equal(levelName, GlobalDataController.Instance.LevelToLoad);
         return host;
     }
-
-    public static HexTile Tile(int q, int r) => WorldController.Instance.HexTiles.Single(t => t.MapData.Q == q && t.MapData.R == r);
 
     // A tile's or a building's map coordinates, as the host's mouse commands take them.
     public static string At(HexTile tile) => $"{tile.MapData.Q} {tile.MapData.R}";
@@ -68,6 +66,10 @@ public sealed class TestHost : IDisposable
         Run("key " + key, "lclick " + At(tile), "rclick " + At(tile));
         return Assert.IsAssignableFrom<T>(tile.MapObject);
     }
+
+    // A road dragged in connection mode from one building to the other, the mode left and the connection made.
+    public string Connect(MapObject origin, MapObject destination) =>
+        Run("key Alpha1", $"drag {At(origin)} {At(destination)}", "rclick " + At(destination), "wait 1.5");
 
     // Runs the game at x4 (a quarter second at a time) until done, at most maxSeconds of play; at a month end the
     // first building item offered is taken.

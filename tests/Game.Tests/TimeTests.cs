@@ -8,30 +8,6 @@ using Xunit;
 // Issue 5: speed, clock and months, seasons, city requests, the month-end choice and the end of a level.
 public class TimeTests
 {
-    // Runs the game at x4 until the level clock reaches the given time or the game stops (level end), taking the
-    // first item offered at each month end.
-    private static void RunUntil(TestHost host, float levelTime)
-    {
-        var world = WorldController.Instance;
-        while (world.CurrentLevelTime < levelTime)
-        {
-            for (var i = 0; world.IsInMonthTransition && world.GameSpeed == GameSpeed.Pause; i++)
-            {
-                Assert.True(i < 3, "the month-end choice did not end");
-                host.Run("click NewBuildingItem1", "wait 1");
-            }
-            if (world.GameSpeed == GameSpeed.Pause)
-            {
-                return;
-            }
-            if (world.GameSpeed != GameSpeed.Speedx4)
-            {
-                host.Run("key F3");
-            }
-            host.Run("wait 0.25");
-        }
-    }
-
     private static CityMapObject FirstCity() => WorldController.Instance.Buildings.OfType<CityMapObject>().First();
 
     [Fact]
@@ -75,7 +51,7 @@ public class TimeTests
         Assert.Equal(1, WorldController.Instance.Month);
         Assert.Contains("LevelTimeLabel: 00:54", shown);
         Assert.Contains("MonthLabel: 2", shown);
-        RunUntil(host, 75f);
+        host.RunUntil(() => WorldController.Instance.CurrentLevelTime >= 75f, 10f);
         Assert.Contains("LevelTimeLabel: 01:1", host.Run("show"));
         Assert.Empty(Engine.Exceptions);
     }
@@ -92,24 +68,28 @@ public class TimeTests
         var shown = host.Run("show");
         Assert.Contains("SeasonText: Autumn", shown);
         Assert.Contains("NotificationText: A season event has begun.", shown);
+        Assert.DoesNotContain("SeasonToolTipMessage", host.Run("enter SpringSprite", "show", "leave SpringSprite"));
         Assert.Contains("SeasonToolTipMessage: Slower production", host.Run("enter AutumnSprite", "show", "leave AutumnSprite"));
+        Assert.Null(GameHost.Find("UISeasonToolTip"));
         Assert.Equal(0.9f, world.SeasonProductionSpeed, 3);
         Assert.True(rain.isPlaying);
+        Assert.True(rain.GetComponent<AudioSource>().isPlaying);
+        Assert.Same(SoundController.Instance.Environment_Rain, rain.GetComponent<AudioSource>().clip);
         Assert.False(snow.isPlaying);
 
-        RunUntil(host, 90f);
+        host.RunUntil(() => world.CurrentLevelTime >= 90f, 30f);
         Assert.Equal(0.5f, world.SeasonTransitionProgress01(), 1);
 
         // Snow starts 6 s before winter, rain stops 2 s before autumn ends.
-        RunUntil(host, 175f);
+        host.RunUntil(() => world.CurrentLevelTime >= 175f, 30f);
         Assert.True(snow.isPlaying);
         Assert.True(rain.isPlaying);
-        RunUntil(host, 179f);
+        host.RunUntil(() => world.CurrentLevelTime >= 179f, 5f);
         Assert.False(rain.isPlaying);
 
         var grass = world.HexTiles.OfType<GrassHexTile>().First(t => !t.IsDisabled && t.MapObject == null);
         Color32 autumnColor = grass.DefaultColor;
-        RunUntil(host, 185f);
+        host.RunUntil(() => world.CurrentLevelTime >= 185f, 5f);
         Assert.Equal(Season.Winter, world.CurrentSeason);
         Assert.Contains("SeasonText: Winter", host.Run("show"));
         Assert.True(world.SeasonTransition);
@@ -120,7 +100,7 @@ public class TimeTests
         Assert.Equal(1f, world.SeasonProductionSpeed, 3);
 
         // The winter transition takes 20 s; then the tiles have the winter colour.
-        RunUntil(host, 202f);
+        host.RunUntil(() => world.CurrentLevelTime >= 202f, 10f);
         Assert.False(world.SeasonTransition);
         Color32 winterColor = world.GetSeasonColor(TileType.Grass, Season.Winter);
         Assert.InRange(grass.DefaultColor.r, winterColor.r - 1, winterColor.r + 1);
@@ -138,7 +118,7 @@ public class TimeTests
         city.PeopleActive = true; // as after its first delivery
         var popup = city.RequestedResourcesPopup;
 
-        RunUntil(host, 45f);
+        host.RunUntil(() => world.CurrentLevelTime >= 45f, 15f);
         Assert.Equal(2, city.RequestedResources.Count);
         Assert.True(popup.gameObject.activeSelf);
         Assert.Equal(2, popup.RequestedResourcesContainer.transform.childCount);
@@ -147,23 +127,24 @@ public class TimeTests
         Assert.True(grown > 0);
 
         // The fifth open request starts the critical situation.
-        RunUntil(host, 101f);
+        host.RunUntil(() => world.CurrentLevelTime >= 101f, 20f);
         Assert.Equal(GameplayConfig.CityMaxRequestedResources, city.RequestedResources.Count);
         Assert.Contains($"{city.Name}</color> is waiting for too many resources!", host.Run("show"));
         Assert.True(popup.IsWarningShown());
+        Assert.NotEqual(city.transform.position.x, Camera.main.transform.position.x);
         host.Run("click UINotificationItem(Clone)");
         Assert.Equal(city.transform.position.x, Camera.main.transform.position.x, 3);
         Assert.Equal(city.transform.position.z, Camera.main.transform.position.z, 3);
+        Assert.Equal(30f, Camera.main.transform.position.y);
         Assert.True(world.CriticalSituationOccured);
         Assert.True(SoundController.Instance.IsPlayingMusic(SoundController.Instance.CriticalSituation));
         Assert.Null(GameHost.Find("GameOverPanel(Clone)"));
 
         // With four and more open requests the city shrinks; left alone for GameplayConfig.WarningTime, the level is lost.
-        RunUntil(host, 140f);
+        host.RunUntil(() => world.CurrentLevelTime >= 140f, 15f);
         Assert.True(city.People < grown);
         Assert.Null(GameHost.Find("GameOverPanel(Clone)"));
-        RunUntil(host, 162f);
-        Assert.NotNull(GameHost.Find("GameOverPanel(Clone)"));
+        host.RunUntil(() => GameHost.Find("GameOverPanel(Clone)") != null, 6f);
         Assert.Equal(GameSpeed.Pause, world.GameSpeed);
         Assert.Empty(Engine.Exceptions);
     }
@@ -212,8 +193,7 @@ public class TimeTests
         ((CampaignGoal)world.CurrentCampaignLevel.LevelConfiguration.CampaignGoal).Amount = 5;
         FirstCity().PeopleActive = true;
 
-        RunUntil(host, 40f);
-        Assert.NotNull(GameHost.Find("SuccessPanel(Clone)"));
+        host.RunUntil(() => GameHost.Find("SuccessPanel(Clone)") != null, 10f);
         Assert.Equal(GameSpeed.Pause, world.GameSpeed);
         var level = LevelController.Instance.CurrentLevel;
         Assert.True(level.Completed);
@@ -264,9 +244,12 @@ public class TimeTests
     [Fact]
     public void RequestsFollowTheSeasonAndTheCityLevel()
     {
-        // Finland starts in winter: its random requests Fish/Potatos/Sheep can only be sheep; Planks..Milk need a level 2 city.
+        // Finland starts in winter (snow, winter tiles): its random requests Fish/Potatos/Sheep can only be sheep; Planks..Milk need a level 2 city.
         using var host = TestHost.InLevel("Europe_Finland");
         var world = WorldController.Instance;
+        Assert.True(world.SnowParticleSystem.isPlaying);
+        Assert.False(world.RainParticleSystem.isPlaying);
+        Assert.Equal((Color)GameColors.HexTile_Winter_DefaultColor, (Color)GameHost.FindTile(4, 4).DefaultColor);
         Assert.Equal(new[] { ResourceType.Wood, ResourceType.Stone, ResourceType.Sheep }, world.GlobalResources.Keys.Take(3));
         Assert.Equal(4, world.GlobalResources.Count);
         Assert.InRange(world.GlobalResources.Values.Sum(), 99, 101);

@@ -12,9 +12,6 @@ public class TransportTests
 
     private static CityMapObject City => World.Buildings.OfType<CityMapObject>().First();
 
-    private static string Connect(TestHost host, MapObject origin, MapObject destination) =>
-        host.Run("key Alpha1", $"drag {TestHost.At(origin)} {TestHost.At(destination)}");
-
     // The map's tile rows (after the legend and the season line).
     private static IEnumerable<string> MapRows(string map) => map.Split('\n').SkipWhile(l => !l.StartsWith("R\\Q")).Skip(1);
 
@@ -41,7 +38,7 @@ public class TransportTests
         var path = Pathfinder.FindPath((GrassHexTile)trade.HexTileRef, (GrassHexTile)city.HexTileRef);
         Assert.Null(trade.GetComponentInChildren<PeopleWoodcutterScript>());
 
-        Connect(host, trade, city);
+        host.Connect(trade, city);
         var connection = Assert.Single(World.Connections);
         Assert.Same(trade, connection.MapObject_Origin);
         Assert.Same(city, connection.MapObject_Destination);
@@ -50,8 +47,6 @@ public class TransportTests
         Assert.Equal(path.Count - 1, connection.Distance);
         Assert.Contains("ConnectionButtonCounter: 5", host.Run("show"));
         Assert.Equal(path.Count, MapRows(host.Run("map")).Sum(row => row.Count(c => c == '=')));
-
-        host.Run("wait 1.5");
         Assert.True(trade.IsConnected);
         Assert.True(city.IsConnected);
         Assert.False(trade.ConnectedImage.gameObject.activeSelf);
@@ -59,43 +54,8 @@ public class TransportTests
         Assert.NotNull(trade.GetComponentInChildren<PeopleWoodcutterScript>());
 
         // In connection mode the popup over a building counts its roads (city: 1 of 4).
-        var screen = host.Run("hover " + TestHost.At(World.HexTiles.First(t => t.MapObject == null && !path.Contains(t))), "hover " + TestHost.At(city), "wait 0.5", "show");
+        var screen = host.Run("key Alpha1", "hover " + TestHost.At(World.HexTiles.First(t => t.MapObject == null && !path.Contains(t))), "hover " + TestHost.At(city), "wait 0.5", "show");
         Assert.Contains("AvailableConnectionsLabel: 1 / 4", screen);
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
-    public void AConnectionAgainstTheRulesIsRefusedAndNothingIsSpent()
-    {
-        using var host = TestHost.InLevel();
-        var city = City;
-        var wood = TestHost.Nearest(city.HexTileRef, TileType.Wood);
-        var trade = host.Build<TradeMapObject>("Alpha2", wood);
-        var otherTrade = host.Build<TradeMapObject>("Alpha2", TestHost.Nearest(wood, TileType.Wood));
-
-        // A trade building may not connect to another trade building.
-        var screen = Connect(host, trade, otherTrade) + host.Run("show");
-        Assert.Contains("Invalid road", screen);
-        Assert.Contains("ConnectionButtonCounter: 6", screen);
-        Assert.Empty(World.Connections);
-        Assert.Empty(RoadTiles());
-
-        // A trade building has one connection at most.
-        Connect(host, trade, city);
-        var storage = host.Build<StorageMapObject>("Alpha4", TestHost.Nearest(wood, TileType.Grass, BuildType.Storage));
-        host.Run("wait 2.5");
-        screen = Connect(host, trade, storage) + host.Run("show");
-        Assert.Contains("Invalid road", screen);
-        Assert.Contains("ConnectionButtonCounter: 5", screen);
-        Assert.Single(World.Connections);
-
-        // No road leads onto a mountain: the drag ends there and nothing is built.
-        host.Run("wait 2.5");
-        screen = host.Run("key Alpha1", $"drag {TestHost.At(storage)} {TestHost.At(World.HexTiles.First(t => t.TileType == TileType.Mountain))}", "show");
-        Assert.DoesNotContain("Invalid road", screen);
-        Assert.Contains("ConnectionButtonCounter: 5", screen);
-        Assert.Single(World.Connections);
-        Assert.Null(World.ActiveConnection);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -105,12 +65,13 @@ public class TransportTests
         using var host = TestHost.InLevel();
         var city = City;
         host.RunUntil(() => city.RequestedResources.Any(), 40f);
+        city.RequestingResources = false; // this request only, so that none is open once it is met
         var request = city.RequestedResources.First();
         UIRequestedResource[] RequestIcons() => city.RequestedResourcesPopup.RequestedResourcesContainer.GetComponentsInChildren<UIRequestedResource>();
         Assert.Contains(RequestIcons(), r => r.RequestedResourceRef == request);
 
         var trade = host.Build<TradeMapObject>("Alpha2", TestHost.Nearest(city.HexTileRef, TradeTile(request.ResourceType)));
-        Connect(host, trade, city);
+        host.Connect(trade, city);
         host.RunUntil(() => World.OpenTransports.Items.Any(t => t.TransportState == TransportState.Active), 30f);
         var transport = World.OpenTransports.Items.First();
         Assert.Equal(request.ResourceType, transport.StockResourceItem.ResourceType);
@@ -123,7 +84,7 @@ public class TransportTests
         Assert.DoesNotContain(RequestIcons(), r => r.RequestedResourceRef == request);
         // The delivery brings the city's people to life; they grow while at most two requests are open.
         Assert.True(city.PeopleActive);
-        host.RunUntil(() => city.People > 0 || city.RequestedResources.Count > 2, 10f);
+        host.RunUntil(() => World.People > 0, 2f);
         Assert.Contains("PeopleLabel: " + World.People, host.Run("show"));
         Assert.Empty(Engine.Exceptions);
     }
@@ -138,8 +99,8 @@ public class TransportTests
             var trade = host.Build<TradeMapObject>("Alpha2", stone);
             var storage = host.Build<StorageMapObject>("Alpha4", Pathfinder.FindPath((GrassHexTile)stone, (GrassHexTile)city.HexTileRef)
                 .Skip(1).First(t => t.MapObject == null && t.TileType == TileType.Grass));
-            Connect(host, trade, storage);
-            Connect(host, storage, city);
+            host.Connect(trade, storage);
+            host.Connect(storage, city);
             Assert.Same(storage, World.GetConnectionToMapObject<StockMapObject>(trade, BuildType.City | BuildType.Industry | BuildType.Storage));
             Assert.Same(city, World.GetConnectionToMapObject<CityMapObject>(trade, BuildType.City));
 
@@ -156,7 +117,7 @@ public class TransportTests
             Assert.Equal(0.75f, World.SeasonTransportSpeed);
             var city = City;
             var trade = host.Build<TradeMapObject>("Alpha2", TestHost.Nearest(city.HexTileRef, TileType.Stone));
-            Connect(host, trade, city);
+            host.Connect(trade, city);
             host.RunUntil(() => World.OpenTransports.Items.Any(t => t.TransportState == TransportState.Active), 30f);
             var cart = World.OpenTransports.Items.First().transform;
             var steps = new List<float>();
@@ -181,9 +142,8 @@ public class TransportTests
         var trade = host.Build<TradeMapObject>("Alpha2", stone);
         var storage = host.Build<StorageMapObject>("Alpha4", Pathfinder.FindPath((GrassHexTile)stone, (GrassHexTile)city.HexTileRef)
             .Skip(1).First(t => t.MapObject == null && t.TileType == TileType.Grass));
-        Connect(host, trade, storage);
-        Connect(host, storage, city);
-        host.Run("rclick " + TestHost.At(storage));
+        host.Connect(trade, storage);
+        host.Connect(storage, city);
         host.RunUntil(() => storage.ResourcesInStock.HasResource(ResourceType.Stone), 40f);
         host.Run("key P");
         Assert.Contains("StorageStock1Counter: 1", host.Run("lclick " + TestHost.At(storage), "show"));
@@ -212,9 +172,8 @@ public class TransportTests
         using var host = TestHost.InLevel();
         var city = City;
         var trade = host.Build<TradeMapObject>("Alpha2", TestHost.Nearest(city.HexTileRef, TileType.Stone));
-        Connect(host, trade, city);
+        host.Connect(trade, city);
         var connection = World.Connections.Single();
-        host.Run("rclick " + TestHost.At(trade));
 
         // Hovering a building shows its roads; V switches the connection view.
         var elsewhere = World.HexTiles.First(t => t.MapObject == null && !connection.Tiles.Contains(t));
@@ -247,7 +206,7 @@ public class TransportTests
         var month = World.Month;
         host.RunUntil(() => World.Month > month && !World.IsInMonthTransition, 60f);
         host.Run("rclick " + TestHost.At(trade));
-        Connect(host, trade, city);
+        host.Connect(trade, city);
         var (tradeCounter, connectionCounter) = (Ui.TradeButton.Counter, Ui.ConnectionButton.Counter);
         host.Run("key Alpha0", "hover " + TestHost.At(trade), "click RemoveObjectButton");
         Assert.Null(trade.HexTileRef.MapObject);
@@ -261,37 +220,29 @@ public class TransportTests
     public void PathfinderFindsTheShortestRoadAroundMountainsAndAcrossWaterOnlyWhereABridgeFits()
     {
         using var host = TestHost.InLevel();
-        List<GrassHexTile> Path(int q1, int r1, int q2, int r2) => Pathfinder.FindPath((GrassHexTile)TestHost.Tile(q1, r1), (GrassHexTile)TestHost.Tile(q2, r2));
+        List<GrassHexTile> Path(int q1, int r1, int q2, int r2) => Pathfinder.FindPath((GrassHexTile)GameHost.FindTile(q1, r1), (GrassHexTile)GameHost.FindTile(q2, r2));
 
         // Open grass (a row of four free grass tiles, rows 3 or 5): the straight road.
-        var row = new[] { 3, 5 }.First(r => Enumerable.Range(6, 4).All(q => TestHost.Tile(q, r).TileType == TileType.Grass && TestHost.Tile(q, r).MapObject == null));
-        Assert.Equal(Enumerable.Range(6, 4).Select(q => TestHost.Tile(q, row)), Path(6, row, 9, row));
+        var row = new[] { 3, 5 }.First(r => Enumerable.Range(6, 4).All(q => GameHost.FindTile(q, r).TileType == TileType.Grass && GameHost.FindTile(q, r).MapObject == null));
+        Assert.Equal(Enumerable.Range(6, 4).Select(q => GameHost.FindTile(q, row)), Path(6, row, 9, row));
         // Row 0 is closed by the mountain at 4/0 and the waterfall at 5/0: the road goes round through row 1, over the water
-        // at 5/1 (west to north-east), in four steps unless the city stands on that way.
-        var round = Path(3, 0, 6, 0);
-        Assert.DoesNotContain(round, t => t.TileType == TileType.Mountain);
-        foreach (var pair in round.Zip(round.Skip(1)))
-            Assert.Contains(pair.Second, pair.First.NeighborHexTiles);
-        if (TestHost.Tile(3, 1).MapObject == null && TestHost.Tile(4, 1).MapObject == null)
-            Assert.Equal(new[] { TestHost.Tile(3, 0), TestHost.Tile(3, 1), TestHost.Tile(4, 1), TestHost.Tile(5, 1), TestHost.Tile(6, 0) }, round);
+        // at 5/1 (west to north-east).
+        Assert.Equal(new[] { GameHost.FindTile(3, 0), GameHost.FindTile(3, 1), GameHost.FindTile(4, 1), GameHost.FindTile(5, 1), GameHost.FindTile(6, 0) }, Path(3, 0, 6, 0));
         // A bridge leads from the west side of a water tile to its east side, one end straight west or east: from 4/1 to
-        // 5/3 the two steps across the water at 5/2 (north-west to south-east) have no bridge, the road takes three.
-        var river = Path(4, 1, 5, 3);
-        Assert.Equal(4, river.Count);
-        if (river.Contains(TestHost.Tile(5, 2)))
-            Assert.Equal(new[] { TestHost.Tile(4, 1), TestHost.Tile(5, 2), TestHost.Tile(6, 2), TestHost.Tile(5, 3) }, river);
+        // 5/3 the two steps across the water at 5/2 (north-west to south-east) have no bridge, the road takes three on land.
+        Assert.Equal(new[] { GameHost.FindTile(4, 1), GameHost.FindTile(4, 2), GameHost.FindTile(4, 3), GameHost.FindTile(5, 3) }, Path(4, 1, 5, 3));
 
         // No road onto a mountain, none to a tile walled in by buildings.
         Assert.Null(Path(3, 0, 4, 0));
         Assert.NotNull(Path(2, 2, 0, 0));
-        host.Build<TradeMapObject>("Alpha2", TestHost.Tile(1, 0));
-        host.Build<TradeMapObject>("Alpha2", TestHost.Tile(0, 1));
+        host.Build<TradeMapObject>("Alpha2", GameHost.FindTile(1, 0));
+        host.Build<TradeMapObject>("Alpha2", GameHost.FindTile(0, 1));
         Assert.Null(Path(2, 2, 0, 0));
         Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void ConnectionTypesAndMaxConnectionsDecideWhichRoadsABuildingTakesAndTheNearestConnectedBuildingIsFound()
+    public void ConnectionTypesAndMaxConnectionsDecideWhichRoadsABuildingTakesARefusedOneSpendsNothingAndTheNearestConnectedBuildingIsFound()
     {
         using var host = TestHost.InLevel();
         var city = City;
@@ -320,13 +271,24 @@ public class TransportTests
         Assert.True(MayConnect(industry, city));
         Assert.False(MayConnect(trades[0], trades[1]));
 
-        // A city takes four roads at most (MaxConnections), a fifth is refused.
+        // No road leads onto a mountain: the drag ends there and nothing is built.
+        var screen = host.Run("key Alpha1", $"drag {TestHost.At(storage)} {TestHost.At(World.HexTiles.First(t => t.TileType == TileType.Mountain))}", "show");
+        Assert.DoesNotContain("Invalid road", screen);
+        Assert.Empty(RoadTiles());
+        Assert.Null(World.ActiveConnection);
+
+        // A city takes four roads at most (MaxConnections), a trade building one. A refused road spends nothing.
         foreach (var trade in trades.Take(4))
-            Connect(host, trade, city);
+            host.Connect(trade, city);
         Assert.Equal(4, city.Connections.Count);
+        Assert.False(MayConnect(trades[0], storage));
         Assert.False(MayConnect(trades[4], city));
-        Assert.Contains("Invalid road", Connect(host, trades[4], city) + host.Run("show"));
+        var roads = RoadTiles().Count;
+        screen = host.Connect(trades[4], city) + host.Run("show");
+        Assert.Contains("Invalid road", screen);
+        Assert.Contains("ConnectionButtonCounter: 2", screen);
         Assert.Equal(4, World.Connections.Count);
+        Assert.Equal(roads, RoadTiles().Count);
 
         // GetConnectionToMapObject: the connected building of the asked types with the shortest road, only over roads in the asked state.
         var nearest = World.GetConnectionToMapObject<TradeMapObject>(city, BuildType.Trade);

@@ -30,43 +30,32 @@ public class TutorialTests
     [Fact]
     public void FirstTutorialBlocksKeysPagesAndIsSavedAsSeen()
     {
-        var dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        try
-        {
-            using (var host = TestHost.InLevel(tutorials: true, dataPath: dataPath))
-            {
-                var global = GlobalDataController.Instance;
-                Assert.Equal("Cities", Header());
-                Assert.True(global.BlockKeyInteractions && global.BlockCameraInteractions);
-                host.Run("key P", "click TutorialLeftButton");
-                Assert.Equal(GameSpeed.Speedx1, WorldController.Instance.GameSpeed);
-                Assert.Equal("Cities", Header());
-                host.Run("click TutorialRightButton");
-                Assert.Contains("TutorialLeftButtonLabel: Back", host.Run("show"));
-                host.Run("click TutorialLeftButton");
-                Assert.Equal("Cities", Header());
+        using var host = TestHost.InLevel(tutorials: true);
+        var global = GlobalDataController.Instance;
+        Assert.Equal("Cities", Header());
+        Assert.True(global.BlockKeyInteractions && global.BlockCameraInteractions);
+        host.Run("key P", "click TutorialLeftButton");
+        Assert.Equal(GameSpeed.Speedx1, WorldController.Instance.GameSpeed);
+        Assert.Equal("Cities", Header());
+        host.Run("click TutorialRightButton");
+        Assert.Contains("TutorialLeftButtonLabel: Back", host.Run("show"));
+        host.Run("click TutorialLeftButton");
+        Assert.Equal("Cities", Header());
 
-                Assert.Equal(InitialPages, ReadTutorial(host));
-                Assert.False(global.BlockKeyInteractions || global.BlockCameraInteractions);
-                host.Run("key P");
-                Assert.Equal(GameSpeed.Pause, WorldController.Instance.GameSpeed);
-                var saved = FileEncryption.Load<GameSettingScript>(Path.Combine(dataPath, "Resources", "Settings.dat"));
-                var seen = new[] { TutorialType.City, TutorialType.GlobalResources, TutorialType.Trade, TutorialType.Storage, TutorialType.Industry, TutorialType.Port, TutorialType.KnowledgePoints };
-                Assert.Equal(seen.Select(t => (int)t).OrderBy(i => i), saved.TutorialsUnlocked.OrderBy(i => i));
-                Assert.Empty(Engine.Exceptions);
-            }
-            using (var host = new TestHost(dataPath))
-            {
-                host.StartLevel();
-                host.Run("wait 2");
-                Assert.Null(GameHost.Find("TutorialPopup"));
-                Assert.False(GlobalDataController.Instance.BlockKeyInteractions);
-            }
-        }
-        finally
-        {
-            Directory.Delete(dataPath, true);
-        }
+        Assert.Equal(InitialPages, ReadTutorial(host));
+        Assert.False(global.BlockKeyInteractions || global.BlockCameraInteractions);
+        host.Run("key P");
+        Assert.Equal(GameSpeed.Pause, WorldController.Instance.GameSpeed);
+        var saved = FileEncryption.Load<GameSettingScript>(Path.Combine(host.DataPath, "Resources", "Settings.dat"));
+        var seen = new[] { TutorialType.City, TutorialType.GlobalResources, TutorialType.Trade, TutorialType.Storage, TutorialType.Industry, TutorialType.Port, TutorialType.KnowledgePoints };
+        Assert.Equal(seen.Select(t => (int)t).OrderBy(i => i), saved.TutorialsUnlocked.OrderBy(i => i));
+        Assert.Empty(Engine.Exceptions);
+
+        using var again = new TestHost(host.DataPath);
+        again.StartLevel();
+        again.Run("wait 2");
+        Assert.Null(GameHost.Find("TutorialPopup"));
+        Assert.False(GlobalDataController.Instance.BlockKeyInteractions);
     }
 
     [Fact]
@@ -199,38 +188,19 @@ public class TutorialTests
     }
 
     [Fact]
-    public void ClickingANotificationMovesTheCameraToItsObject()
-    {
-        // Hungary: after the first month's choice its CityAppearance event founds a city (notified).
-        using var host = TestHost.InLevel("Europe_Hungary");
-        host.Run("key F3", "wait 14", "click NewBuildingItem1", "wait 1", "click NewBuildingItem2", "wait 6");
-        var city = WorldController.Instance.Buildings.OfType<CityMapObject>().Last();
-        var notifications = UnityEngine.Object.FindObjectsOfType<NotificationItem>().Where(n => n.gameObject.activeInHierarchy).ToList();
-        var number = 1 + notifications.FindIndex(n => n.TextLabel.text == "A new city has been founded.");
-        Assert.True(number > 0);
-        var camera = Camera.main.transform;
-        Assert.NotEqual(city.transform.position.x, camera.position.x);
-
-        host.Run($"click {notifications[0].gameObject.name} {number}");
-        Assert.Equal(city.transform.position.x, camera.position.x, 3);
-        Assert.Equal(city.transform.position.z, camera.position.z, 3);
-        Assert.Equal(30f, camera.position.y);
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
     public void TheCursorPointsOverTilesAndButtons()
     {
         using var host = TestHost.InLevel();
         var mouse = MouseController.Instance;
         var tile = WorldController.Instance.HexTiles.First(t => t.TileType == TileType.Grass && t.MapObject == null);
-        host.Run($"hover {tile.MapData.Q} {tile.MapData.R}");
-        Assert.Equal(CursorType.Pointer, mouse.CursorType);
+        Assert.Equal(CursorType.Default, mouse.CursorType);
         host.Run("enter HelpButton");
         Assert.Equal(CursorType.Pointer, mouse.CursorType);
         host.Run("leave HelpButton");
         Assert.Equal(CursorType.Default, mouse.CursorType);
         Assert.Same(mouse.DefaultCursor.texture, Cursor.CurrentTexture);
+        host.Run($"hover {tile.MapData.Q} {tile.MapData.R}");
+        Assert.Equal(CursorType.Pointer, mouse.CursorType);
     }
 
     [Fact]
@@ -285,19 +255,6 @@ public class TutorialTests
         host.Run("click CityStockTab");
         Assert.NotNull(GameHost.Find("CityStockContainer"));
         Assert.Null(GameHost.Find("CityUpgradesContainer"));
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
-    public void ASeasonWithAnEventShowsItsTooltipOthersDoNot()
-    {
-        // The Czech Republic starts in autumn with a season event in its first year.
-        using var host = TestHost.InLevel("Europe_CzechRepublic");
-        Assert.DoesNotContain("SeasonToolTipMessage", host.Run("enter SpringSprite", "show"));
-        var shown = host.Run("leave SpringSprite", "enter AutumnSprite", "show");
-        Assert.Contains("SeasonToolTipMessage: Slower production", shown);
-        host.Run("leave AutumnSprite");
-        Assert.Null(GameHost.Find("UISeasonToolTip"));
         Assert.Empty(Engine.Exceptions);
     }
 }
