@@ -209,20 +209,19 @@ public partial class GameHost
         return root;
     }
 
-    // A forest: tree spots (TreeScript) that grow their tree models (PrefabController.Tree*) when the forest starts.
+    // A forest: tree spots (TreeScript), one for each tree of the script's own amounts (9 small, 7 medium, 7 large),
+    // around the house (clear of its door); they grow their tree models (PrefabController.Tree*) when the forest starts.
     private static GameObject ForestPrefab()
     {
         var root = Engine.CreatePrefab("HexTile_Forest");
         var forest = Landscape<ForestLandscapeScript>(root, 0);
-        forest.SmallTreesAmount = 3;
-        forest.MediumTreesAmount = 2;
-        forest.LargeTreesAmount = 2;
         forest.Trees = new List<TreeScript>();
-        for (var i = 0; i < 7; i++)
+        for (var i = 0; i < 23; i++)
         {
-            var angle = i * Mathf.PI * 2f / 7f;
+            var angle = i * 2.4f;
+            var radius = (float)Math.Sqrt(1.21f + i * 0.06f);
             var spot = Child("Tree" + i, root.transform);
-            spot.transform.localPosition = new Vector3((float)Math.Cos(angle) * 1.1f, 0f, (float)Math.Sin(angle) * 1.1f);
+            spot.transform.localPosition = new Vector3((float)Math.Cos(angle) * radius, 0f, (float)Math.Sin(angle) * radius);
             var tree = spot.AddComponent<TreeScript>();
             tree.WoodCuttingSound = spot.AddComponent<AudioSource>();
             tree.WoodFallingSound = spot.AddComponent<AudioSource>();
