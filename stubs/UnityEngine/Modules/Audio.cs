@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.AudioSource, AudioClip and UnityEngine.Audio.AudioMixer (Unity engine): silent; play state only, a non-looping clip ends after its length.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -107,11 +106,9 @@ namespace UnityEngine.Audio
 {
     public class AudioMixer : Object
     {
-        private readonly Dictionary<string, float> values = new Dictionary<string, float>();
-
+        // Silent, so the mixer's values change nothing.
         public bool SetFloat(string name, float value)
         {
-            values[name] = value;
             return true;
         }
     }

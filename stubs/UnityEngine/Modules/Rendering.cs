@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine renderers, materials, meshes, textures and sprites (Unity engine): blank placeholders that keep what is set on them.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -11,7 +10,6 @@ namespace UnityEngine
         // Like Unity, reading material(s) first gives this renderer its own copies of the assigned materials.
         [System.NonSerialized]
         private bool ownMaterials;
-        private MaterialPropertyBlock propertyBlock;
 
         // Seen when enabled, active and its position lies below the main camera and within the screen.
         public bool isVisible
@@ -78,15 +76,13 @@ namespace UnityEngine
             }
         }
 
+        // Nothing is drawn, so the property values change nothing.
         public void GetPropertyBlock(MaterialPropertyBlock properties)
         {
-            properties.CopyFrom(propertyBlock);
         }
 
         public void SetPropertyBlock(MaterialPropertyBlock properties)
         {
-            propertyBlock = new MaterialPropertyBlock();
-            propertyBlock.CopyFrom(properties);
         }
     }
 
@@ -116,9 +112,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        private Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        private Dictionary<string, float> floats = new Dictionary<string, float>();
-
         public Color color = Color.white;
 
         public Material()
@@ -130,23 +123,19 @@ namespace UnityEngine
         {
             name = source.name;
             color = source.color;
-            colors = new Dictionary<string, Color>(source.colors);
-            floats = new Dictionary<string, float>(source.floats);
         }
 
+        // Nothing is drawn, so the shader values change nothing.
         public void SetColor(string name, Color value)
         {
-            colors[name] = value;
         }
 
         public void SetFloat(string name, float value)
         {
-            floats[name] = value;
         }
 
         public void SetInt(string name, int value)
         {
-            floats[name] = value;
         }
 
         internal override Object CloneObject() => new Material(this);
@@ -154,23 +143,8 @@ namespace UnityEngine
 
     public class MaterialPropertyBlock
     {
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-
         public void SetInt(string name, int value)
         {
-            floats[name] = value;
-        }
-
-        internal void CopyFrom(MaterialPropertyBlock other)
-        {
-            floats.Clear();
-            if (other != null)
-            {
-                foreach (KeyValuePair<string, float> pair in other.floats)
-                {
-                    floats[pair.Key] = pair.Value;
-                }
-            }
         }
     }
 
