@@ -349,7 +349,7 @@ public class PopupTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    // The middle button drags the map across the screen: the storage goes off screen and comes back.
+    // The middle button drags the map twice its width across the screen (the storage is off screen wherever it stands) and back.
     [Fact]
     public void ASelectedBuildingsPopupHidesWhileItsBuildingIsOffScreen()
     {
@@ -358,9 +358,9 @@ public class PopupTests
         host.Run("lclick " + TestHost.At(storage), "wait 1");
         var popup = PopupController.Instance.StorageMapObjectPopupScript.CanvasGroup;
         Assert.Equal(1f, popup.alpha);
-        host.Run("mdrag 0 4 11 3", "wait 0.05");
+        host.Run("mdrag 0 4 11 3", "mdrag 0 4 11 3", "wait 0.05");
         Assert.Equal(0f, popup.alpha);
-        host.Run("mdrag 11 3 0 4", "wait 0.05");
+        host.Run("mdrag 11 3 0 4", "mdrag 11 3 0 4", "wait 0.05");
         Assert.Equal(1f, popup.alpha);
     }
 
