@@ -135,6 +135,10 @@ public partial class GameHost
             Console.WriteLine($"{slider.gameObject.name}: {slider.value:0.00}");
         foreach (var dropdown in UnityEngine.Object.FindObjectsOfType<Dropdown>().Where(d => d.gameObject.activeInHierarchy && !Transparent(d)))
             Console.WriteLine($"{dropdown.gameObject.name}: " + string.Join(" | ", dropdown.options.Select((o, i) => i == dropdown.value ? $"[{o.text}]" : o.text)));
+        foreach (var button in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(b => (b is Button { interactable: true } || b is UIButton { Interactable: true }) && b.isActiveAndEnabled && !Transparent(b)).Select(b => b.gameObject).Distinct())
+            Console.WriteLine($"{button.name}: (button)");
+        foreach (var input in UnityEngine.Object.FindObjectsOfType<TMP_InputField>().Where(i => i.isActiveAndEnabled && !Transparent(i)))
+            Console.WriteLine($"{input.gameObject.name}: (input) {input.text}");
     }
 
     // Under a canvas group faded out to nothing (e.g. a popup whose building is off screen): the player sees none of it.

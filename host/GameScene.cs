@@ -292,8 +292,9 @@ public partial class GameHost
         var panel = Prefab(name);
         panel.AddComponent<UIComponent>();
         var popup = panel.AddComponent<LevelPopup>();
-        popup.Message = Label(name + "Message", panel.transform);
+        popup.Message = Label(name + "Message", panel.transform, success ? "Level completed!" : "Level lost: a city waited too long for its resources.");
         var button = Button(name + "Button", panel.transform, null);
+        Label(name + "ButtonLabel", button.transform, "Back to levels");
         if (success)
             button.onClick.AddPersistentListener(popup.UnlockNextLevel);
         button.onClick.AddPersistentListener(popup.ReturnToLevelScene);

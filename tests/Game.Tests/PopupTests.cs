@@ -33,6 +33,7 @@ public class PopupTests
         Assert.Contains("CityNameLabel: " + name, screen);
         Assert.Contains("CityLevelLabel: Village - Level 1", screen);
         Assert.Contains("CityPeopleValueLabel: 0 / 125", screen);
+        Assert.Contains("CityNameEditButton: (button)", screen);
 
         // A delivery shows in the stock; after a while the city asks for a resource (its request popup over the city).
         city.ResourceDelivered(new StockResourceItem(ResourceType.Planks, city));
@@ -41,7 +42,8 @@ public class PopupTests
         Assert.True(city.RequestedResourcesPopup.gameObject.activeSelf);
         Assert.NotEmpty(city.RequestedResourcesPopup.RequestedResourcesContainer.GetComponentsInChildren<UIRequestedResource>());
 
-        screen = host.Run("click CityNameEditButton", "type CityNameTextBox Neustadt", "click CityNameConfirmButton", "show");
+        Assert.Contains("CityNameTextBox: (input) " + name, host.Run("click CityNameEditButton", "show"));
+        screen = host.Run("type CityNameTextBox Neustadt", "click CityNameConfirmButton", "show");
         Assert.Contains("CityNameLabel: Neustadt", screen);
         Assert.Equal("Neustadt", city.Name);
         Assert.False(GlobalDataController.Instance.UIEditMode);

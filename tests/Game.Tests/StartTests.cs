@@ -55,6 +55,25 @@ public class StartTests
         Assert.False(SceneManager.GetSceneByName("StartScene").isLoaded);
     }
 
+    [Fact]
+    public void ShowListsTheButtonsThePlayerCanClickAndTheInputFieldsWithTheirText()
+    {
+        using var host = new TestHost();
+        var screen = host.Run("show");
+        Assert.Contains("StartButton: (button)", screen);
+        Assert.Contains("ExitButton: (button)", screen);
+        screen = host.Run("click StartButton", "wait 2", "show");
+        Assert.Contains("PlayButton: (button)", screen);
+        Assert.Contains("LeftButton: (button)", screen);
+        Assert.Contains("BackButton: (button)", screen);
+        Assert.DoesNotContain("StartButton: (button)", screen);
+
+        // The first tutorial page has nothing to go back to: its left button cannot be clicked.
+        screen = host.Run("click PlayButton", "wait 8", "show");
+        Assert.Contains("TutorialRightButton: (button)", screen);
+        Assert.DoesNotContain("TutorialLeftButton: (button)", screen);
+    }
+
     [Theory]
     [InlineData("SettingsButton", "SettingsScene")]
     [InlineData("CreditsButton", "CreditsScene")]

@@ -146,6 +146,15 @@ public class TimeTests
         Assert.Null(GameHost.Find("GameOverPanel(Clone)"));
         host.RunUntil(() => GameHost.Find("GameOverPanel(Clone)") != null, 6f);
         Assert.Equal(GameSpeed.Pause, world.GameSpeed);
+        var shown = host.Run("show");
+        Assert.Contains("GameOverPanelMessage: Level lost", shown);
+        Assert.Contains("GameOverPanelButton: (button)", shown);
+
+        // The speed keys still run the lost level into its month end; back to the levels, the next one takes keys and the camera.
+        host.Run("key F3", "wait 14");
+        Assert.True(world.IsInMonthTransition);
+        host.Run("click GameOverPanelButton", "wait 3", "click PlayButton", "wait 8");
+        Assert.False(GlobalDataController.Instance.BlockKeyInteractions || GlobalDataController.Instance.BlockCameraInteractions);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -195,6 +204,9 @@ public class TimeTests
 
         host.RunUntil(() => GameHost.Find("SuccessPanel(Clone)") != null, 10f);
         Assert.Equal(GameSpeed.Pause, world.GameSpeed);
+        var shown = host.Run("show");
+        Assert.Contains("SuccessPanelMessage: Level completed!", shown);
+        Assert.Contains("SuccessPanelButtonLabel: Back to levels", shown);
         var level = LevelController.Instance.CurrentLevel;
         Assert.True(level.Completed);
         Assert.Equal(world.CurrentLevelTime, level.Besttime);

@@ -10,6 +10,8 @@ public class LevelPopup : MonoBehaviour
     {
         SoundController.Instance.StopMusicWithFade(1F);
         FadeController.Instance.FadeScene(SceneType.LevelScene.ToString());
+        GlobalDataController.Instance.BlockCameraInteractions = false;
+        GlobalDataController.Instance.BlockKeyInteractions = false;
     }
 
     public void UnlockNextLevel()
