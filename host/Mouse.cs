@@ -23,19 +23,19 @@ public partial class GameHost
         Input.mousePosition = Camera.main.WorldToScreenPoint(worldPosition);
     }
 
-    private bool Hover(string q, string r)
+    private HexTile Hover(string q, string r)
     {
         var tile = FindTile(int.Parse(q), int.Parse(r));
-        if (tile == null) return false;
+        if (tile == null) return null;
         PointerTo(null);
         MouseTo(tile.transform.position);
         Run(1);
-        return true;
+        return tile;
     }
 
     private void MouseClick(string q, string r, int button)
     {
-        if (!Hover(q, r)) return;
+        if (Hover(q, r) == null) return;
         Input.SetMouseButton(button, true);
         Run(1);
         Input.SetMouseButton(button, false);
@@ -47,12 +47,13 @@ public partial class GameHost
     private void Drag(string q1, string r1, string q2, string r2, int button)
     {
         var end = FindTile(int.Parse(q2), int.Parse(r2));
-        if (end == null || !Hover(q1, r1)) return;
+        var begin = end == null ? null : Hover(q1, r1);
+        if (begin == null) return;
         var start = Input.mousePosition;
         var target = Camera.main.WorldToScreenPoint(end.transform.position);
         Input.SetMouseButton(button, true);
         Run(1);
-        var steps = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(FindTile(int.Parse(q1), int.Parse(r1)).transform.position, end.transform.position)));
+        var steps = Mathf.Max(1, Mathf.CeilToInt(Vector3.Distance(begin.transform.position, end.transform.position)));
         for (var i = 1; i <= steps; i++)
         {
             Input.mousePosition = Vector3.Lerp(start, target, i / (float)steps);
