@@ -160,7 +160,10 @@ public class ResourceModelScript : MonoBehaviour
         if (progress >= distance) // case: über destination hinaus gekommen
         {
             if (MapObject_Destination == null) // wurde im nebel erstellt
+            {
                 FinalizeTransport();
+                return;
+            }
 
             transportIndex++;
 
