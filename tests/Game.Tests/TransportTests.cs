@@ -38,6 +38,15 @@ public class TransportTests
         var path = Pathfinder.FindPath((GrassHexTile)trade.HexTileRef, (GrassHexTile)city.HexTileRef);
         Assert.Null(trade.GetComponentInChildren<PeopleWoodcutterScript>());
 
+        // Back onto an earlier tile of the selection: the tiles after it leave the line and the road.
+        var probe = World.ActiveConnection = Object.Instantiate(PrefabController.Instance.VisibleConnectionPrefab).GetComponent<LineConnection>();
+        path.ForEach(probe.SetSelectionTile);
+        probe.SetSelectionTile(path[1]);
+        Assert.Equal(1, probe.Line.positionCount);
+        Assert.All(path, t => Assert.Equal(RoadType.None, t.SelectionRoadType));
+        World.ActiveConnection = null;
+        Object.Destroy(probe.gameObject);
+
         host.Connect(trade, city);
         var connection = Assert.Single(World.Connections);
         Assert.Same(trade, connection.MapObject_Origin);
@@ -232,8 +241,9 @@ public class TransportTests
         // 5/3 the two steps across the water at 5/2 (north-west to south-east) have no bridge, the road takes three on land.
         Assert.Equal(new[] { GameHost.FindTile(4, 1), GameHost.FindTile(4, 2), GameHost.FindTile(4, 3), GameHost.FindTile(5, 3) }, Path(4, 1, 5, 3));
 
-        // No road onto a mountain, none to a tile walled in by buildings.
+        // No road onto a mountain, none from water (a bridge has two ends), none to a tile walled in by buildings.
         Assert.Null(Path(3, 0, 4, 0));
+        Assert.Null(Path(5, 1, 6, 0));
         Assert.NotNull(Path(2, 2, 0, 0));
         host.Build<TradeMapObject>("Alpha2", GameHost.FindTile(1, 0));
         host.Build<TradeMapObject>("Alpha2", GameHost.FindTile(0, 1));

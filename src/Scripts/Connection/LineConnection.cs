@@ -147,10 +147,21 @@ public class LineConnection : MonoBehaviour
         int index = currentConnectionSelection.IndexOf(hexTile);
         if (index >= 0 && index != currentConnectionSelection.Count - 1)
         {
+            foreach (GrassHexTile removedHexTile in currentConnectionSelection.Skip(index))
+            {
+                removedHexTile.SelectionRoadType = RoadType.None;
+            }
+
             currentConnectionSelection.RemoveRange(
                 index,
                 currentConnectionSelection.Count - (index)
             );
+            Line.positionCount = index;
+
+            if (index > 0)
+            {
+                currentConnectionSelection[index - 1].SelectionRoadType &= ~GetRoadDirection(currentConnectionSelection[index - 1], hexTile);
+            }
 
             return;
         }

@@ -38,7 +38,7 @@ public static class Pathfinder
             foreach (var neighbor in current.NeighborHexTiles.OfType<GrassHexTile>())
             {
                 if (neighbor.InClosedList || !neighbor.IsRoadTile || (neighbor != end && neighbor.MapObject != null)
-                    || (current.TileType == TileType.Water && !IsBridge(current, current.Parent, neighbor)))
+                    || (current.TileType == TileType.Water && (current.Parent == null || !IsBridge(current, current.Parent, neighbor))))
                     continue;
 
                 var distance = current.DistanceTraveled + Vector3.Distance(current.transform.position, neighbor.transform.position);
