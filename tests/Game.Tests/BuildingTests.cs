@@ -87,6 +87,13 @@ public class BuildingTests
         var start = sheep.transform.position;
         host.Run("wait 3");
         Assert.NotEqual(start, sheep.transform.position);
+
+        // A walker on waypoints goes on from a middle one to the last.
+        var walker = UnityEngine.Object.Instantiate(PrefabController.Instance.Animal_Cow).GetComponent<WalkAnimationScript>();
+        walker.FreeMovement = false;
+        walker.Waypoints = new[] { 0f, 1f, 2f }.Select(x => new GameObject("Waypoint") { transform = { position = new Vector3(x, 0f, 0f) } }).ToArray();
+        host.Run("wait 8");
+        Assert.Equal(walker.Waypoints[2].transform.position, walker.transform.position);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -106,7 +106,7 @@ public class WalkAnimationScript : MonoBehaviour
     
     public void WalkOnWaypoints()
     {
-        if (!Waypoints.Any() || Waypoints.Any(w => w == null)
+        if (Waypoints.Length < 2 || Waypoints.Any(w => w == null)
             || (ConnectedMapObjectNeeded && !WorldController.Instance.HasConnection(MapObjectRef))) return;
 
         CurrentWaypoint = Waypoints[WaypointIndex];
@@ -170,7 +170,8 @@ public class WalkAnimationScript : MonoBehaviour
     public virtual void Start()
     {
         Animator = GetComponentInChildren<Animator>();
-        navAgentDefaultSpeed = NavAgent.speed;
+        if (NavAgent != null)
+            navAgentDefaultSpeed = NavAgent.speed;
     }
 
     public virtual void Update()
@@ -202,7 +203,7 @@ public class WalkAnimationScript : MonoBehaviour
             //wait to prevent no movement calculation
             waitForNextMovementProgress += Time.deltaTime * (int)WorldController.Instance.GameSpeed;
 
-            if ((WaypointIndex == 0 && waitForNextMovementProgress > WaitForNextMovementAtStart)
+            if ((WaypointIndex < Waypoints.Length - 1 && waitForNextMovementProgress > WaitForNextMovementAtStart)
                 || (WaypointIndex == Waypoints.Length - 1 && waitForNextMovementProgress > WaitForNextMovementAtEnd))
             {
                 WalkOnWaypoints();
