@@ -98,6 +98,19 @@ public class BuildingTests
     }
 
     [Fact]
+    public void InSwitchControlModeArrowKeysMoveTheSelectedTile()
+    {
+        using var host = TestHost.InLevel();
+        Ui.ControlMode = ControlMode.Switch;
+        host.Run("key Return", "key RightArrow");
+        Assert.True(GameHost.FindTile(1, 0).IsSelected);
+        // Past the map's edge no tile is selected and further arrow keys do nothing.
+        host.Run("key UpArrow", "key LeftArrow");
+        Assert.False(GameHost.FindTile(1, 0).IsSelected);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void IndustryStorageAndPortStandOnlyWhereTheTileAllowsThemAndSpendTheirCounter()
     {
         using var host = TestHost.InLevel();

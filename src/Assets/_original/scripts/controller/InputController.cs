@@ -689,7 +689,7 @@ public class InputController : MonoBehaviour
                     hexTile = WorldController.Instance.HexTiles.OfType<GrassHexTile>().FirstOrDefault(ht => ht.MapData.Q == 0 && ht.MapData.R == 0);
                 }
             }
-            if (WorldController.Instance.HexTileSelection.activeInHierarchy)
+            if (WorldController.Instance.HexTileSelection.activeInHierarchy && hexTile != null)
             {
                 if (Input.GetKeyDown(KeyCode.LeftArrow))
                 {
