@@ -46,6 +46,9 @@ namespace Steamworks
     {
         internal const int AvatarHandle = 1;
 
+        // Stand-in's own: whether the local user has set an avatar (the client answers 0 for a user without one).
+        public static bool UserHasAvatar = true;
+
         public static string GetPersonaName()
         {
             return "Player";
@@ -53,7 +56,7 @@ namespace Steamworks
 
         public static int GetLargeFriendAvatar(CSteamID friend)
         {
-            return AvatarHandle;
+            return UserHasAvatar ? AvatarHandle : 0;
         }
     }
 

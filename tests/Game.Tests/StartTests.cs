@@ -114,10 +114,14 @@ public class StartTests
         Assert.True(Engine.QuitRequested);
     }
 
-    [Fact]
-    public void SteamInfoPanelShowsTheUserName()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void SteamInfoPanelShowsTheUserName(bool hasAvatar)
     {
+        Steamworks.SteamFriends.UserHasAvatar = hasAvatar;
         using var host = new TestHost();
+        Steamworks.SteamFriends.UserHasAvatar = true;
         Assert.Contains("UsernameLabel: Player", host.Run("show"));
     }
 }

@@ -56,10 +56,15 @@ public class SteamController : MonoBehaviour
             if (SteamUtils.GetImageRGBA(userIconImageId, iconData, (int)(width * height * 4)))
             {
                 userIconTexture = new Texture2D((int)width, (int)height, TextureFormat.RGBA32, false, true);
-                userIconTexture.LoadRawTextureData(iconData);
+                byte[] bottomFirstData = new byte[iconData.Length];
+                for (int row = 0; row < height; row++)
+                    System.Array.Copy(iconData, row * width * 4, bottomFirstData, (height - 1 - row) * width * 4, width * 4);
+                userIconTexture.LoadRawTextureData(bottomFirstData);
                 userIconTexture.Apply();
             }
         }
+        if (userIconTexture == null)
+            return null;
         return Sprite.Create(userIconTexture, new Rect(0f, 0f, userIconTexture.width, userIconTexture.height), new Vector2());
     }
     
