@@ -18,7 +18,7 @@ public partial class GameHost
         sound.MusicSource1 = sound.gameObject.AddComponent<AudioSource>();
         sound.MusicSource2 = sound.gameObject.AddComponent<AudioSource>();
         sound.SfxSource = sound.gameObject.AddComponent<AudioSource>();
-        // The inspector's playlist of the game's tracks (JumpleTracks reshuffles until another track comes first: it needs two).
+        // The inspector's playlist of the game's tracks: Placeholders gives it three.
 
         new GameObject("SteamManager").AddComponent<SteamManager>();
         Placeholders(new GameObject("MouseController").AddComponent<MouseController>());

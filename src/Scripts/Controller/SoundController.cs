@@ -200,24 +200,16 @@ public class SoundController : MonoBehaviour
 
             source.Stop();
         }
-        else
+        if (newClip != null)
         {
-            if (IsPaused == false)
-                source.Play();
-            else
-                source.UnPause();
-            IsPaused = false;
+            source.Play();
             
             if (newClip != null)
             {
                 source.clip = newClip;
                 source.volume = 0f;
                 source.loop = playLooped;
-                if (IsPaused == false)
-                    source.Play();
-                else
-                    source.UnPause();
-                IsPaused = false;
+                source.Play();
 
                 transitionValue = 0f;
                 while (transitionValue < transitionTime)
@@ -240,7 +232,7 @@ public class SoundController : MonoBehaviour
         {
             ActiveTracks = Helper.Randomize(ActiveTracks).ToList();
             CurrentTrackIndex = 0;
-        } while (ActiveTracks.First() == lastTrack);
+        } while (ActiveTracks.First() == lastTrack && ActiveTracks.Any(track => track != lastTrack));
     }
 
     public void PlayMusic()
@@ -364,6 +356,7 @@ public class SoundController : MonoBehaviour
     public void Stop()
     {
         MusicSource1.Stop();
+        MusicSource2.Stop();
         IsPaused = false;
     }
 
@@ -423,7 +416,7 @@ public class SoundController : MonoBehaviour
 
     public void StopSoundWithFade(AudioSource source, AudioClip soundClip, float transitionTime = 1.0f)
     {
-        StartCoroutine(UpdateSoundWithFade(source, soundClip, 0f, false, transitionTime));
+        StartCoroutine(UpdateSoundWithFade(source, null, 0f, false, transitionTime));
     }
 
     public float MapVolume(float volume)
