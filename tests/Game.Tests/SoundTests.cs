@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.Threading.Tasks;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -13,7 +13,9 @@ public class SoundTests
         var track = new AudioClip("Track", 1f);
         sound.ActiveTracks = new List<AudioClip> { track };
         sound.PlayMusic();
-        Assert.True(Task.Run(() => host.Run("wait 2")).Wait(10000));
+        var run = new Thread(() => host.Run("wait 2")) { IsBackground = true };
+        run.Start();
+        Assert.True(run.Join(10000));
         Assert.True(sound.IsPlayingMusic(track));
     }
 
