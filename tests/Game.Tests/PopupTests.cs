@@ -351,6 +351,31 @@ public class PopupTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // Storages in a ring behind the city: the connected resources popup goes round it once and finds the wood behind it.
+    [Fact]
+    public void TheConnectedResourcesPopupGoesRoundARingOfStoragesOnce()
+    {
+        using var host = TestHost.InLevel();
+        var city = City;
+        UIController.Instance.StorageButton.Counter = 3;
+        StorageMapObject Storage(params MapObject[] away) => host.Build<StorageMapObject>("Alpha4",
+            TestHost.Nearest(away[0].HexTileRef, TileType.Grass, BuildType.Storage, away.SelectMany(m => m.HexTileRef.NeighborHexTiles).ToArray()));
+        var first = Storage(city);
+        var second = Storage(first);
+        var third = Storage(second, first);
+        var trade = host.Build<TradeMapObject>("Alpha2", TestHost.Nearest(third.HexTileRef, TileType.Wood));
+        host.Connect(first, city);
+        host.Connect(first, second);
+        host.Connect(second, third);
+        host.Connect(third, first);
+        host.Connect(trade, third);
+        Assert.Equal(5, World.Connections.Count);
+        host.Run("key V", "hover " + TestHost.At(city));
+        var wood = city.ConnectedResourceTypesPopup.GetComponentsInChildren<ResourceWithIndicatorScript>().Single(r => r.ConnectedResourceType.ResourceType == ResourceType.Wood);
+        Assert.Equal(ResourceConnectionState.IndirectlyConnected, wood.ConnectedResourceType.ResourceConnectionState);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // The middle button drags the map twice its width across the screen (the storage is off screen wherever it stands) and back.
     [Fact]
     public void ASelectedBuildingsPopupHidesWhileItsBuildingIsOffScreen()

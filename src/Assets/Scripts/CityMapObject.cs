@@ -155,10 +155,11 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
         base.OnMapObjectMouseOver();
 
         List<ConnectedResourceType> resourceList = new List<ConnectedResourceType>();
+        HashSet<IConnectableMapObject> visitedMapObjects = new HashSet<IConnectableMapObject> { this };
         foreach(var c in Connections)
         {
             IConnectableMapObject nextMapObject = c.MapObject_Origin == this ? c.MapObject_Destination : c.MapObject_Origin;
-            UpdateConnectedResources(resourceList, this, nextMapObject, true);
+            UpdateConnectedResources(resourceList, visitedMapObjects, this, nextMapObject, true);
         }
 
         if(WorldController.Instance.GlobalResources.Any() == false)
@@ -188,7 +189,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
         this.ConnectedResourceTypesPopup.gameObject.SetActive(false);
     }
 
-    private void UpdateConnectedResources(List<ConnectedResourceType> resourceList, IConnectableMapObject originMapObject, IConnectableMapObject destinationMapObject, bool topLevelResource)
+    private void UpdateConnectedResources(List<ConnectedResourceType> resourceList, HashSet<IConnectableMapObject> visitedMapObjects, IConnectableMapObject originMapObject, IConnectableMapObject destinationMapObject, bool topLevelResource)
     {
         if(destinationMapObject.BuildType == BuildType.Trade)
         {
@@ -198,7 +199,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
         {
             UpdateIndustry(resourceList, destinationMapObject);
         }
-        else
+        else if (visitedMapObjects.Add(destinationMapObject))
         {
             var otherConnections = destinationMapObject.Connections.Where(c => c.MapObject_Origin != originMapObject && c.MapObject_Destination != originMapObject);
             foreach (var connection in otherConnections)
@@ -211,7 +212,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
                         UpdateTradeResourceType(resourceList, nextMapObject, false);
                         break;
                     default:
-                        UpdateConnectedResources(resourceList, destinationMapObject, nextMapObject, false);
+                        UpdateConnectedResources(resourceList, visitedMapObjects, destinationMapObject, nextMapObject, false);
                         break;
                 }
             }
