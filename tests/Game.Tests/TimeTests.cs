@@ -158,6 +158,21 @@ public class TimeTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // A long shrink at no people: once its requests are met, the city grows again at once.
+    [Fact]
+    public void ACityGrowsAgainAtOnceAfterALongShrink()
+    {
+        using var host = TestHost.InLevel();
+        var city = FirstCity();
+        host.RunUntil(() => city.RequestedResources.Count == 4, 100f);
+        city.PeopleActive = true;
+        host.RunUntil(() => WorldController.Instance.CurrentLevelTime >= 120f, 20f);
+        Assert.Equal(0, city.People);
+        city.RequestedResources.Clear();
+        host.Run("wait 1");
+        Assert.True(city.People > 0);
+    }
+
     [Fact]
     public void MonthEndOffersRoadsThenABuildingAndCitiesAppear()
     {

@@ -1036,6 +1036,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
             var requestedResourceThreshold = GameplayConfig.CityMaxRequestedResources - RequestedResources.Count - 2;
             peopleProgress += Time.deltaTime * (int)WorldController.Instance.GameSpeed * ((requestedResourceThreshold >= 0 ? (this.peopleLimitReached == false ? GameplayConfig.CityPeopleIncreaseFactorStep : 0f) :
                                                                                            GameplayConfig.CityPeopleDecreaseFactorStep) * requestedResourceThreshold);
+            peopleProgress = Mathf.Clamp(peopleProgress, GetMinPeopleForCityType(), GetMaxPeopleForCityType());
             People = Mathf.Max(0, Mathf.RoundToInt(peopleProgress));
         }
 
