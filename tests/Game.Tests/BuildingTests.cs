@@ -90,6 +90,21 @@ public class BuildingTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // Every other tree a stump: once the woodcutter has cut the last one, he goes on when one has grown again.
+    [Fact]
+    public void TheWoodcutterGoesOnOnceATreeHasGrownAgain()
+    {
+        using var host = TestHost.InLevel();
+        var city = WorldController.Instance.Buildings.OfType<CityMapObject>().First();
+        var woodcutter = host.Build<WoodcutterMapObject>("Alpha2", TestHost.Nearest(city.HexTileRef, TileType.Wood));
+        host.Connect(woodcutter, city);
+        var trees = woodcutter.HexTileRef.LandscapeGameObject.GetComponentsInChildren<TreeScript>().Where(t => t.TreeType != TreeType.None).ToList();
+        trees.Where(t => t != woodcutter.CurrentTree).ToList().ForEach(t => t.TreeType = TreeType.Stump);
+        host.RunUntil(() => woodcutter.CurrentTree == null, 60f);
+        host.RunUntil(() => woodcutter.CurrentTree?.TreeType == TreeType.Stump, 90f);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void IndustryStorageAndPortStandOnlyWhereTheTileAllowsThemAndSpendTheirCounter()
     {

@@ -27,7 +27,7 @@ public class WoodcutterMapObject : TradeMapObject
             yield return null;
 
         CurrentTree = GetRandomTree();
-        woodcutterScript.Waypoints[1] = CurrentTree.gameObject;
+        woodcutterScript.Waypoints[1] = CurrentTree?.gameObject ?? woodcutterScript.Waypoints[1];
         woodcutterScript.gameObject.SetActive(true);
     }
 
@@ -54,7 +54,7 @@ public class WoodcutterMapObject : TradeMapObject
             if (woodcutterScript.ConnectedMapObjectNeeded && WorldController.Instance.HasConnection(this))
             {
                 CurrentTree = GetRandomTree();
-                woodcutterScript.Waypoints[1] = CurrentTree.gameObject;
+                woodcutterScript.Waypoints[1] = CurrentTree?.gameObject ?? woodcutterScript.Waypoints[1];
             }
             else
             {
@@ -62,7 +62,7 @@ public class WoodcutterMapObject : TradeMapObject
                 woodcutterScript.Waypoints[1] = null;
             }
         }
-        else
+        else if (CurrentTree != null)
         { //start cutting tree.
             cutDownCoroutine = StartCoroutine(CutDownTree());
         }
