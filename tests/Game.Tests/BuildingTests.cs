@@ -76,6 +76,7 @@ public class BuildingTests
             Assert.Equal(type, building.GetType());
             Assert.Equal(resource, building.ResourceType);
             Assert.Contains(building, WorldController.Instance.Buildings);
+            Assert.All(building.HexTileRef.LandscapeGameObject.GetComponentsInChildren<LandscapeMapObject>(), l => Assert.Equal(0f, l.Progress01));
         }
         Assert.Equal(0, Ui.TradeButton.Counter);
         Assert.Equal(BuildType.None, Ui.SelectedBuildType);

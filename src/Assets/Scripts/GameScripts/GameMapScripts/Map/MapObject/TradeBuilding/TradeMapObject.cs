@@ -36,7 +36,7 @@ public class TradeMapObject : StockMapObject, IConnectableMapObject
         LandscapeMapObject[] lmos = HexTileRef.LandscapeGameObject.GetComponentsInChildren<LandscapeMapObject>();
         foreach (LandscapeMapObject lmo in lmos)
         {
-            lmo.Progress01 = progress / goalProgress;
+            lmo.Progress01 = progress / Helper.GetResourceSpeed(ResourceType);
         }
     }
 
