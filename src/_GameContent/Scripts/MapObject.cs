@@ -118,7 +118,7 @@ public abstract class MapObject : MonoBehaviour
         if (foundTypes == null)
             return 0;
 
-        var maxConnections = foundTypes.Values.FirstOrDefault();
+        var maxConnections = foundTypes.FirstOrDefault(b => b.Key.Any(k => k == buildType)).Value;
 
         if (maxConnections != null)
             return maxConnections.Value;
