@@ -215,9 +215,9 @@ public abstract class StockMapObject : MapObject, IConnectableMapObject
         var transports = destinationStockMapObject.GetOpenTransports(resourceType);
 
         if (originResource.Any() &&
-            !destinationResource.Any() && transports.Count() < destinationStockMapObject.MaxStockResourceAmount && cww < destinationStockMapObject.MaxStock 
+            (!destinationResource.Any() && transports.Count() < destinationStockMapObject.MaxStockResourceAmount && cww < destinationStockMapObject.MaxStock 
             || (destinationResource.Any() && destinationResource.Count() + transports.Count() < destinationStockMapObject.MaxStockResourceAmount)
-            || WorldController.Instance.ShowMode)
+            || WorldController.Instance.ShowMode))
         {
 
             if (BuildType == BuildType.Trade)
