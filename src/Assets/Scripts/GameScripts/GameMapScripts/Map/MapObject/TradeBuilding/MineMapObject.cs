@@ -55,7 +55,7 @@ public class MineMapObject : TradeMapObject
             if (LoreItem.activeInHierarchy)
                 LoreItem.SetActive(false);
 
-            Lore.transform.localPosition = Vector3.Lerp(endPosition, startPosition, mineProgress);
+            Lore.transform.localPosition = Vector3.Lerp(endPosition, startPosition, mineProgress * 2f);
         }
         else
         {
@@ -63,8 +63,8 @@ public class MineMapObject : TradeMapObject
             if (!LoreItem.activeInHierarchy)
                 LoreItem.SetActive(true);
 
-            Lore.transform.localPosition = Vector3.Lerp(startPosition, endPosition, mineProgress);
-            LoreItem.transform.localPosition = Vector3.Lerp(startPosition, endPosition, mineProgress);
+            Lore.transform.localPosition = Vector3.Lerp(startPosition, endPosition, (mineProgress - 0.5f) * 2f);
+            LoreItem.transform.localPosition = Vector3.Lerp(startPosition, endPosition, (mineProgress - 0.5f) * 2f);
         }
     }
 
