@@ -76,6 +76,7 @@ public class BuildingTests
             Assert.Equal(type, building.GetType());
             Assert.Equal(resource, building.ResourceType);
             Assert.Contains(building, WorldController.Instance.Buildings);
+            Assert.All(building.HexTileRef.LandscapeGameObject.GetComponentsInChildren<LandscapeMapObject>(), l => Assert.Equal(0f, l.Progress01));
         }
         Assert.Equal(0, Ui.TradeButton.Counter);
         Assert.Equal(BuildType.None, Ui.SelectedBuildType);
@@ -107,6 +108,21 @@ public class BuildingTests
         // Past the map's edge no tile is selected and further arrow keys do nothing.
         host.Run("key UpArrow", "key LeftArrow");
         Assert.False(GameHost.FindTile(1, 0).IsSelected);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // Every other tree a stump: once the woodcutter has cut the last one, he goes on when one has grown again.
+    [Fact]
+    public void TheWoodcutterGoesOnOnceATreeHasGrownAgain()
+    {
+        using var host = TestHost.InLevel();
+        var city = WorldController.Instance.Buildings.OfType<CityMapObject>().First();
+        var woodcutter = host.Build<WoodcutterMapObject>("Alpha2", TestHost.Nearest(city.HexTileRef, TileType.Wood));
+        host.Connect(woodcutter, city);
+        var trees = woodcutter.HexTileRef.LandscapeGameObject.GetComponentsInChildren<TreeScript>().Where(t => t.TreeType != TreeType.None).ToList();
+        trees.Where(t => t != woodcutter.CurrentTree).ToList().ForEach(t => t.TreeType = TreeType.Stump);
+        host.RunUntil(() => woodcutter.CurrentTree == null, 60f);
+        host.RunUntil(() => woodcutter.CurrentTree?.TreeType == TreeType.Stump, 90f);
         Assert.Empty(Engine.Exceptions);
     }
 
