@@ -191,6 +191,19 @@ public class BuildingTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // A forest starts with a tree on every spot, the small and medium ones part way through their growth: some grow
+    // within the first 34 s of play.
+    [Fact]
+    public void ForestsStartWithATreeOnEverySpotPartWayThroughItsGrowth()
+    {
+        using var host = TestHost.InLevel();
+        Assert.DoesNotContain(GameHost.FindTile(0, 0).LandscapeGameObject.GetComponentsInChildren<TreeScript>(), t => t.TreeType == TreeType.None);
+        var trees = WorldController.Instance.HexTiles.SelectMany(t => t.LandscapeGameObject.GetComponentsInChildren<TreeScript>()).ToList();
+        var types = trees.Select(t => t.TreeType).ToList();
+        host.Run("key F3", "wait 8");
+        Assert.Contains(trees.Zip(types), p => p.First.TreeType != p.Second);
+    }
+
     [Fact]
     public void TheTileTypeDecidesWhatMayBeBuilt()
     {

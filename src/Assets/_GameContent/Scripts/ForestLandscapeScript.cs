@@ -18,7 +18,7 @@ public class ForestLandscapeScript : LandscapeMapObject
 
     private void InitTrees()
     {
-        var trees = Helper.Randomize(Trees);
+        var trees = Helper.Randomize(Trees).ToList();
         foreach (var tree in trees.Take(SmallTreesAmount))
             tree.TreeType = TreeType.Small;
         foreach (var tree in trees.Skip(SmallTreesAmount).Take(MediumTreesAmount))
@@ -37,6 +37,7 @@ public class ForestLandscapeScript : LandscapeMapObject
 
         foreach (var tree in Trees)
         {
+            tree.AddTree();
             if (tree.TreeType == TreeType.Stump)
                 tree.SetTreeLifeTime(stump);
 
@@ -48,7 +49,6 @@ public class ForestLandscapeScript : LandscapeMapObject
 
             if (tree.TreeType == TreeType.Large)
                 tree.SetTreeLifeTime(GameplayConfig.ForestMapObject_TreeLarge);
-            tree.AddTree();
         }
     }
 
