@@ -22,7 +22,7 @@ public partial class GameHost
         prefabs.HexTileCoastsPrefab = CoastsPrefab();
         prefabs.BeachOneSidedModel = BeachModelPrefab("BeachOneSidedModel", BeachSideType.One);
         prefabs.BeachTwoSidedModel = BeachModelPrefab("BeachTwoSidedModel", BeachSideType.Two);
-        prefabs.BeachThreeSidedModel = BeachModelPrefab("BeachThreeSidedModel", BeachSideType.Two);
+        prefabs.BeachThreeSidedModel = BeachModelPrefab("BeachThreeSidedModel", BeachSideType.Three);
 
         prefabs.HexTile_Forest = ForestPrefab();
         prefabs.HexTile_Stone = StonePrefab();

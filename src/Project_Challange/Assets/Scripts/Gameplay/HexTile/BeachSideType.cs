@@ -1,5 +1,6 @@
 public enum BeachSideType
 {
     One,
-    Two
+    Two,
+    Three
 }
