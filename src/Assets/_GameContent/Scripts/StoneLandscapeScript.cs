@@ -38,6 +38,6 @@ public class StoneLandscapeScript : LandscapeMapObject
         if (rng == 3)
             StoneMiningSound.clip = SoundController.Instance.StoneMining_3;
 
-        SoundController.Instance.PlaySound(StoneMiningSound.clip, false);
+        StoneMiningSound.Play();
     }
 }

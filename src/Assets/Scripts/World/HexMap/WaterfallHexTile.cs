@@ -54,7 +54,7 @@ public class WaterfallHexTile : HexTile
         var firstThirdColor = Color32.Lerp(DefaultColor, Color.black, .1f);
 
         HexTileMaterial.SetColor("_BaseColor", DefaultColor);
-        HexTileMaterial.SetColor("_FirstGrassColor", StartGrassColor);
+        HexTileMaterial.SetColor("_FirstGrassColor", DefaultColor);
         HexTileMaterial.SetColor("_SecondGrassColor", firstSecondColor);
         HexTileMaterial.SetColor("_ThirdGrassColor", firstThirdColor);
     }

@@ -158,7 +158,7 @@ public class IndustryMapObject : StockMapObject, IUpgradeableMapObject
         if (!SoundController.Instance.SoundEnabled) {
             return;
         }
-        sound.clip = ProductionState ? SoundController.Instance.IndustryIdle : SoundController.Instance.IndustryInProduction;
+        sound.clip = ProductionState ? SoundController.Instance.IndustryInProduction : SoundController.Instance.IndustryIdle;
         sound.Play();
     }
 
