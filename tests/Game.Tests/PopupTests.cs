@@ -462,6 +462,16 @@ public class PopupTests
         port.ShipState = ShipState.Leaving;
         Assert.False(popup.CanExport());
 
+        // An export is shown and paid at its export price, here other than the import price.
+        var price = GameplayConfig.Resource_Wood_ExportCosts;
+        GameplayConfig.Resource_Wood_ExportCosts = price + 1;
+        popup.UpdatePopup();
+        Assert.Equal($"{price + 1}", popup.ExportBalanceLabel.text);
+        var knowledge = World.TotalKnowledge;
+        popup.OnExportClick();
+        GameplayConfig.Resource_Wood_ExportCosts = price;
+        Assert.Equal(knowledge + price + 1, World.TotalKnowledge);
+
         // Portugal offers one of its permanent lists from month 0 and gold and iron ore once in month 3.
         World.Month = 3;
         port.ImportingResources = new StockResources(port);

@@ -285,7 +285,7 @@ public class PortMapObjectPopupScript : MapObjectPopup
 
     public void UpdateExportResourceBalance()
     {
-        exportBalance = PortMapObjectRef.ExportingResources.Resources.Sum(r => r.Items.Count() * PortMapObjectRef.GetImportPointsCostsForResource(r.ResourceType));
+        exportBalance = PortMapObjectRef.ExportingResources.Resources.Sum(r => r.Items.Count() * PortMapObjectRef.GetExportPointsCostsForResource(r.ResourceType));
         ExportBalanceLabel.SetText(exportBalance.ToString());
         ExportButton.Interactable = CanExport();
     }
@@ -307,7 +307,7 @@ public class PortMapObjectPopupScript : MapObjectPopup
             {
                 foreach (var singleResourceItem in singleResourceGroup.Items.ToList())
                 {
-                    PortMapObjectRef.Knowledge += PortMapObjectRef.GetImportPointsCostsForResource(singleResourceGroup.ResourceType);
+                    PortMapObjectRef.Knowledge += PortMapObjectRef.GetExportPointsCostsForResource(singleResourceGroup.ResourceType);
                     PortMapObjectRef.ResourcesInStock.RemoveResource(singleResourceGroup.ResourceType, true);
                     PortMapObjectRef.ExportingResources.RemoveResource(singleResourceGroup.ResourceType);
                 }
