@@ -73,6 +73,18 @@ public class LevelTests
     }
 
     [Fact]
+    public void AWorldKeyMatchingNoWorldLeavesTheLevelListEmpty()
+    {
+        using var host = new TestHost();
+        GlobalDataController.Instance.WorldToLoad = "World_Nowhere";
+        host.Run("click StartButton", "wait 2");
+        Assert.Equal(0, LevelController.Instance.LevelContainer.transform.childCount);
+        Assert.Empty(Engine.Exceptions);
+        host.Run("click BackButton", "wait 2");
+        Assert.True(SceneManager.GetSceneByName("StartScene").isLoaded);
+    }
+
+    [Fact]
     public void BackReturnsToTheStartScene()
     {
         using var host = AtLevelList();

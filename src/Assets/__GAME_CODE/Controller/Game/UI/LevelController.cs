@@ -264,7 +264,7 @@ public class LevelController : MonoBehaviour, ISelectableGameObject
 
     private void Update()
     {
-        if (!loaded && PrefabController.Instance != null)
+        if (!loaded && PrefabController.Instance != null && CurrentWorld != null)
         {
             AddLevels();
             loaded = true;
