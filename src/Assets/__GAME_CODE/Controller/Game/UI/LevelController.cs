@@ -212,7 +212,7 @@ public class LevelController : MonoBehaviour, ISelectableGameObject
 
     private void InitLevelItems()
     {
-        ItemDistance = 1F / (LevelContainer.transform.childCount - 1);
+        ItemDistance = 1F / Mathf.Max(1, LevelContainer.transform.childCount - 1);
         if (CurrentWorld.Levels.Any() && Instance.LevelContainer.transform.childCount > 0)
         {
             var lastUnlockedLevel = CurrentWorld.Levels.Last(l => !l.Hidden && l.Unlocked);
