@@ -324,6 +324,21 @@ public class PopupTests
     }
 
     [Fact]
+    public void AResourceAlreadyCraftingJoinsItsSlotWhileEveryCraftingSlotIsTaken()
+    {
+        using var host = TestHost.InLevel();
+        var industry = host.Build<IndustryMapObject>("Alpha3", TestHost.Nearest(City.HexTileRef, TileType.Grass, BuildType.Industry));
+        industry.ResourceLevel = ResourceLevel.Level3;
+        foreach (var input in new[] { ResourceType.Stone, ResourceType.Sugar, ResourceType.Cow })
+            industry.CraftingResources.AddResource(input);
+        industry.ResourcesInStock.AddResource(ResourceType.Stone);
+        var screen = host.Run("lclick " + TestHost.At(industry), "wait 0.1", "click IndustryTradeResource1", "show");
+        Assert.Contains("IndustryCrafting1Counter: 2", screen);
+        Assert.DoesNotContain("IndustryTradeResource1Counter", screen);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void AStorageKeepsTheGoodsOfItsConnectedBuildingsShowsThemAndPassesThemOn()
     {
         using var host = TestHost.InLevel();

@@ -56,7 +56,7 @@ public class IndustryMapObjectPopupScript : MapObjectPopup
         IndustryMapObjectRef.ResourcesInStock.RemoveResource(resource.ResourceType, true);
         IndustryMapObjectRef.UpdateProducingResource();
 
-        CraftingResources.First(cr => cr.ResourceType == ResourceType.None).SetResource(resource.ResourceType);
+        GetNextFreeAvailableCraftingResourceItem(resource.ResourceType).SetResource(resource.ResourceType);
 
         UpdatePopup();
     }
