@@ -1,6 +1,5 @@
 // What LevelScene holds, and the level card prefabs LevelController instantiates.
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -83,12 +82,11 @@ public partial class GameHost
         return root;
     }
 
-    // An icon with its tooltip: Image, ToolTipPopup, LocalizedText and the text LevelButton sets.
+    // An icon with its tooltip: Image, ToolTipPopup and LocalizedText, whose key LevelButton sets (the tooltip's text).
     private static GameObject ToolTipIconPrefab(string name)
     {
         var icon = Prefab(name);
         icon.AddComponent<Image>();
-        icon.AddComponent<TextMeshProUGUI>();
         icon.AddComponent<LocalizedText>();
         icon.AddComponent<ToolTipPopup>();
         return icon;

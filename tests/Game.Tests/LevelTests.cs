@@ -27,9 +27,11 @@ public class LevelTests
         Assert.DoesNotContain("CountryNameLabel: Alpha", screen);
         Assert.Contains("BesttimeValue: -", screen);
         Assert.Contains("CityAmountValue: 1", screen);
-        Assert.Contains("UIBuildingIcon(Clone): Trade building", screen);
-        Assert.Contains("UILevelResourceIcon(Clone): Wood", screen);
-        Assert.Contains("Season_Spring: Spring (active)", screen);
+        // The icons show their art; their names are their tooltips.
+        Assert.Contains("UIBuildingIcon(Clone): [TradeSprite]", screen);
+        Assert.Contains("UILevelResourceIcon(Clone): [WoodIconPrefab]", screen);
+        Assert.Contains("Season_Spring: [Spring]", screen);
+        Assert.DoesNotContain("UIBuildingIcon(Clone): Trade building", screen);
         Assert.Equal(13, screen.Split('\n').Count(l => l.StartsWith("NotAccessibleLabel")));
 
         Assert.Contains("LevelGoalText: Reach 250 people", host.Run("click GoalButton", "show"));

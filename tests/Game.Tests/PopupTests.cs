@@ -206,7 +206,7 @@ public class PopupTests
         var screen = host.Run("lclick " + TestHost.At(trade), "show");
         Assert.Contains($"TradeSpeedValue: {GameplayConfig.Resource_Wood_Frequence}s", screen);
         Assert.Contains("TradeAmountValue: 1", screen);
-        Assert.Contains("Season_Winter: Winter (active)", screen);
+        Assert.Contains("Season_Winter: [Winter]", screen);
 
         // In connection view the popup over the city lists the level's resources: wood comes straight from the
         // connected woodcutter, the others reach it from nowhere.
