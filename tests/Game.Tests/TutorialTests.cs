@@ -253,6 +253,14 @@ public class TutorialTests
         Assert.DoesNotContain("ToolTipText", host.Run("leave Season_Spring", "show"));
         Assert.Contains("ToolTipText: Trade building", host.Run("enter UIBuildingIcon(Clone)", "show"));
         Assert.Contains("ToolTipText: Stone", host.Run("enter UILevelResourceIcon(Clone)", "show"));
+        host.Run("leave UILevelResourceIcon(Clone)");
+
+        // A tooltip aligned left stands half the icon's width left of it.
+        var icon = (RectTransform)GameHost.Find("Season_Spring").transform;
+        icon.GetComponent<ToolTipPopup>().TextAlignment = SpriteAlignment.LeftCenter;
+        host.Run("enter Season_Spring");
+        Assert.Equal(icon.position.x - icon.rect.width / 2, GameHost.Find("UIToolTip(Clone)").transform.position.x);
+        host.Run("leave Season_Spring");
 
         host.Run("click PlayButton", "wait 8");
         Assert.Contains("KnowledgeToolTipText: Trade buildings and industries earn knowledge points.", host.Run("enter KnowledgePanel", "show"));

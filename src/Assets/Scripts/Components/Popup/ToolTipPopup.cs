@@ -68,20 +68,20 @@ public class ToolTipPopup : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
         switch (TextAlignment)
         {
             case SpriteAlignment.TopLeft:
-                return transform.position + new Vector3(Mathf.Max(0, -GetComponent<RectTransform>().rect.width / 2), GetComponent<RectTransform>().rect.height / 2, 0);
+                return transform.position + new Vector3(Mathf.Max(-Screen.width, -GetComponent<RectTransform>().rect.width / 2), GetComponent<RectTransform>().rect.height / 2, 0);
             case SpriteAlignment.TopCenter:
                 return transform.position + new Vector3(0, GetComponent<RectTransform>().rect.height / 2, 0);
             case SpriteAlignment.TopRight:
                 return transform.position + new Vector3(Mathf.Min(Screen.width, GetComponent<RectTransform>().rect.width / 2), GetComponent<RectTransform>().rect.height / 2, 0);
             case SpriteAlignment.LeftCenter:
-                return transform.position + new Vector3(Mathf.Max(0, -GetComponent<RectTransform>().rect.width / 2), -GetComponent<RectTransform>().rect.height / 4, 0);
+                return transform.position + new Vector3(Mathf.Max(-Screen.width, -GetComponent<RectTransform>().rect.width / 2), -GetComponent<RectTransform>().rect.height / 4, 0);
             case SpriteAlignment.Center:
             default:
                 return transform.position + new Vector3(0, -GetComponent<RectTransform>().rect.height / 4, 0);
             case SpriteAlignment.RightCenter:
                 return transform.position + new Vector3(Mathf.Min(Screen.width, GetComponent<RectTransform>().rect.width / 2), -GetComponent<RectTransform>().rect.height / 4, 0);
             case SpriteAlignment.BottomLeft:
-                return transform.position + new Vector3(Mathf.Max(0, -GetComponent<RectTransform>().rect.width / 2), -GetComponent<RectTransform>().rect.height, 0);
+                return transform.position + new Vector3(Mathf.Max(-Screen.width, -GetComponent<RectTransform>().rect.width / 2), -GetComponent<RectTransform>().rect.height, 0);
             case SpriteAlignment.BottomCenter:
                 return transform.position + new Vector3(0, -GetComponent<RectTransform>().rect.height, 0);
             case SpriteAlignment.BottomRight:
