@@ -149,6 +149,7 @@ public partial class GameHost
         }
         panel.SeasonContainerMobile = Ui("SeasonContainerMobile", season.transform, false);
         panel.MobileSprite = Ui("MobileSprite", panel.SeasonContainerMobile.transform);
+        panel.MobileSprite.AddComponent<Image>();
         panel.MobileProgressBar = Ui("MobileProgressBar", panel.SeasonContainerMobile.transform).AddComponent<Image>();
         ui.SeasonContainer = panel;
     }

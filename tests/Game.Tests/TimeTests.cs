@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Steamworks;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // Issue 5: speed, clock and months, seasons, city requests, the month-end choice and the end of a level.
@@ -106,6 +107,14 @@ public class TimeTests
         Assert.InRange(grass.DefaultColor.r, winterColor.r - 1, winterColor.r + 1);
         Assert.InRange(grass.DefaultColor.g, winterColor.g - 1, winterColor.g + 1);
         Assert.InRange(grass.DefaultColor.b, winterColor.b - 1, winterColor.b + 1);
+
+        // In mobile mode the panel shows the season's icon and name.
+        var panel = UIController.Instance.SeasonContainer;
+        panel.WinterSprite.GetComponent<Image>().sprite = new Sprite { name = "Winter" };
+        panel.SeasonText.SetText("");
+        panel.IsMobile = true;
+        Assert.Contains("MobileSprite: [Winter]", host.Run("wait 0.1", "show"));
+        Assert.Equal("Winter", panel.SeasonText.text);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -91,8 +91,9 @@ public class UISeasonPanel : MonoBehaviour
             case Season.Spring:
                 if (this.IsMobile)
                 {
-                    this.MobileSprite = this.SpringSprite;
+                    this.MobileSprite.GetComponent<Image>().sprite = this.SpringSprite.GetComponent<Image>().sprite;
                     this.MobileProgressBar.fillAmount = WorldController.Instance.SeasonTransitionProgress01();
+                    this.SeasonText.SetText(LocalizationManager.Instance.GetLocalizedValue("Season_Spring"));
                 }
                 else
                 {
@@ -116,8 +117,9 @@ public class UISeasonPanel : MonoBehaviour
             case Season.Summer:
                 if (this.IsMobile)
                 {
-                    this.MobileSprite = this.SummerSprite;
+                    this.MobileSprite.GetComponent<Image>().sprite = this.SummerSprite.GetComponent<Image>().sprite;
                     this.MobileProgressBar.fillAmount = WorldController.Instance.SeasonTransitionProgress01();
+                    this.SeasonText.SetText(LocalizationManager.Instance.GetLocalizedValue("Season_Summer"));
                 }
                 else
                 {
@@ -142,8 +144,9 @@ public class UISeasonPanel : MonoBehaviour
             case Season.Autumn:
                 if (this.IsMobile)
                 {
-                    this.MobileSprite = this.AutumnSprite;
+                    this.MobileSprite.GetComponent<Image>().sprite = this.AutumnSprite.GetComponent<Image>().sprite;
                     this.MobileProgressBar.fillAmount = WorldController.Instance.SeasonTransitionProgress01();
+                    this.SeasonText.SetText(LocalizationManager.Instance.GetLocalizedValue("Season_Autumn"));
                 }
                 else
                 {
@@ -167,8 +170,9 @@ public class UISeasonPanel : MonoBehaviour
             case Season.Winter:
                 if (this.IsMobile)
                 {
-                    this.MobileSprite = this.WinterSprite;
+                    this.MobileSprite.GetComponent<Image>().sprite = this.WinterSprite.GetComponent<Image>().sprite;
                     this.MobileProgressBar.fillAmount = WorldController.Instance.SeasonTransitionProgress01();
+                    this.SeasonText.SetText(LocalizationManager.Instance.GetLocalizedValue("Season_Winter"));
                 }
                 else
                 {
