@@ -8,6 +8,11 @@ public class UIMapObjectConnectedSprite : MonoBehaviour {
         LeanTween.rotateAround(this.gameObject, Vector3.forward, -25f, 0.4f).setFrom(25).setLoopPingPong();
     }
 
+    private void OnDisable()
+    {
+        LeanTween.cancel(this.gameObject);
+    }
+
     // Update is called once per frame
     private void LateUpdate()
     {
