@@ -27,9 +27,11 @@ public class LevelTests
         Assert.DoesNotContain("CountryNameLabel: Alpha", screen);
         Assert.Contains("BesttimeValue: -", screen);
         Assert.Contains("CityAmountValue: 1", screen);
-        Assert.Contains("UIBuildingIcon(Clone): Trade building", screen);
-        Assert.Contains("UILevelResourceIcon(Clone): Wood", screen);
-        Assert.Contains("Season_Spring: Spring (active)", screen);
+        // The icons show their art; their names are their tooltips.
+        Assert.Contains("UIBuildingIcon(Clone): [TradeSprite]", screen);
+        Assert.Contains("UILevelResourceIcon(Clone): [WoodIconPrefab]", screen);
+        Assert.Contains("Season_Spring: [Spring]", screen);
+        Assert.DoesNotContain("UIBuildingIcon(Clone): Trade building", screen);
         Assert.Equal(13, screen.Split('\n').Count(l => l.StartsWith("NotAccessibleLabel")));
 
         Assert.Contains("LevelGoalText: Reach 250 people", host.Run("click GoalButton", "show"));
@@ -70,6 +72,18 @@ public class LevelTests
         host.Run("click PlayButton", "wait 1");
         Assert.Equal("Europe_Switzerland", GlobalDataController.Instance.LevelToLoad);
         Assert.True(SceneManager.GetSceneByName("LoadingScene").isLoaded);
+    }
+
+    [Fact]
+    public void AWorldKeyMatchingNoWorldLeavesTheLevelListEmpty()
+    {
+        using var host = new TestHost();
+        GlobalDataController.Instance.WorldToLoad = "World_Nowhere";
+        host.Run("click StartButton", "wait 2");
+        Assert.Equal(0, LevelController.Instance.LevelContainer.transform.childCount);
+        Assert.Empty(Engine.Exceptions);
+        host.Run("click BackButton", "wait 2");
+        Assert.True(SceneManager.GetSceneByName("StartScene").isLoaded);
     }
 
     [Fact]

@@ -206,7 +206,7 @@ public class PopupTests
         var screen = host.Run("lclick " + TestHost.At(trade), "show");
         Assert.Contains($"TradeSpeedValue: {GameplayConfig.Resource_Wood_Frequence}s", screen);
         Assert.Contains("TradeAmountValue: 1", screen);
-        Assert.Contains("Season_Winter: Winter (active)", screen);
+        Assert.Contains("Season_Winter: [Winter]", screen);
 
         // In connection view the popup over the city lists the level's resources: wood comes straight from the
         // connected woodcutter, the others reach it from nowhere.
@@ -320,6 +320,21 @@ public class PopupTests
         Assert.Equal(ResourceLevel.Level2, industry.ResourceLevel);
         Assert.Contains("IndustryLevelLabel: Level2", host.Run("show"));
         Assert.Equal(2, PopupController.Instance.IndustryMapObjectPopupScript.CraftingResources.Count(c => c.gameObject.activeSelf));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AResourceAlreadyCraftingJoinsItsSlotWhileEveryCraftingSlotIsTaken()
+    {
+        using var host = TestHost.InLevel();
+        var industry = host.Build<IndustryMapObject>("Alpha3", TestHost.Nearest(City.HexTileRef, TileType.Grass, BuildType.Industry));
+        industry.ResourceLevel = ResourceLevel.Level3;
+        foreach (var input in new[] { ResourceType.Stone, ResourceType.Sugar, ResourceType.Cow })
+            industry.CraftingResources.AddResource(input);
+        industry.ResourcesInStock.AddResource(ResourceType.Stone);
+        var screen = host.Run("lclick " + TestHost.At(industry), "wait 0.1", "click IndustryTradeResource1", "show");
+        Assert.Contains("IndustryCrafting1Counter: 2", screen);
+        Assert.DoesNotContain("IndustryTradeResource1Counter", screen);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -486,6 +501,16 @@ public class PopupTests
         Assert.True(popup.CanExport());
         port.ShipState = ShipState.Leaving;
         Assert.False(popup.CanExport());
+
+        // An export is shown and paid at its export price, here other than the import price.
+        var price = GameplayConfig.Resource_Wood_ExportCosts;
+        GameplayConfig.Resource_Wood_ExportCosts = price + 1;
+        popup.UpdatePopup();
+        Assert.Equal($"{price + 1}", popup.ExportBalanceLabel.text);
+        var knowledge = World.TotalKnowledge;
+        popup.OnExportClick();
+        GameplayConfig.Resource_Wood_ExportCosts = price;
+        Assert.Equal(knowledge + price + 1, World.TotalKnowledge);
 
         // Portugal offers one of its permanent lists from month 0 and gold and iron ore once in month 3.
         World.Month = 3;
