@@ -80,6 +80,6 @@ public class MouseController : MonoBehaviour
     private void Start()
     {
         Instance = this;
-        Cursor.SetCursor(DefaultCursor.texture, cursorOffset, CursorMode.Auto);
+        SetCursor(CursorType.Default);
     }
 }
