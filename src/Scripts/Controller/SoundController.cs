@@ -200,28 +200,24 @@ public class SoundController : MonoBehaviour
 
             source.Stop();
         }
+
         if (newClip != null)
         {
+            source.clip = newClip;
+            source.volume = 0f;
+            source.loop = playLooped;
             source.Play();
-            
-            if (newClip != null)
+
+            transitionValue = 0f;
+            while (transitionValue < transitionTime)
             {
-                source.clip = newClip;
-                source.volume = 0f;
-                source.loop = playLooped;
-                source.Play();
+                if (source == null)
+                    break;
 
-                transitionValue = 0f;
-                while (transitionValue < transitionTime)
-                {
-                    if (source == null)
-                        break;
-
-                    source.volume = GlobalDataController.Instance.Settings.Sound.Volume *
-                                    (transitionValue / transitionTime) * volume;
-                    yield return null;
-                    transitionValue += Time.deltaTime;
-                }
+                source.volume = GlobalDataController.Instance.Settings.Sound.Volume *
+                                (transitionValue / transitionTime) * volume;
+                yield return null;
+                transitionValue += Time.deltaTime;
             }
         }
     }
