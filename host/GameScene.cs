@@ -302,7 +302,7 @@ public partial class GameHost
         return panel;
     }
 
-    // PopupController's popups, hidden, each with the children its script uses (their buttons are wired by later issues).
+    // PopupController's popups, hidden, each with the children its script uses.
     private void BuildPopups(PopupController popups)
     {
         var root = popups.transform;

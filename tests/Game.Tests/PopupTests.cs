@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: the building popups, city and industry upgrades, industry production, storage and port trade.
+// The building popups, city and industry upgrades, industry production, storage and port trade.
 public class PopupTests
 {
     private static WorldController World => WorldController.Instance;

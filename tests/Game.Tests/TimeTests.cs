@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 5: speed, clock and months, seasons, city requests, the month-end choice and the end of a level.
+// Speed, clock and months, seasons, city requests, the month-end choice and the end of a level.
 public class TimeTests
 {
     private static CityMapObject FirstCity() => WorldController.Instance.Buildings.OfType<CityMapObject>().First();

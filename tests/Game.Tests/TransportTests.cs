@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: roads between buildings (connection mode drags) and the goods that travel them.
+// Roads between buildings (connection mode drags) and the goods that travel them.
 public class TransportTests
 {
     private static WorldController World => WorldController.Instance;

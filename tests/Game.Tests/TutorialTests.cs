@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 9: tutorials and help, the Escape menu, the camera and the cursor, tooltips and tabs.
+// Tutorials and help, the Escape menu, the camera and the cursor, tooltips and tabs.
 public class TutorialTests
 {
     private static readonly string[] InitialPages = { "Cities", "Requested resources", "Trade buildings", "Storage", "Industry", "Port", "Knowledge points" };
