@@ -105,7 +105,7 @@ public class LoadingTests
         for (var i = 0; i < 10; i++)
             world.PlaceCity(false, true, PlacementDistanceType.VeryFar);
         var all = world.Buildings.OfType<CityMapObject>().ToList();
-        Assert.All(all.Skip(2), c => Assert.All(all.Where(o => o != c), o => Assert.True(HexSteps(c.HexTileRef, o.HexTileRef) >= 9)));
+        Assert.All(all.Skip(2), c => Assert.All(all.Where(o => o != c), o => Assert.True(HexSteps(c.HexTileRef, o.HexTileRef) >= GameplayConfig.CityPlacementDistanceVeryFar)));
         Assert.True(all.Count < 12);
     }
 

@@ -241,7 +241,7 @@ public class PopupTests
         // time at the industry's speed (its own plus the season's).
         host.Run("key P");
         host.Connect(industry, city);
-        var seconds = GameplayConfig.Resource_Planks_Frequence / (industry.ProductionSpeed + World.SeasonProductionSpeed) / 4f;
+        var seconds = GameplayConfig.Resource_Planks_Frequence / (industry.ProductionSpeed + World.SeasonProductionSpeed) / (int)GameSpeed.Speedx4;
         host.Run("key F3", $"wait {seconds - 0.2f}");
         Assert.Empty(industry.CraftingResources.Resources);
         Assert.Equal(0, industry.ProducedResources);

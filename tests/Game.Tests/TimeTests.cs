@@ -285,7 +285,7 @@ public class TimeTests
         var world = WorldController.Instance;
         Assert.True(world.SnowParticleSystem.isPlaying);
         Assert.False(world.RainParticleSystem.isPlaying);
-        Assert.Equal((Color)GameColors.HexTile_Winter_DefaultColor, (Color)GameHost.FindTile(4, 4).DefaultColor);
+        Assert.Equal(GameColors.HexTile_Winter_DefaultColor, GameHost.FindTile(4, 4).DefaultColor);
         Assert.Equal(new[] { ResourceType.Wood, ResourceType.Stone, ResourceType.Sheep }, world.GlobalResources.Keys.Take(3));
         Assert.Equal(4, world.GlobalResources.Count);
         Assert.InRange(world.GlobalResources.Values.Sum(), 99, 101);
