@@ -601,7 +601,7 @@ namespace UnityEngine
                 {
                     if (pair.Key is Component src && !(src is Transform))
                     {
-                        Serialization.CopyComponent((Component)pair.Key, (Component)pair.Value, map);
+                        Serialization.CopyComponent(src, (Component)pair.Value, map);
                     }
                 }
                 Transform t = copyRoot.transformComponent;
