@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: the building popups, city and industry upgrades, industry production, storage and port trade.
+// The building popups, city and industry upgrades, industry production, storage and port trade.
 public class PopupTests
 {
     private static WorldController World => WorldController.Instance;
@@ -241,7 +241,7 @@ public class PopupTests
         // time at the industry's speed (its own plus the season's).
         host.Run("key P");
         host.Connect(industry, city);
-        var seconds = GameplayConfig.Resource_Planks_Frequence / (industry.ProductionSpeed + World.SeasonProductionSpeed) / 4f;
+        var seconds = GameplayConfig.Resource_Planks_Frequence / (industry.ProductionSpeed + World.SeasonProductionSpeed) / (int)GameSpeed.Speedx4;
         host.Run("key F3", $"wait {seconds - 0.2f}");
         Assert.Empty(industry.CraftingResources.Resources);
         Assert.Equal(0, industry.ProducedResources);
