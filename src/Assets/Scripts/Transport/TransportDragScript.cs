@@ -37,28 +37,28 @@ public class TransportDragScript : MonoBehaviour
 
         foreach (var connection in OriginMapObject.Connections)
         {
-            IConnectableMapObject tempMapObject = connection.MapObject_Origin == OriginMapObject ? connection.MapObject_Destination : connection.MapObject_Origin;
-            if (tempMapObject.BuildType == BuildType.Trade || tempMapObject.BuildType == BuildType.Landmark)
+            IConnectableMapObject connectedMapObject = connection.MapObject_Origin == OriginMapObject ? connection.MapObject_Destination : connection.MapObject_Origin;
+            if (connectedMapObject.BuildType == BuildType.Trade || connectedMapObject.BuildType == BuildType.Landmark)
             {
                 continue;
             }
                   
-            int opentransportAmount = GetOpenTransportAmount(ResourceType, tempMapObject);
-            int count = tempMapObject.ResourcesInStock.Resources.Any(r => r.ResourceType == ResourceType) ? 
-                tempMapObject.ResourcesInStock.Resources
+            int openTransportAmount = GetOpenTransportAmount(ResourceType, connectedMapObject);
+            int count = connectedMapObject.ResourcesInStock.Resources.Any(r => r.ResourceType == ResourceType) ? 
+                connectedMapObject.ResourcesInStock.Resources
                 .SelectMany(i => i.Items)
-                .Where(r => r.ResourceType == ResourceType).Count() + opentransportAmount : opentransportAmount;
+                .Where(r => r.ResourceType == ResourceType).Count() + openTransportAmount : openTransportAmount;
 
             var go = Instantiate(PrefabController.Instance.UIStockResource, Vector3.zero, Quaternion.identity, UIController.Instance.ResourceAmountUIContainer.transform);
-            var text = go.GetComponent<UIStockResource>();
+            var stockResource = go.GetComponent<UIStockResource>();
 
-            Destroy(text.GetComponent<Image>());
-            text.StockMapObjectRef = (StockMapObject)tempMapObject;
-            text.UpdatePositionInWorld = true;
-            text.ShowColorInCounter = true;
-            text.ShowCounterOnEmpty = true;
-            text.SetResource(ResourceType);
-            text.UpdateItemCounter(count);
+            Destroy(stockResource.GetComponent<Image>());
+            stockResource.StockMapObjectRef = (StockMapObject)connectedMapObject;
+            stockResource.UpdatePositionInWorld = true;
+            stockResource.ShowColorInCounter = true;
+            stockResource.ShowCounterOnEmpty = true;
+            stockResource.SetResource(ResourceType);
+            stockResource.UpdateItemCounter(count);
         }
     }
 
@@ -159,19 +159,19 @@ public class TransportDragScript : MonoBehaviour
                 if (!IsCurrentTransportStateValid)
                 {
                     PopupRef.SetActive(true);
-                    GameObject PopupText = (GameObject)Instantiate(PrefabController.Instance.UIFadingLabelPrefab,
+                    GameObject fadingLabel = Instantiate(PrefabController.Instance.UIFadingLabelPrefab,
                                 transform.position,
                                 Quaternion.identity,
                                 UIController.Instance.HexTileUIContainer.transform);
-                    PopupText.GetComponent<FadingLabel>().OriginPosition = WorldController.Instance.HoveredMapObject.PopupPlaceholder.transform.position;
+                    fadingLabel.GetComponent<FadingLabel>().OriginPosition = WorldController.Instance.HoveredMapObject.PopupPlaceholder.transform.position;
 
                     if (OriginMapObject != null && WorldController.Instance.HoveredMapObject is IConnectableMapObject destinationMapObject && WorldController.Instance.HasConnection(OriginMapObject, destinationMapObject, ConnectionState.Visible))
                     {
-                        PopupText.GetComponent<TextMeshProUGUI>().SetText(Helper.GetSizedColoredText(LocalizationManager.Instance.GetLocalizedValue("GameScene_Transport_NoMoreStorage"), GameColors.Font_Red));
+                        fadingLabel.GetComponent<TextMeshProUGUI>().SetText(Helper.GetSizedColoredText(LocalizationManager.Instance.GetLocalizedValue("GameScene_Transport_NoMoreStorage"), GameColors.Font_Red));
                     }
                     else
                     {
-                        PopupText.GetComponent<TextMeshProUGUI>().SetText(Helper.GetSizedColoredText(LocalizationManager.Instance.GetLocalizedValue("GameScene_Transport_NoConnection"), GameColors.Font_Red));
+                        fadingLabel.GetComponent<TextMeshProUGUI>().SetText(Helper.GetSizedColoredText(LocalizationManager.Instance.GetLocalizedValue("GameScene_Transport_NoConnection"), GameColors.Font_Red));
                     }
 
                     SoundController.Instance.PlaySound(SoundController.Instance.NonAllowedConnection);
