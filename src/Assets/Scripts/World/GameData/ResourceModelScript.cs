@@ -72,10 +72,9 @@ public class ResourceModelScript : MonoBehaviour
         gameObject.SetActive(true);
         ResourceToolTip.gameObject.SetActive(true);
 
-        HexTile firstHexTile = TransportTiles[0];
-        HexTile secondHexTile = TransportTiles[TransportTiles.Count - 1];
+        HexTile lastHexTile = TransportTiles[TransportTiles.Count - 1];
 
-        if (secondHexTile.MapObject is IConnectableMapObject && (IConnectableMapObject)secondHexTile.MapObject == MapObject_Origin)
+        if (lastHexTile.MapObject is IConnectableMapObject && (IConnectableMapObject)lastHexTile.MapObject == MapObject_Origin)
         {
             TransportTiles.Reverse();
         }
