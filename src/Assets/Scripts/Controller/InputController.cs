@@ -153,13 +153,13 @@ public class InputController : MonoBehaviour
         pathfindingEndTile = hexTile;
 
         // find a path
-        List<GrassHexTile> findPath = Pathfinder.FindPath(pathfindingStartTile, pathfindingEndTile);
-        if (findPath == null)
+        List<GrassHexTile> path = Pathfinder.FindPath(pathfindingStartTile, pathfindingEndTile);
+        if (path == null)
         {
             return;
         }
 
-        WorldController.Instance.ActiveConnection.SetCurrentSelectionTiles(findPath);   
+        WorldController.Instance.ActiveConnection.SetCurrentSelectionTiles(path);   
     }
 
     private void OnMouseLeftClicked()

@@ -70,13 +70,13 @@ public class MapObjectConnectionsPopupScript : MonoBehaviour
 
         foreach (MapObjectConnectionType connectionType in ((MapObject)MapObjectRef).ConnectionTypes)
         {
-            var conntectionTypes = connectionType.BuildTypes.SelectMany(bt => bt.Key);
-            if (conntectionTypes.Any(bt => bt == buildType) == false)
+            var connectionBuildTypes = connectionType.BuildTypes.SelectMany(bt => bt.Key);
+            if (connectionBuildTypes.Any(bt => bt == buildType) == false)
             {
                 continue;
             }
 
-            foreach (BuildType singleBuildType in conntectionTypes)
+            foreach (BuildType singleBuildType in connectionBuildTypes)
             {
                 connectionCount += connections.Count(m => m.MapObject_Origin.BuildType == singleBuildType && m.MapObject_Destination.BuildType == ((MapObject)MapObjectRef).BuildType ||
                 m.MapObject_Destination.BuildType == singleBuildType && m.MapObject_Origin.BuildType == ((MapObject)MapObjectRef).BuildType);
