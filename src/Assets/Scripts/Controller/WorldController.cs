@@ -47,9 +47,9 @@ public class WorldController : MonoBehaviour
     [ReadOnly]
     public bool IsInMonthTransition;
     [ReadOnly]
-    public float SeasonProductionSpeed = 1f;
+    public float SeasonProductionSpeed = GameplayConfig.Season_DefaultProductionSpeed;
     [ReadOnly]
-    public float SeasonTransportSpeed = 1f;
+    public float SeasonTransportSpeed = GameplayConfig.Season_DefaultTransportSpeed;
 
     [Header("Map")]
     public List<HexTile> HexTiles = new List<HexTile>();
