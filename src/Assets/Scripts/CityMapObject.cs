@@ -330,11 +330,11 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
         RequestedResourcesPopup.MapObjectRef = this;
         RequestedResourcesPopup.gameObject.SetActive(false);
 
-        var hideOnTransport = (UIController.Instance.ShowConnectionMode == true && hexTile.IsSelected == false);
+        var isGrayState = (UIController.Instance.ShowConnectionMode == true && hexTile.IsSelected == false);
         var renderers = base.GetComponentsInChildren<MeshRenderer>();
         foreach (var r in renderers)
         {
-            hexTile.SetInt(r, hideOnTransport);
+            hexTile.SetInt(r, isGrayState);
         }
     }
 
