@@ -47,13 +47,12 @@ public class LocalizationManager : MonoBehaviour
 		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
 		Instance = this;
 		Languages = new List<Language>();
-		LanguageType[] array = (LanguageType[])Enum.GetValues(typeof(LanguageType));
-		foreach (LanguageType languageType in array)
+		LanguageType[] languageTypes = (LanguageType[])Enum.GetValues(typeof(LanguageType));
+		foreach (LanguageType languageType in languageTypes)
 		{
 			if (languageType == LanguageType.German || languageType == LanguageType.English || languageType == LanguageType.French || languageType == LanguageType.Italian || languageType == LanguageType.Portuguese || languageType == LanguageType.Chinese || languageType == LanguageType.Polish || languageType == LanguageType.Russian)
 			{
-				Language item = new Language(languageType);
-				Languages.Add(item);
+				Languages.Add(new Language(languageType));
 			}
 		}
 		ReferenceLanguageItemCount = LoadLocalizedText(Languages.First((Language l) => l.LanguageType == LanguageType.English)).Count();
@@ -67,9 +66,8 @@ public class LocalizationManager : MonoBehaviour
 		{
 			localizedTextItems.Add(item.Key, item.Value);
 		}
-		LocalizedText[] array = Resources.FindObjectsOfTypeAll(typeof(LocalizedText)).OfType<LocalizedText>().ToArray();
-		LocalizedText[] array2 = array;
-		foreach (LocalizedText localizedText in array2)
+		LocalizedText[] localizedTexts = Resources.FindObjectsOfTypeAll(typeof(LocalizedText)).OfType<LocalizedText>().ToArray();
+		foreach (LocalizedText localizedText in localizedTexts)
 		{
 			localizedText.UpdateTranslation();
 		}
