@@ -222,7 +222,7 @@ public class SoundController : MonoBehaviour
         }
     }
 
-    private void JumpleTracks(AudioClip lastTrack)
+    private void ShuffleTracks(AudioClip lastTrack)
     {
         do
         {
@@ -309,7 +309,7 @@ public class SoundController : MonoBehaviour
 
         if (CurrentTrackIndex + 1 >= ActiveTracks.Count)
         {
-            JumpleTracks(ActiveTracks.Last());
+            ShuffleTracks(ActiveTracks.Last());
         }
 
         PlayMusicWithCrossFade(ActiveTracks[CurrentTrackIndex], transitionTime);
@@ -448,7 +448,7 @@ public class SoundController : MonoBehaviour
                 }
                 else
                 {
-                    JumpleTracks(lastTrack);
+                    ShuffleTracks(lastTrack);
                     PlayMusicWithFade();
                 }
             }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class StartSceneController : SelectableGameObjectController
 {
-    private bool tryToInitializeSteam;
+    private bool steamInfoShown;
     [Header("Start screen - UI components")]
     public UIActionComponent StartButton;
     public UIActionComponent SettingsButton;
@@ -134,7 +134,7 @@ public class StartSceneController : SelectableGameObjectController
         if (Input.GetKeyDown(KeyCode.Return))
             ExecuteGameObject();
 
-        if (tryToInitializeSteam || SteamController.Instance == null) return;
+        if (steamInfoShown || SteamController.Instance == null) return;
 
 
         SteamInfoPanel.SetActive(SteamManager.Initialized);
@@ -145,7 +145,7 @@ public class StartSceneController : SelectableGameObjectController
                 UserImage.sprite = SteamController.Instance?.GetSteamUserAvatar();
                 UsernameLabel.SetText(SteamController.Instance?.Username);
                 StartCoroutine(Helper.UpdateRectForLayoutGroup(SteamInfoPanel.GetComponent<HorizontalLayoutGroup>()));
-                tryToInitializeSteam = true;
+                steamInfoShown = true;
             }
             catch { }
         }

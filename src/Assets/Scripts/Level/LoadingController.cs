@@ -18,7 +18,7 @@ public class LoadingController : MonoBehaviour
 
     private bool preLoading;
     private float preLoadingProgress;
-    private float proLoadingProgressSwitch;
+    private float preLoadingProgressSwitch;
     private float preLoadingProgressStep;
 
     private IEnumerator PrepareLevel()
@@ -194,11 +194,11 @@ public class LoadingController : MonoBehaviour
     private void Update()
     {
         if (!preLoading) return;
-        proLoadingProgressSwitch += Time.deltaTime;
-        if (proLoadingProgressSwitch > .5F)
+        preLoadingProgressSwitch += Time.deltaTime;
+        if (preLoadingProgressSwitch > .5F)
         {
             preLoadingProgressStep = Random.Range(0.02F, 0.2F);
-            proLoadingProgressSwitch = 0F;
+            preLoadingProgressSwitch = 0F;
         }
 
         preLoadingProgress += Time.deltaTime * preLoadingProgressStep;
