@@ -69,11 +69,11 @@ public class LevelController : MonoBehaviour, ISelectableGameObject
 
             try
             {
-                var t = LocalizationManager.Instance.GetLocalizedValue($"World_Europe_Level_{selectedLevel.CampaignData.LevelId}_NewFeature");
+                var newFeatureText = LocalizationManager.Instance.GetLocalizedValue($"World_Europe_Level_{selectedLevel.CampaignData.LevelId}_NewFeature");
                 NewLevelFeatureLabel.SetText(
                     selectedLevel.LevelItem.Unlocked
-                        ? Helper.GetColoredText(t, GameColors.Font_Green)
-                        : Helper.GetColoredText(t, GameColors.Font_Gray));
+                        ? Helper.GetColoredText(newFeatureText, GameColors.Font_Green)
+                        : Helper.GetColoredText(newFeatureText, GameColors.Font_Gray));
                 NewLevelFeatureIcon.color = selectedLevel.LevelItem.Unlocked ? GameColors.Font_Green : GameColors.Font_Gray;
                 NewLevelFeatureContainer.GetComponentInChildren<UICustomAnimation>(true).Show();
             }

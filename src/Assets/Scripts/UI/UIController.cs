@@ -145,35 +145,35 @@ public class UIController : MonoBehaviour
     public void ShowActionButtonToolTip(BuildType buildType, GameObject transformObject)
     {
         this.buildToolTipFadeDirection = 1;
-        var bc = Instance.UIBuildToolTip.GetComponent<BuildToolTipScript>();
+        var buildToolTip = Instance.UIBuildToolTip.GetComponent<BuildToolTipScript>();
 
-        bc.BuildingLabel.SetText(Helper.GetBuildTypeName(buildType));
+        buildToolTip.BuildingLabel.SetText(Helper.GetBuildTypeName(buildType));
 
-        bc.BuildingDescriptionLabel.SetText(Helper.GetBuildTypeDescription(buildType));
+        buildToolTip.BuildingDescriptionLabel.SetText(Helper.GetBuildTypeDescription(buildType));
 
-        var description = Helper.GetBuildTypeDescriptionNote(buildType);
+        var descriptionNote = Helper.GetBuildTypeDescriptionNote(buildType);
 
-        bc.BuildingDescriptionNoteLabel.SetText(description);
+        buildToolTip.BuildingDescriptionNoteLabel.SetText(descriptionNote);
 
-        bc.BuildingDescriptionNoteContainer.SetActive(description != "-");
+        buildToolTip.BuildingDescriptionNoteContainer.SetActive(descriptionNote != "-");
 
         UIBuildToolTip.transform.position = transformObject.transform.position;
     }
 
     public void ClearSeasonToolTip()
     {
-        foreach (Transform effect in Instance.UISeasonToolTip.transform)
+        foreach (Transform toolTipItem in Instance.UISeasonToolTip.transform)
         {
-            Destroy(effect.gameObject);
+            Destroy(toolTipItem.gameObject);
         }
     }
 
     public void AddSeasonToolTipMessage(SeasonType seasonType)
     {
-        var newBuildingSlot = Instantiate(PrefabController.Instance.UISeasonToolTipItem, Vector2.zero,
+        var seasonToolTipItem = Instantiate(PrefabController.Instance.UISeasonToolTipItem, Vector2.zero,
             Quaternion.identity, Instance.UISeasonToolTip.transform);
 
-        newBuildingSlot.GetComponent<SeasonToolTipScript>()
+        seasonToolTipItem.GetComponent<SeasonToolTipScript>()
             .Message.SetText(Helper.SeasonTypeToString(seasonType));
     }
 
