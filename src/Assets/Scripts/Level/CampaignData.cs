@@ -6,7 +6,7 @@ public class CampaignData
     public LevelConfiguration LevelConfiguration { get; set; }
     public List<MapData> Items { get; set; }
 
-    public static string SetCampaignLocalizedValue(ICampaignGoal goal)
+    public static string GetCampaignLocalizedValue(ICampaignGoal goal)
     {
         var campaignGoal = (CampaignGoal)goal;
         return string.Format(LocalizationManager.Instance.GetLocalizedValue("CampaignGoal_" + campaignGoal.GoalType), campaignGoal.Amount);

@@ -163,7 +163,7 @@ public class LevelButton : MonoBehaviour
 
             CountryMapImage.sprite = Resources.Load<Sprite>(
                 $"{LevelController.Instance.CurrentWorld.Key}/{LevelItem.Name}_Sprite");
-            LevelGoalText.SetText(CampaignData.SetCampaignLocalizedValue(CampaignData.LevelConfiguration.CampaignGoal));
+            LevelGoalText.SetText(CampaignData.GetCampaignLocalizedValue(CampaignData.LevelConfiguration.CampaignGoal));
             
             var levelClear = WithoutCriticalSituationImage.GetComponent<LocalizedText>();
             levelClear.Key = LevelItem.CriticalSituationType == CriticalSituationType.UpToDate ? "LevelScreen_LevelItem_CompletedWithoutCriticalSituation_InCurrentBesttime" : "LevelScreen_LevelItem_CompletedWithoutCriticalSituation_NotInBesttime";

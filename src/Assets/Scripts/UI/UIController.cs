@@ -188,7 +188,7 @@ public class UIController : MonoBehaviour
     {
         WorldController.Instance.People = WorldController.Instance.Buildings.OfType<CityMapObject>().Sum(i=> i.People);
 
-        Instance.LevelGoalLabel.SetText(CampaignData.SetCampaignLocalizedValue(WorldController.Instance.CurrentCampaignLevel.LevelConfiguration.CampaignGoal));
+        Instance.LevelGoalLabel.SetText(CampaignData.GetCampaignLocalizedValue(WorldController.Instance.CurrentCampaignLevel.LevelConfiguration.CampaignGoal));
         Instance.PeopleLabel.SetText(WorldController.Instance.People.ToString());
         Instance.KnowledgeLabel.SetText(Mathf.CeilToInt(WorldController.Instance.TotalKnowledge).ToString());
 
