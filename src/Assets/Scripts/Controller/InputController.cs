@@ -470,7 +470,7 @@ public class InputController : MonoBehaviour
                     UIController.Instance.UIDeleteButtonContainer.HexTileRef = hexTile;
                     if (UIController.Instance.UIDeleteButtonContainer.gameObject.activeInHierarchy)
                     {
-                        UIController.Instance.UIDeleteButtonContainer.UpdateVisilibity(hexTile);
+                        UIController.Instance.UIDeleteButtonContainer.UpdateVisibility(hexTile);
                     }
                 }
             }

@@ -42,7 +42,7 @@ public class UIDeleteButtonContainerScript : MonoBehaviour
         HexTileRef.MapObject.RemoveBuilding();
     }
 
-    public void UpdateVisilibity(GrassHexTile hexTile)
+    public void UpdateVisibility(GrassHexTile hexTile)
     {
         if (hexTile.HasRoad && hexTile.HasRemovableMapObject)
         {
