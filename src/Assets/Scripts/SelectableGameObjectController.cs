@@ -82,9 +82,9 @@ public class SelectableGameObjectController : MonoBehaviour, ISelectableGameObje
     {
         var actionComponent = SelectedGameObject.GetComponent<UIActionComponent>();
         if (actionComponent == null) return;
-        foreach (var gameObject in SelectableGameObjects.Select(s => s.GetComponent<UIActionComponent>()))
+        foreach (var component in SelectableGameObjects.Select(s => s.GetComponent<UIActionComponent>()))
         {
-            gameObject.HideHighlight();
+            component.HideHighlight();
         }
         actionComponent.ShowHighlight(playSound);
     }

@@ -127,12 +127,12 @@ public class HelpPopupScript : TutorialPopupScript
 	public override void AddItem(TutorialItem item, bool update = true)
 	{
 		base.AddItem(item, update);
-        Dropdown.OptionData it = new Dropdown.OptionData();
-		item.DropDownItemRef = it;
-		it.text = item.Unlocked ? LocalizationManager.Instance.GetLocalizedValue(item.Header) : LocalizationManager.Instance.GetLocalizedValue("Tutorial_LockedHeader");
-        it.image = item.Unlocked ? PrefabController.Instance.TutorialItem_Unlocked : PrefabController.Instance.TutorialItem_Locked;
+        Dropdown.OptionData optionData = new Dropdown.OptionData();
+		item.DropDownItemRef = optionData;
+		optionData.text = item.Unlocked ? LocalizationManager.Instance.GetLocalizedValue(item.Header) : LocalizationManager.Instance.GetLocalizedValue("Tutorial_LockedHeader");
+        optionData.image = item.Unlocked ? PrefabController.Instance.TutorialItem_Unlocked : PrefabController.Instance.TutorialItem_Locked;
 
-        this.TopicDropDown.options.Add(it);
+        this.TopicDropDown.options.Add(optionData);
         this.TopicDropDown.RefreshShownValue();
 	}
 

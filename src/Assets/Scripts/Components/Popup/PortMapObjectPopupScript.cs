@@ -73,15 +73,15 @@ public class PortMapObjectPopupScript : MapObjectPopup
             StockItems[i]._onMouseButtonLeftClick = null;
         }
 
-        foreach (StockResourceGroup resourceType in PortMapObjectRef.ResourcesInStock.Resources)
+        foreach (StockResourceGroup resourceGroup in PortMapObjectRef.ResourcesInStock.Resources)
         {
-            int items = resourceType.Items.Count();
+            int items = resourceGroup.Items.Count();
             if (items > 0)
             {
-                UIStockResource nextItem = GetNextFreeStockItem(resourceType.ResourceType);
+                UIStockResource nextItem = GetNextFreeStockItem(resourceGroup.ResourceType);
 
-                nextItem.ResourceType = resourceType.ResourceType;
-                nextItem.SetResourceIcon(resourceType.ResourceType);
+                nextItem.ResourceType = resourceGroup.ResourceType;
+                nextItem.SetResourceIcon(resourceGroup.ResourceType);
                 nextItem.UpdateItemCounter(items);
             }
         }

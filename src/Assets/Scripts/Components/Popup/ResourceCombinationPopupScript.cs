@@ -15,11 +15,11 @@ public class ResourceCombinationPopupScript : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        foreach (var s in (ResourceGroupType[])Enum.GetValues(typeof(ResourceGroupType)))
+        foreach (var resourceGroupType in (ResourceGroupType[])Enum.GetValues(typeof(ResourceGroupType)))
         {
-            if (s != ResourceGroupType.None)
+            if (resourceGroupType != ResourceGroupType.None)
             {
-                Instantiate(PrefabController.Instance.UIResourceCombinationItem, Vector3.zero, Quaternion.identity, ResourceContainer.transform).GetComponent<ResourceCombinationScript>().SetResourceGroup(s);
+                Instantiate(PrefabController.Instance.UIResourceCombinationItem, Vector3.zero, Quaternion.identity, ResourceContainer.transform).GetComponent<ResourceCombinationScript>().SetResourceGroup(resourceGroupType);
             }
         }
     }

@@ -51,15 +51,15 @@ public class TradeMapObjectPopupScript : MapObjectPopup
             GameObject seasonObject = Instantiate(PrefabController.Instance.UISeasonPrefab, Vector3.zero, Quaternion.identity, SeasonContainer.transform);
             seasonObject.name = $"Season_{singleSeason}";
 
-            ToolTipPopup tt = seasonObject.GetComponent<ToolTipPopup>();
-            tt.TextAlignment = SpriteAlignment.TopCenter;
+            ToolTipPopup toolTipPopup = seasonObject.GetComponent<ToolTipPopup>();
+            toolTipPopup.TextAlignment = SpriteAlignment.TopCenter;
 
-            LocalizedText loc = tt.GetComponent<LocalizedText>();
+            LocalizedText loc = toolTipPopup.GetComponent<LocalizedText>();
             bool isActiveSeason = resourceSeasons.Any(s => s == singleSeason);
             string localizationValue = isActiveSeason ? "Active" : "Inactive";
 
             loc.Key = $"Season_{singleSeason}_{localizationValue}";
-            loc.Text = tt.GetComponent<TextMeshProUGUI>();
+            loc.Text = toolTipPopup.GetComponent<TextMeshProUGUI>();
             loc.UpdateTranslation(null);
 
             Image img = seasonObject.GetComponent<Image>();

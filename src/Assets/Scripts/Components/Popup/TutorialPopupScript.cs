@@ -78,12 +78,12 @@ public class TutorialPopupScript : MonoBehaviour
     {
         ClearPageItems();
 
-        bool isFirst = false;
+        bool firstPageAdded = false;
         foreach (TutorialItem item in Items)
         {
             UITutorialPageItem pageItem = Instantiate(PrefabController.Instance.UITutorialPageItem, Vector3.zero, Quaternion.identity, PageContainer.transform).GetComponent<UITutorialPageItem>();
-            pageItem.SetState(!isFirst);
-            isFirst = true;
+            pageItem.SetState(!firstPageAdded);
+            firstPageAdded = true;
         }
 
         ChangeIndex();
