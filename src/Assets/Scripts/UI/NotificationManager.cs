@@ -94,9 +94,7 @@ public class NotificationManager : MonoBehaviour
         uiNotification.NotificationType = notificationType;
         uiNotification.Panel.transform.localPosition = newPosition;
 
-        var notificationText = text;
-
-        uiNotification.Setup(notificationText, notificationType, notificationIconType, null);
+        uiNotification.Setup(text, notificationType, notificationIconType, null);
         Notifications.Add(uiNotification);
     }
 

@@ -346,7 +346,7 @@ public class PortMapObjectPopupScript : MapObjectPopup
 
             try
             {
-                TimeSpan t = TimeSpan.FromSeconds((float)PortMapObjectRef.WaitingTime);
+                TimeSpan t = TimeSpan.FromSeconds(PortMapObjectRef.WaitingTime);
                 ImportShipArrivalTimeValue.SetText(string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds));
                 ExportShipArrivalTimeValue.SetText(string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds));
             }
@@ -362,7 +362,7 @@ public class PortMapObjectPopupScript : MapObjectPopup
 
             try
             {
-                TimeSpan t = TimeSpan.FromSeconds((float)PortMapObjectRef.ShipTime);
+                TimeSpan t = TimeSpan.FromSeconds(PortMapObjectRef.ShipTime);
                 ImportShipArrivalTimeValue.SetText(string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds));
                 ExportShipArrivalTimeValue.SetText(string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds));
             }

@@ -22,7 +22,7 @@ public class ToolTipPopup : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 
     public void OnPointerEnter(PointerEventData eventData)
     {
-        if (ShowOnlyWithValue && text == "[KEY_NOT_FOUND]")
+        if (ShowOnlyWithValue && text == GameplayConfig.TranslationKeyNotFoundString)
         {
             return;
         }
@@ -44,8 +44,7 @@ public class ToolTipPopup : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
     {
         toolTipFadeDirection = 1;
 
-        GameObject tt = Instantiate(PrefabController.Instance.UIToolTip, Vector2.zero, Quaternion.identity, canvasRef.transform);
-        activeToolTip = tt;
+        activeToolTip = Instantiate(PrefabController.Instance.UIToolTip, Vector2.zero, Quaternion.identity, canvasRef.transform);
         activeToolTip.GetComponentInChildren<TextMeshProUGUI>().SetText(text);
         activeToolTip.transform.position = position;
     }

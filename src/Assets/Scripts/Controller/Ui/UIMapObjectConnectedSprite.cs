@@ -23,11 +23,9 @@ public class UIMapObjectConnectedSprite : MonoBehaviour {
 
         var screenPos = Camera.main.WorldToScreenPoint(this.MapObjectRef.transform.position + Vector3.up);
 
-        var viewportAdjustedPosition = new Vector3(screenPos.x, screenPos.y, screenPos.z);
+        float scaleFactor = Mathf.Min(2f, Mathf.Max(1f, 50f / (Camera.main.transform.position.z + screenPos.z)));
 
-        float scaleFactor = Mathf.Min(2f, Mathf.Max(1f, 50f / (Camera.main.transform.position.z + viewportAdjustedPosition.z)));
-
-        this.transform.position = viewportAdjustedPosition;
+        this.transform.position = screenPos;
         this.transform.localScale = new Vector3(scaleFactor, scaleFactor, scaleFactor);
     }
 }
