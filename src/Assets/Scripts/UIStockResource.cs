@@ -93,7 +93,7 @@ public class UIStockResource : MonoBehaviour, IPointerClickHandler, IPointerDown
 		}
 	}
 
-	//Set point costebled - when this item is active
+	//Set point costs enabled - when this item is active
 	private void SetPointCostsEnabled(bool state)
 	{
 		PointsCostsScript.gameObject.SetActive(state);

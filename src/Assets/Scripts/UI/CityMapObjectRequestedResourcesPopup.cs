@@ -79,8 +79,4 @@ public class CityMapObjectRequestedResourcesPopup : MapObjectPopup
 			this.progress = 0;
         }
 	}
-
-	public CityMapObjectRequestedResourcesPopup()
-	{
-	}
 }
