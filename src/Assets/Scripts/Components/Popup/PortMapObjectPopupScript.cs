@@ -73,15 +73,15 @@ public class PortMapObjectPopupScript : MapObjectPopup
             StockItems[i]._onMouseButtonLeftClick = null;
         }
 
-        foreach (StockResourceGroup resourceType in PortMapObjectRef.ResourcesInStock.Resources)
+        foreach (StockResourceGroup resourceGroup in PortMapObjectRef.ResourcesInStock.Resources)
         {
-            int items = resourceType.Items.Count();
+            int items = resourceGroup.Items.Count();
             if (items > 0)
             {
-                UIStockResource nextItem = GetNextFreeStockItem(resourceType.ResourceType);
+                UIStockResource nextItem = GetNextFreeStockItem(resourceGroup.ResourceType);
 
-                nextItem.ResourceType = resourceType.ResourceType;
-                nextItem.SetResourceIcon(resourceType.ResourceType);
+                nextItem.ResourceType = resourceGroup.ResourceType;
+                nextItem.SetResourceIcon(resourceGroup.ResourceType);
                 nextItem.UpdateItemCounter(items);
             }
         }
@@ -346,7 +346,7 @@ public class PortMapObjectPopupScript : MapObjectPopup
 
             try
             {
-                TimeSpan t = TimeSpan.FromSeconds((float)PortMapObjectRef.WaitingTime);
+                TimeSpan t = TimeSpan.FromSeconds(PortMapObjectRef.WaitingTime);
                 ImportShipArrivalTimeValue.SetText(string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds));
                 ExportShipArrivalTimeValue.SetText(string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds));
             }
@@ -362,7 +362,7 @@ public class PortMapObjectPopupScript : MapObjectPopup
 
             try
             {
-                TimeSpan t = TimeSpan.FromSeconds((float)PortMapObjectRef.ShipTime);
+                TimeSpan t = TimeSpan.FromSeconds(PortMapObjectRef.ShipTime);
                 ImportShipArrivalTimeValue.SetText(string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds));
                 ExportShipArrivalTimeValue.SetText(string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds));
             }
