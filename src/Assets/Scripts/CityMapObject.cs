@@ -334,7 +334,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
         var renderers = base.GetComponentsInChildren<MeshRenderer>();
         foreach (var r in renderers)
         {
-            hexTile.SetInt(r, hideOnTransport);
+            hexTile.SetGrayState(r, hideOnTransport);
         }
     }
 

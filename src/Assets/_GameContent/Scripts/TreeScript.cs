@@ -108,7 +108,7 @@ public class TreeScript : MonoBehaviour
             return;
 
         foreach (var meshrenderer in components.SelectMany(l => l.GetComponentsInChildren<MeshRenderer>()))
-            hexTileScript.SetInt(meshrenderer, renderDisabled);
+            hexTileScript.SetGrayState(meshrenderer, renderDisabled);
     }
 
     public void SetTreeLifeTime(float lifetime)

@@ -166,7 +166,7 @@ public abstract class HexTile : MonoBehaviour
     /// </summary>
     /// <param name="renderer"></param>
     /// <param name="isGrayState"></param>
-    public void SetInt(MeshRenderer renderer, bool isGrayState)
+    public void SetGrayState(MeshRenderer renderer, bool isGrayState)
     {
         if (materialPropertyBlock == null)
         {
@@ -195,7 +195,7 @@ public abstract class HexTile : MonoBehaviour
             var components = MapObject.GetComponentsInChildren<MeshRenderer>();
             foreach (MeshRenderer component in components)
             {
-                SetInt(component, hasActiveConnectionBuildType);
+                SetGrayState(component, hasActiveConnectionBuildType);
             }
         }
 
@@ -210,7 +210,7 @@ public abstract class HexTile : MonoBehaviour
             var components = landscapeMapObjects.SelectMany(l => l.GetComponentsInChildren<MeshRenderer>(true));
             foreach (MeshRenderer component in components)
             {
-                SetInt(component, hasActiveConnectionBuildType);
+                SetGrayState(component, hasActiveConnectionBuildType);
             }
         }
     }
