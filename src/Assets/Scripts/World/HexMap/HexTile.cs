@@ -395,24 +395,24 @@ public abstract class HexTile : MonoBehaviour
     /// <returns></returns>
     public GameObject GetCoastTile(HexTileDirection direction)
     {
-        var hexTileModelRef = GetComponentInChildren<CoastScript>();
-        if (hexTileModelRef == null)
+        var coastScript = GetComponentInChildren<CoastScript>();
+        if (coastScript == null)
         {
             return null;
         }
 
-        return hexTileModelRef.CoastObjects.Where(co => co.name == "Coast." + direction.ToString()).FirstOrDefault();
+        return coastScript.CoastObjects.Where(co => co.name == "Coast." + direction.ToString()).FirstOrDefault();
     }
 
     public GameObject GetCoastTileForRoad(RoadType roadType)
     {
-        var hexTileModelRef = GetComponentInChildren<CoastScript>();
-        if (hexTileModelRef == null)
+        var coastScript = GetComponentInChildren<CoastScript>();
+        if (coastScript == null)
         {
             return null;
         }
 
-        return hexTileModelRef.CoastObjects.Where(co => co.name == "Coast." + roadType.ToString())
+        return coastScript.CoastObjects.Where(co => co.name == "Coast." + roadType.ToString())
             .FirstOrDefault();
     }
 
