@@ -446,65 +446,65 @@ public abstract class HexTile : MonoBehaviour
         switch (TileType)
         {
             case TileType.Sunflowers:
-                var sunflowersObject = Instantiate(PrefabController.Instance.HexTile_Sunflowers, transform.position,
+                Instantiate(PrefabController.Instance.HexTile_Sunflowers, transform.position,
                     Quaternion.identity, LandscapeGameObject.transform);
                 break;
             case TileType.Mountain:
-                var mountainObject = Instantiate(PrefabController.Instance.HexTile_Mountain, transform.position,
+                Instantiate(PrefabController.Instance.HexTile_Mountain, transform.position,
                     Quaternion.identity, LandscapeGameObject.transform);
                 break;
             case TileType.MountainWithWaterfall:
-                var mountainWithWaterfallObject = Instantiate(
+                Instantiate(
                     PrefabController.Instance.HexTile_MountainWithWaterfall,
                     transform.position, Quaternion.identity, LandscapeGameObject.transform);
                 break;
             case TileType.Stone:
-                var stoneObject = Instantiate(PrefabController.Instance.HexTile_Stone,
+                Instantiate(PrefabController.Instance.HexTile_Stone,
                     transform.position, Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0),
                     LandscapeGameObject.transform);
                 break;
             case TileType.Copper:
-                var copperObject = Instantiate(PrefabController.Instance.HexTile_Copper,
+                Instantiate(PrefabController.Instance.HexTile_Copper,
                     transform.position, Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0),
                     LandscapeGameObject.transform);
                 break;
             case TileType.Sugar:
-                var sugarObject = Instantiate(PrefabController.Instance.HexTile_Sugar,
+                Instantiate(PrefabController.Instance.HexTile_Sugar,
                     transform.position, Quaternion.identity, LandscapeGameObject.transform);
                 break;
             case TileType.Cow:
-                var cowObject = Instantiate(PrefabController.Instance.HexTile_Cow,
+                Instantiate(PrefabController.Instance.HexTile_Cow,
                     transform.position, Quaternion.identity, LandscapeGameObject.transform);
                 break;
             case TileType.Wheat:
-                var wheatObject = Instantiate(PrefabController.Instance.HexTile_Wheat,
+                Instantiate(PrefabController.Instance.HexTile_Wheat,
                     transform.position, Quaternion.identity, LandscapeGameObject.transform);
                 break;
             case TileType.Wood:
-                var forestObject = Instantiate(PrefabController.Instance.HexTile_Forest,
+                Instantiate(PrefabController.Instance.HexTile_Forest,
                     transform.position, Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0),
                     LandscapeGameObject.transform);
                 break;
             case TileType.Grapes:
-                var grapesObject = Instantiate(PrefabController.Instance.HexTile_Grapes,
+                Instantiate(PrefabController.Instance.HexTile_Grapes,
                     transform.position, Quaternion.identity, LandscapeGameObject.transform);
                 break;
             case TileType.Potatos:
-                var potatosObject = Instantiate(PrefabController.Instance.HexTile_Potatos,
+                Instantiate(PrefabController.Instance.HexTile_Potatos,
                     transform.position, Quaternion.identity, LandscapeGameObject.transform);
                 break;
             case TileType.Sheep:
-                var sheepObject = Instantiate(
+                Instantiate(
                     PrefabController.Instance.HexTile_Sheep,
                     transform.position, Quaternion.identity, LandscapeGameObject.transform);
                 break;
             case TileType.Iron:
-                var ironObject = Instantiate(
+                Instantiate(
                     PrefabController.Instance.HexTile_Iron,
                     transform.position, Quaternion.identity, LandscapeGameObject.transform);
                 break;
             case TileType.Gold:
-                var goldObject = Instantiate(
+                Instantiate(
                     PrefabController.Instance.HexTile_Gold,
                     transform.position, Quaternion.identity, LandscapeGameObject.transform);
                 break;
@@ -809,7 +809,7 @@ public abstract class HexTile : MonoBehaviour
     {
         if (NeighborHexTiles.Count != 6 && TileType != TileType.Beach)
         {
-            var coastObj = Instantiate(PrefabController.Instance.HexTileCoastsPrefab, transform.position,
+            Instantiate(PrefabController.Instance.HexTileCoastsPrefab, transform.position,
                 Quaternion.identity, transform);
         }
     }
