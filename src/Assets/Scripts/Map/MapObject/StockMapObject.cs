@@ -211,11 +211,11 @@ public abstract class StockMapObject : MapObject, IConnectableMapObject
         var originResource = GetResourcesInStock(resourceType);
         var destinationResource = destinationStockMapObject.GetResourcesInStock(resourceType);
 
-        var cww = destinationStockMapObject.ResourcesInStock.Resources.Count();
+        var destinationResourceTypeCount = destinationStockMapObject.ResourcesInStock.Resources.Count();
         var transports = destinationStockMapObject.GetOpenTransports(resourceType);
 
         if (originResource.Any() &&
-            (!destinationResource.Any() && transports.Count() < destinationStockMapObject.MaxStockResourceAmount && cww < destinationStockMapObject.MaxStock 
+            (!destinationResource.Any() && transports.Count() < destinationStockMapObject.MaxStockResourceAmount && destinationResourceTypeCount < destinationStockMapObject.MaxStock 
             || (destinationResource.Any() && destinationResource.Count() + transports.Count() < destinationStockMapObject.MaxStockResourceAmount)
             || WorldController.Instance.ShowMode))
         {
@@ -295,7 +295,7 @@ public abstract class StockMapObject : MapObject, IConnectableMapObject
             return false;
         }
 
-        var myText = string.Empty;
+        var labelText = string.Empty;
         GameObject labelObject = Instantiate(PrefabController.Instance.UIFadingLabelPrefab, transform.position, Quaternion.identity, UIController.Instance.HexTileUIContainer.transform);
         labelObject.GetComponent<FadingLabel>().OriginPosition = transform.position;
 
@@ -306,10 +306,10 @@ public abstract class StockMapObject : MapObject, IConnectableMapObject
         var resourcesToTransport = TransportResources.Items.Where(g => g.ResourceType == resourceType).Count();
         var resourceTypesInStockAndTransport = mapObjectRef.GetResourceTypesInStockAndTransport();
 
-        bool isNewResourceType = resourceTypesInStockAndTransport.Any((r) => r == resourceType);
+        bool resourceTypeAlreadyPresent = resourceTypesInStockAndTransport.Any((r) => r == resourceType);
         int resourceTypesInStockAndTransportCount = resourceTypesInStockAndTransport.Count();
 
-        if (((isNewResourceType && resourceTypesInStockAndTransportCount <= mapObjectRef.MaxStock) || (!isNewResourceType && resourceTypesInStockAndTransportCount < mapObjectRef.MaxStock)) &&
+        if (((resourceTypeAlreadyPresent && resourceTypesInStockAndTransportCount <= mapObjectRef.MaxStock) || (!resourceTypeAlreadyPresent && resourceTypesInStockAndTransportCount < mapObjectRef.MaxStock)) &&
            ((resourceAlreadyInStorage && resourcesInCity + resourcesInTransport + resourceAmount + resourcesToTransport <= mapObjectRef.MaxStockResourceAmount) || 
            (!resourceAlreadyInStorage && resourcesInTransport + resourceAmount + resourcesToTransport <= mapObjectRef.MaxStockResourceAmount )))
         {
@@ -324,11 +324,11 @@ public abstract class StockMapObject : MapObject, IConnectableMapObject
                 ResourcesInStock.Resources = ResourcesInStock.Resources.OrderBy(r => r.ResourceType).ToList();
             }
 
-            myText = string.Format("<color={0}>+{1}</color>", Helper.Color32ToHex(GameColors.Font_GreenLight), resourceAmount);
+            labelText = string.Format("<color={0}>+{1}</color>", Helper.Color32ToHex(GameColors.Font_GreenLight), resourceAmount);
         }
         else
         {
-            myText = "<color=" + Helper.Color32ToHex(GameColors.Font_Red) + ">" + LocalizationManager.Instance.GetLocalizedValue("GameScene_Transport_NoMoreStorage") + "</color>";
+            labelText = "<color=" + Helper.Color32ToHex(GameColors.Font_Red) + ">" + LocalizationManager.Instance.GetLocalizedValue("GameScene_Transport_NoMoreStorage") + "</color>";
         }
 
         if (Helper.GetResourceLevel(resourceType) == ResourceLevel.Level2)
@@ -341,7 +341,7 @@ public abstract class StockMapObject : MapObject, IConnectableMapObject
             SteamController.Instance?.StatsAndAchievements?.UnlockAchievement(AchievementType.FIRST_RESOURCE_LEVEL3);
         }
 
-        labelObject.GetComponent<TextMeshProUGUI>().SetText(myText);
+        labelObject.GetComponent<TextMeshProUGUI>().SetText(labelText);
 
         return true;
     }
