@@ -36,11 +36,10 @@ public class IndustryMapObject : StockMapObject, IUpgradeableMapObject
                 return;
             }
             producedResourcesLimitReached = MaxProducedResourcesForResourceLevel();
-            bool newValue = producedResourcesLimitReached
+            Upgradeable = producedResourcesLimitReached
                             && WorldController.Instance.CurrentCampaignLevel.LevelConfiguration.IndustryUpgrades.Any(
                                    u => u.ResourceLevel == Helper.GetNextUpgradeLevel(ResourceLevel) && u.UpgradeAvailable
                                ) && ResourceLevel < ResourceLevel.Level3;
-            Upgradeable = newValue;
         }
     }
 
