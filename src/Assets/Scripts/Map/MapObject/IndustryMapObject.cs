@@ -106,10 +106,10 @@ public class IndustryMapObject : StockMapObject, IUpgradeableMapObject
                     UIController.Instance.SelectedBuildType == BuildType.None
                  );
             } else {
-                GameObject gameObject = Instantiate(
+                GameObject iconObject = Instantiate(
                     PrefabController.Instance.UIIndustryUpgradeIcon, Vector3.zero, Quaternion.identity, UIController.Instance.BuildingUIContainer.transform
                 );
-                UIUpgradeIndustryIconScript uiIcon = gameObject.GetComponent<UIUpgradeIndustryIconScript>();
+                UIUpgradeIndustryIconScript uiIcon = iconObject.GetComponent<UIUpgradeIndustryIconScript>();
                 uiIcon.IndustryMapObjectRef = this;
                 uiIcon.gameObject.transform.position = Camera.main.WorldToScreenPoint(IconPlaceholder.transform.position);
                 uiIcon.gameObject.SetActive(UIController.Instance.SelectedBuildType == BuildType.None);
@@ -124,8 +124,8 @@ public class IndustryMapObject : StockMapObject, IUpgradeableMapObject
     }
 
     private void ClaimCraftingResources() {
-        foreach (StockResourceGroup si in CraftingResources.Resources.ToList()) {
-            CraftingResources.RemoveResource(si.ResourceType);
+        foreach (StockResourceGroup resourceGroup in CraftingResources.Resources.ToList()) {
+            CraftingResources.RemoveResource(resourceGroup.ResourceType);
         }
     }
 
