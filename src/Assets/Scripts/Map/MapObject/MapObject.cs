@@ -145,8 +145,8 @@ public abstract class MapObject : MonoBehaviour
         Destroy(ConnectionsPopup.gameObject);
         ConnectionsPopup = null;
 
-        foreach (var gameObject in transform.GetComponentsInChildren<IPeople>())
-            Destroy(gameObject.gameObject);
+        foreach (var people in transform.GetComponentsInChildren<IPeople>())
+            Destroy(people.gameObject);
 
         if (GetComponent<Animator>() != null)
             GetComponent<Animator>().runtimeAnimatorController = PrefabController.Instance.MovingDownAnimator;

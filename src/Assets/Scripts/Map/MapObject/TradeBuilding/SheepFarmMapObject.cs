@@ -12,8 +12,8 @@ public class SheepFarmMapObject : TradeMapObject
         for (int i = 0; i < AnimalAmount; i++)
         {
             GameObject animal = Instantiate(PrefabController.Instance.Animal_Sheep, transform.position, Quaternion.identity, transform);
-            WalkAnimationScript was = animal.GetComponent<WalkAnimationScript>();
-            was.MapObjectRef = this;
+            WalkAnimationScript walkAnimation = animal.GetComponent<WalkAnimationScript>();
+            walkAnimation.MapObjectRef = this;
         }
     }
 
