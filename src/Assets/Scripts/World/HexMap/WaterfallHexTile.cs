@@ -22,13 +22,13 @@ public class WaterfallHexTile : HexTile
 
         StartGrassColor = (Color)startColor * GetDisabledColor();
         EndGrassColor = (Color)endColor * GetDisabledColor();
-        var firstSecondColor = Color32.Lerp(StartGrassColor, Color.white, .1f);
-        var firstThirdColor = Color32.Lerp(StartGrassColor, Color.black, .1f);
+        var secondGrassColor = Color32.Lerp(StartGrassColor, Color.white, .1f);
+        var thirdGrassColor = Color32.Lerp(StartGrassColor, Color.black, .1f);
 
         HexTileMaterial.SetColor("_BaseColor", StartGrassColor);
         HexTileMaterial.SetColor("_FirstGrassColor", StartGrassColor);
-        HexTileMaterial.SetColor("_SecondGrassColor", firstSecondColor);
-        HexTileMaterial.SetColor("_ThirdGrassColor", firstThirdColor);
+        HexTileMaterial.SetColor("_SecondGrassColor", secondGrassColor);
+        HexTileMaterial.SetColor("_ThirdGrassColor", thirdGrassColor);
     }
 
     public override void ResetSeason()
@@ -50,12 +50,12 @@ public class WaterfallHexTile : HexTile
                             value)) *
                        GetDisabledColor();
 
-        var firstSecondColor = Color32.Lerp(DefaultColor, Color.white, .1f);
-        var firstThirdColor = Color32.Lerp(DefaultColor, Color.black, .1f);
+        var secondGrassColor = Color32.Lerp(DefaultColor, Color.white, .1f);
+        var thirdGrassColor = Color32.Lerp(DefaultColor, Color.black, .1f);
 
         HexTileMaterial.SetColor("_BaseColor", DefaultColor);
         HexTileMaterial.SetColor("_FirstGrassColor", DefaultColor);
-        HexTileMaterial.SetColor("_SecondGrassColor", firstSecondColor);
-        HexTileMaterial.SetColor("_ThirdGrassColor", firstThirdColor);
+        HexTileMaterial.SetColor("_SecondGrassColor", secondGrassColor);
+        HexTileMaterial.SetColor("_ThirdGrassColor", thirdGrassColor);
     }
 }
