@@ -118,13 +118,13 @@ public class TreeScript : MonoBehaviour
 
     public void AddTree()
     {
-        int treetype = Random.Range(0, 2);
+        int treeVariant = Random.Range(0, 2);
 
         Quaternion randRot = Quaternion.Euler(0, Random.Range(0, 90), 0);
-        var treeStump = treetype == 0 ? PrefabController.Instance.Tree1_Stump : PrefabController.Instance.Tree2_Stump;
-        var treeSmall = treetype == 0 ? PrefabController.Instance.Tree1_Small : PrefabController.Instance.Tree2_Small;
-        var treeMedium = treetype == 0 ? PrefabController.Instance.Tree1_Medium : PrefabController.Instance.Tree2_Medium;
-        var treeLarge = treetype == 0 ? PrefabController.Instance.Tree1_Large : PrefabController.Instance.Tree2_Large;
+        var treeStump = treeVariant == 0 ? PrefabController.Instance.Tree1_Stump : PrefabController.Instance.Tree2_Stump;
+        var treeSmall = treeVariant == 0 ? PrefabController.Instance.Tree1_Small : PrefabController.Instance.Tree2_Small;
+        var treeMedium = treeVariant == 0 ? PrefabController.Instance.Tree1_Medium : PrefabController.Instance.Tree2_Medium;
+        var treeLarge = treeVariant == 0 ? PrefabController.Instance.Tree1_Large : PrefabController.Instance.Tree2_Large;
 
         Tree_Stump = Instantiate(treeStump, transform.position, randRot, transform);
         Tree_Small = Instantiate(treeSmall, transform.position, randRot, transform);
