@@ -3,12 +3,12 @@ using UnityEngine;
 public class GrapesLandscapeScript : LandscapeMapObject
 {
     public ParticleSystem WaterSprinklerGameObject;
-    AudioSource WaterSprinkler;
+    AudioSource WaterSprinklerSound;
 
     public override void Start()
     {
         base.Start();
-        WaterSprinkler = GetComponent<AudioSource>();
+        WaterSprinklerSound = GetComponent<AudioSource>();
     }
 
     public override void OnIndexChanged()
@@ -17,12 +17,12 @@ public class GrapesLandscapeScript : LandscapeMapObject
         if (ActiveObjectIndex == 2)
         {
             WaterSprinklerGameObject.Play();
-            WaterSprinkler.Play();
+            WaterSprinklerSound.Play();
         }
         else
         {
             WaterSprinklerGameObject.Stop();
-            WaterSprinkler.Stop();
+            WaterSprinklerSound.Stop();
         }
         
     }
