@@ -71,7 +71,7 @@ public class PortMapObject : StockMapObject, IConnectableMapObject
         }
 
         throw new Exception($"Return value in function \"GetRandomShipSpawnPosition()\" does not have a valid value!");
-    } //GetShipSpawnPosition
+    } //GetRandomShipSpawnPosition
 
     private List<ResourceType> GetCurrentlyAvailableResources()
     {
