@@ -320,8 +320,8 @@ public class GrassHexTile : HexTile
         Color32 nextSeasonColor = WorldController.Instance.GetSeasonColor(TileType, WorldController.Instance.GetNextSeason());
         DefaultColor = defaultSeasonColor;
         SelectedColor = defaultSeasonColor;
-        StartGrassColor = (Color32)((Color)defaultSeasonColor * GetDisabledColor());
-        EndGrassColor = (Color32)((Color)nextSeasonColor * GetDisabledColor());
+        StartGrassColor = (Color)defaultSeasonColor * GetDisabledColor();
+        EndGrassColor = (Color)nextSeasonColor * GetDisabledColor();
 
         var lightColor = LighterGrassColor(StartGrassColor);
         var darkColor = DarkerGrassColor(StartGrassColor);
@@ -416,7 +416,7 @@ public class GrassHexTile : HexTile
 
     public override void UpdateTileMaterial(float value)
     {
-        DefaultColor = (Color32)(Color.Lerp(StartGrassColor, EndGrassColor, value) * GetDisabledColor());
+        DefaultColor = Color.Lerp(StartGrassColor, EndGrassColor, value) * GetDisabledColor();
         if (!WorldController.Instance.SeasonTransition)
             SelectedColor = GetSeasonColor(SeasonColorType.DefaultHovered);
 
