@@ -78,8 +78,8 @@ public class GrassHexTile : HexTile
 
         RoadCenterMaterial.SetInt("_IsGrassTile", (int)(roadType | SelectionRoadType) == 0 && (int)(deletedRoadType | SelectionRoadType) == 0 ? 1 : 0);
 
-        Color32 firstGrassColor = LighterGrassColor(color);
-        Color32 secondGrassColor = DarkerGrassColor(color);
+        Color32 lightColor = LighterGrassColor(color);
+        Color32 darkColor = DarkerGrassColor(color);
 
         Color32 roadNWColor = RoadType.TowardsNorthWest == (activeType & RoadType.TowardsNorthWest) ? GameColors.RoadColor : RoadType.TowardsNorthWest == (inactiveType & RoadType.TowardsNorthWest) ? GameColors.RoadInactive : color;
         Color32 roadNEColor = RoadType.TowardsNorthEast == (activeType & RoadType.TowardsNorthEast) ? GameColors.RoadColor : RoadType.TowardsNorthEast == (inactiveType & RoadType.TowardsNorthEast) ? GameColors.RoadInactive : color;
@@ -100,70 +100,70 @@ public class GrassHexTile : HexTile
 
         RoadNWMaterial.SetColor("_BaseColor", roadNWColor);
         RoadNWMaterial.SetColor("_FirstGrassColor", roadNWColor);
-        RoadNWMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadNWMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadNWMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadNWMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadNEMaterial.SetColor("_BaseColor", roadNEColor);
         RoadNEMaterial.SetColor("_FirstGrassColor", roadNEColor);
-        RoadNEMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadNEMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadNEMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadNEMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadEMaterial.SetColor("_BaseColor", roadEColor);
         RoadEMaterial.SetColor("_FirstGrassColor", roadEColor);
-        RoadEMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadEMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadEMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadEMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadSEMaterial.SetColor("_BaseColor", roadSEColor);
         RoadSEMaterial.SetColor("_FirstGrassColor", roadSEColor);
-        RoadSEMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadSEMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadSEMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadSEMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadSWMaterial.SetColor("_BaseColor", roadSWColor);
         RoadSWMaterial.SetColor("_FirstGrassColor", roadSWColor);
-        RoadSWMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadSWMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadSWMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadSWMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadWMaterial.SetColor("_BaseColor", roadWColor);
         RoadWMaterial.SetColor("_FirstGrassColor", roadWColor);
-        RoadWMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadWMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadWMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadWMaterial.SetColor("_ThirdGrassColor", darkColor);
 
 
 
         RoadNE_EMaterial.SetColor("_BaseColor", roadNE_EastColor);
         RoadNE_EMaterial.SetColor("_FirstGrassColor", roadNE_EastColor);
-        RoadNE_EMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadNE_EMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadNE_EMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadNE_EMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadSE_EMaterial.SetColor("_BaseColor", roadSE_EastColor);
         RoadSE_EMaterial.SetColor("_FirstGrassColor", roadSE_EastColor);
-        RoadSE_EMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadSE_EMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadSE_EMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadSE_EMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadSW_SEMaterial.SetColor("_BaseColor", roadSW_SEColor);
         RoadSW_SEMaterial.SetColor("_FirstGrassColor", roadSW_SEColor);
-        RoadSW_SEMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadSW_SEMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadSW_SEMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadSW_SEMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadW_SWMaterial.SetColor("_BaseColor", roadW_SWColor);
         RoadW_SWMaterial.SetColor("_FirstGrassColor", roadW_SWColor);
-        RoadW_SWMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadW_SWMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadW_SWMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadW_SWMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadW_NWMaterial.SetColor("_BaseColor", roadW_NWColor);
         RoadW_NWMaterial.SetColor("_FirstGrassColor", roadW_NWColor);
-        RoadW_NWMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadW_NWMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadW_NWMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadW_NWMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadNW_NEMaterial.SetColor("_BaseColor", roadNW_NEColor);
         RoadNW_NEMaterial.SetColor("_FirstGrassColor", roadNW_NEColor);
-        RoadNW_NEMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadNW_NEMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadNW_NEMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadNW_NEMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadCenterMaterial.SetColor("_BaseColor", roadCenterColor);
         RoadCenterMaterial.SetColor("_FirstGrassColor", roadCenterColor);
-        RoadCenterMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadCenterMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadCenterMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadCenterMaterial.SetColor("_ThirdGrassColor", darkColor);
     }
 
     #region Road Functions
