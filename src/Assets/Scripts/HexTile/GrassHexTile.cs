@@ -420,51 +420,51 @@ public class GrassHexTile : HexTile
         if (!WorldController.Instance.SeasonTransition)
             SelectedColor = GetSeasonColor(SeasonColorType.DefaultHovered);
 
-        var grassDefault = WorldController.Instance.CurrentSeason == Season.Winter ? DefaultColor : LighterGrassColor(DefaultColor);
+        var grassSecond = WorldController.Instance.CurrentSeason == Season.Winter ? DefaultColor : LighterGrassColor(DefaultColor);
         var grassThird = WorldController.Instance.CurrentSeason == Season.Winter ? DefaultColor : DarkerGrassColor(DefaultColor);
-        var selectedColor = WorldController.Instance.CurrentSeason == Season.Winter ? SelectedColor : LighterGrassColor(SelectedColor);
+        var selectedSecond = WorldController.Instance.CurrentSeason == Season.Winter ? SelectedColor : LighterGrassColor(SelectedColor);
         var selectedThird = WorldController.Instance.CurrentSeason == Season.Winter ? SelectedColor : DarkerGrassColor(SelectedColor);
 
         HexTileMaterial.SetColor("_BaseColor", IsSelected ? SelectedColor : DefaultColor);
         HexTileMaterial.SetColor("_FirstGrassColor", IsSelected ? SelectedColor : DefaultColor);
-        HexTileMaterial.SetColor("_SecondGrassColor", IsSelected ? selectedColor : grassDefault);
+        HexTileMaterial.SetColor("_SecondGrassColor", IsSelected ? selectedSecond : grassSecond);
         HexTileMaterial.SetColor("_ThirdGrassColor", IsSelected ? selectedThird : grassThird);
 
 
         var isNW_Road = roadType != RoadType.None && RoadType.TowardsNorthWest == (roadType & RoadType.TowardsNorthWest);
         RoadNWMaterial.SetColor("_BaseColor", isNW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadNWMaterial.SetColor("_FirstGrassColor", isNW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadNWMaterial.SetColor("_SecondGrassColor", isNW_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadNWMaterial.SetColor("_SecondGrassColor", isNW_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadNWMaterial.SetColor("_ThirdGrassColor", isNW_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isNE_Road = roadType != RoadType.None && RoadType.TowardsNorthEast == (roadType & RoadType.TowardsNorthEast);
         RoadNEMaterial.SetColor("_BaseColor", isNE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadNEMaterial.SetColor("_FirstGrassColor", isNE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadNEMaterial.SetColor("_SecondGrassColor", isNE_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadNEMaterial.SetColor("_SecondGrassColor", isNE_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadNEMaterial.SetColor("_ThirdGrassColor", isNE_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isE_Road = roadType != RoadType.None && RoadType.TowardsEast == (roadType & RoadType.TowardsEast);
         RoadEMaterial.SetColor("_BaseColor", isE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadEMaterial.SetColor("_FirstGrassColor", isE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadEMaterial.SetColor("_SecondGrassColor", isE_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadEMaterial.SetColor("_SecondGrassColor", isE_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadEMaterial.SetColor("_ThirdGrassColor", isE_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isSE_Road = roadType != RoadType.None && RoadType.TowardsSouthEast == (roadType & RoadType.TowardsSouthEast);
         RoadSEMaterial.SetColor("_BaseColor", isSE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadSEMaterial.SetColor("_FirstGrassColor", isSE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadSEMaterial.SetColor("_SecondGrassColor", isSE_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadSEMaterial.SetColor("_SecondGrassColor", isSE_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadSEMaterial.SetColor("_ThirdGrassColor", isSE_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isSW_Road = roadType != RoadType.None && RoadType.TowardsSouthWest == (roadType & RoadType.TowardsSouthWest);
         RoadSWMaterial.SetColor("_BaseColor", isSW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadSWMaterial.SetColor("_FirstGrassColor", isSW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadSWMaterial.SetColor("_SecondGrassColor", isSW_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadSWMaterial.SetColor("_SecondGrassColor", isSW_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadSWMaterial.SetColor("_ThirdGrassColor", isSW_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isW_Road = roadType != RoadType.None && RoadType.TowardsWest == (roadType & RoadType.TowardsWest);
         RoadWMaterial.SetColor("_BaseColor", isW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadWMaterial.SetColor("_FirstGrassColor", isW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadWMaterial.SetColor("_SecondGrassColor", isW_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadWMaterial.SetColor("_SecondGrassColor", isW_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadWMaterial.SetColor("_ThirdGrassColor", isW_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
 
@@ -473,7 +473,7 @@ public class GrassHexTile : HexTile
             || RoadType.TowardsNorthEast == (roadType & RoadType.TowardsNorthEast));
         RoadNW_NEMaterial.SetColor("_BaseColor", isNW_NE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadNW_NEMaterial.SetColor("_FirstGrassColor", isNW_NE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadNW_NEMaterial.SetColor("_SecondGrassColor", isNW_NE_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadNW_NEMaterial.SetColor("_SecondGrassColor", isNW_NE_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadNW_NEMaterial.SetColor("_ThirdGrassColor", isNW_NE_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isW_NW_Road = roadType != RoadType.None 
@@ -481,7 +481,7 @@ public class GrassHexTile : HexTile
             || RoadType.TowardsNorthWest == (roadType & RoadType.TowardsNorthWest));
         RoadW_NWMaterial.SetColor("_BaseColor", isW_NW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadW_NWMaterial.SetColor("_FirstGrassColor", isW_NW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadW_NWMaterial.SetColor("_SecondGrassColor", isW_NW_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadW_NWMaterial.SetColor("_SecondGrassColor", isW_NW_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadW_NWMaterial.SetColor("_ThirdGrassColor", isW_NW_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isNE_E_Road = roadType != RoadType.None 
@@ -489,7 +489,7 @@ public class GrassHexTile : HexTile
             || RoadType.TowardsEast == (roadType & RoadType.TowardsEast));
         RoadNE_EMaterial.SetColor("_BaseColor", isNE_E_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadNE_EMaterial.SetColor("_FirstGrassColor", isNE_E_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadNE_EMaterial.SetColor("_SecondGrassColor", isNE_E_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadNE_EMaterial.SetColor("_SecondGrassColor", isNE_E_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadNE_EMaterial.SetColor("_ThirdGrassColor", isNE_E_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isSE_E_Road = roadType != RoadType.None 
@@ -497,7 +497,7 @@ public class GrassHexTile : HexTile
             || RoadType.TowardsEast == (roadType & RoadType.TowardsEast));
         RoadSE_EMaterial.SetColor("_BaseColor", isSE_E_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadSE_EMaterial.SetColor("_FirstGrassColor", isSE_E_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadSE_EMaterial.SetColor("_SecondGrassColor", isSE_E_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadSE_EMaterial.SetColor("_SecondGrassColor", isSE_E_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadSE_EMaterial.SetColor("_ThirdGrassColor", isSE_E_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isSE_SW_Road = roadType != RoadType.None 
@@ -505,7 +505,7 @@ public class GrassHexTile : HexTile
             || RoadType.TowardsSouthEast == (roadType & RoadType.TowardsSouthEast));
         RoadSW_SEMaterial.SetColor("_BaseColor", isSE_SW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadSW_SEMaterial.SetColor("_FirstGrassColor", isSE_SW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadSW_SEMaterial.SetColor("_SecondGrassColor", isSE_SW_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadSW_SEMaterial.SetColor("_SecondGrassColor", isSE_SW_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadSW_SEMaterial.SetColor("_ThirdGrassColor", isSE_SW_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isSW_W_Road = roadType != RoadType.None
@@ -513,7 +513,7 @@ public class GrassHexTile : HexTile
             || RoadType.TowardsSouthWest == (roadType & RoadType.TowardsSouthWest));
         RoadW_SWMaterial.SetColor("_BaseColor", isSW_W_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadW_SWMaterial.SetColor("_FirstGrassColor", isSW_W_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadW_SWMaterial.SetColor("_SecondGrassColor", isSW_W_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadW_SWMaterial.SetColor("_SecondGrassColor", isSW_W_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadW_SWMaterial.SetColor("_ThirdGrassColor", isSW_W_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
 
@@ -521,7 +521,7 @@ public class GrassHexTile : HexTile
         var isCenterRoad = roadType != RoadType.None;
         RoadCenterMaterial.SetColor("_BaseColor", isCenterRoad ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadCenterMaterial.SetColor("_FirstGrassColor", isCenterRoad ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadCenterMaterial.SetColor("_SecondGrassColor", isCenterRoad ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadCenterMaterial.SetColor("_SecondGrassColor", isCenterRoad ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadCenterMaterial.SetColor("_ThirdGrassColor", isCenterRoad ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
     }
 
