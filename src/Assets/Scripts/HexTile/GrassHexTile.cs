@@ -78,8 +78,8 @@ public class GrassHexTile : HexTile
 
         RoadCenterMaterial.SetInt("_IsGrassTile", (int)(roadType | SelectionRoadType) == 0 && (int)(deletedRoadType | SelectionRoadType) == 0 ? 1 : 0);
 
-        Color32 firstGrassColor = LighterGrassColor(color);
-        Color32 secondGrassColor = DarkerGrassColor(color);
+        Color32 lightColor = LighterGrassColor(color);
+        Color32 darkColor = DarkerGrassColor(color);
 
         Color32 roadNWColor = RoadType.TowardsNorthWest == (activeType & RoadType.TowardsNorthWest) ? GameColors.RoadColor : RoadType.TowardsNorthWest == (inactiveType & RoadType.TowardsNorthWest) ? GameColors.RoadInactive : color;
         Color32 roadNEColor = RoadType.TowardsNorthEast == (activeType & RoadType.TowardsNorthEast) ? GameColors.RoadColor : RoadType.TowardsNorthEast == (inactiveType & RoadType.TowardsNorthEast) ? GameColors.RoadInactive : color;
@@ -100,70 +100,70 @@ public class GrassHexTile : HexTile
 
         RoadNWMaterial.SetColor("_BaseColor", roadNWColor);
         RoadNWMaterial.SetColor("_FirstGrassColor", roadNWColor);
-        RoadNWMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadNWMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadNWMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadNWMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadNEMaterial.SetColor("_BaseColor", roadNEColor);
         RoadNEMaterial.SetColor("_FirstGrassColor", roadNEColor);
-        RoadNEMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadNEMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadNEMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadNEMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadEMaterial.SetColor("_BaseColor", roadEColor);
         RoadEMaterial.SetColor("_FirstGrassColor", roadEColor);
-        RoadEMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadEMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadEMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadEMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadSEMaterial.SetColor("_BaseColor", roadSEColor);
         RoadSEMaterial.SetColor("_FirstGrassColor", roadSEColor);
-        RoadSEMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadSEMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadSEMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadSEMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadSWMaterial.SetColor("_BaseColor", roadSWColor);
         RoadSWMaterial.SetColor("_FirstGrassColor", roadSWColor);
-        RoadSWMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadSWMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadSWMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadSWMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadWMaterial.SetColor("_BaseColor", roadWColor);
         RoadWMaterial.SetColor("_FirstGrassColor", roadWColor);
-        RoadWMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadWMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadWMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadWMaterial.SetColor("_ThirdGrassColor", darkColor);
 
 
 
         RoadNE_EMaterial.SetColor("_BaseColor", roadNE_EastColor);
         RoadNE_EMaterial.SetColor("_FirstGrassColor", roadNE_EastColor);
-        RoadNE_EMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadNE_EMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadNE_EMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadNE_EMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadSE_EMaterial.SetColor("_BaseColor", roadSE_EastColor);
         RoadSE_EMaterial.SetColor("_FirstGrassColor", roadSE_EastColor);
-        RoadSE_EMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadSE_EMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadSE_EMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadSE_EMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadSW_SEMaterial.SetColor("_BaseColor", roadSW_SEColor);
         RoadSW_SEMaterial.SetColor("_FirstGrassColor", roadSW_SEColor);
-        RoadSW_SEMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadSW_SEMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadSW_SEMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadSW_SEMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadW_SWMaterial.SetColor("_BaseColor", roadW_SWColor);
         RoadW_SWMaterial.SetColor("_FirstGrassColor", roadW_SWColor);
-        RoadW_SWMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadW_SWMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadW_SWMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadW_SWMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadW_NWMaterial.SetColor("_BaseColor", roadW_NWColor);
         RoadW_NWMaterial.SetColor("_FirstGrassColor", roadW_NWColor);
-        RoadW_NWMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadW_NWMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadW_NWMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadW_NWMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadNW_NEMaterial.SetColor("_BaseColor", roadNW_NEColor);
         RoadNW_NEMaterial.SetColor("_FirstGrassColor", roadNW_NEColor);
-        RoadNW_NEMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadNW_NEMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadNW_NEMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadNW_NEMaterial.SetColor("_ThirdGrassColor", darkColor);
 
         RoadCenterMaterial.SetColor("_BaseColor", roadCenterColor);
         RoadCenterMaterial.SetColor("_FirstGrassColor", roadCenterColor);
-        RoadCenterMaterial.SetColor("_SecondGrassColor", firstGrassColor);
-        RoadCenterMaterial.SetColor("_ThirdGrassColor", secondGrassColor);
+        RoadCenterMaterial.SetColor("_SecondGrassColor", lightColor);
+        RoadCenterMaterial.SetColor("_ThirdGrassColor", darkColor);
     }
 
     #region Road Functions
@@ -320,8 +320,8 @@ public class GrassHexTile : HexTile
         Color32 nextSeasonColor = WorldController.Instance.GetSeasonColor(TileType, WorldController.Instance.GetNextSeason());
         DefaultColor = defaultSeasonColor;
         SelectedColor = defaultSeasonColor;
-        StartGrassColor = (Color32)((Color)defaultSeasonColor * GetDisabledColor());
-        EndGrassColor = (Color32)((Color)nextSeasonColor * GetDisabledColor());
+        StartGrassColor = (Color)defaultSeasonColor * GetDisabledColor();
+        EndGrassColor = (Color)nextSeasonColor * GetDisabledColor();
 
         var lightColor = LighterGrassColor(StartGrassColor);
         var darkColor = DarkerGrassColor(StartGrassColor);
@@ -416,55 +416,55 @@ public class GrassHexTile : HexTile
 
     public override void UpdateTileMaterial(float value)
     {
-        DefaultColor = (Color32)(Color.Lerp(StartGrassColor, EndGrassColor, value) * GetDisabledColor());
+        DefaultColor = Color.Lerp(StartGrassColor, EndGrassColor, value) * GetDisabledColor();
         if (!WorldController.Instance.SeasonTransition)
             SelectedColor = GetSeasonColor(SeasonColorType.DefaultHovered);
 
-        var grassDefault = WorldController.Instance.CurrentSeason == Season.Winter ? DefaultColor : LighterGrassColor(DefaultColor);
+        var grassSecond = WorldController.Instance.CurrentSeason == Season.Winter ? DefaultColor : LighterGrassColor(DefaultColor);
         var grassThird = WorldController.Instance.CurrentSeason == Season.Winter ? DefaultColor : DarkerGrassColor(DefaultColor);
-        var selectedColor = WorldController.Instance.CurrentSeason == Season.Winter ? SelectedColor : LighterGrassColor(SelectedColor);
+        var selectedSecond = WorldController.Instance.CurrentSeason == Season.Winter ? SelectedColor : LighterGrassColor(SelectedColor);
         var selectedThird = WorldController.Instance.CurrentSeason == Season.Winter ? SelectedColor : DarkerGrassColor(SelectedColor);
 
         HexTileMaterial.SetColor("_BaseColor", IsSelected ? SelectedColor : DefaultColor);
         HexTileMaterial.SetColor("_FirstGrassColor", IsSelected ? SelectedColor : DefaultColor);
-        HexTileMaterial.SetColor("_SecondGrassColor", IsSelected ? selectedColor : grassDefault);
+        HexTileMaterial.SetColor("_SecondGrassColor", IsSelected ? selectedSecond : grassSecond);
         HexTileMaterial.SetColor("_ThirdGrassColor", IsSelected ? selectedThird : grassThird);
 
 
         var isNW_Road = roadType != RoadType.None && RoadType.TowardsNorthWest == (roadType & RoadType.TowardsNorthWest);
         RoadNWMaterial.SetColor("_BaseColor", isNW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadNWMaterial.SetColor("_FirstGrassColor", isNW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadNWMaterial.SetColor("_SecondGrassColor", isNW_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadNWMaterial.SetColor("_SecondGrassColor", isNW_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadNWMaterial.SetColor("_ThirdGrassColor", isNW_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isNE_Road = roadType != RoadType.None && RoadType.TowardsNorthEast == (roadType & RoadType.TowardsNorthEast);
         RoadNEMaterial.SetColor("_BaseColor", isNE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadNEMaterial.SetColor("_FirstGrassColor", isNE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadNEMaterial.SetColor("_SecondGrassColor", isNE_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadNEMaterial.SetColor("_SecondGrassColor", isNE_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadNEMaterial.SetColor("_ThirdGrassColor", isNE_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isE_Road = roadType != RoadType.None && RoadType.TowardsEast == (roadType & RoadType.TowardsEast);
         RoadEMaterial.SetColor("_BaseColor", isE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadEMaterial.SetColor("_FirstGrassColor", isE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadEMaterial.SetColor("_SecondGrassColor", isE_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadEMaterial.SetColor("_SecondGrassColor", isE_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadEMaterial.SetColor("_ThirdGrassColor", isE_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isSE_Road = roadType != RoadType.None && RoadType.TowardsSouthEast == (roadType & RoadType.TowardsSouthEast);
         RoadSEMaterial.SetColor("_BaseColor", isSE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadSEMaterial.SetColor("_FirstGrassColor", isSE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadSEMaterial.SetColor("_SecondGrassColor", isSE_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadSEMaterial.SetColor("_SecondGrassColor", isSE_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadSEMaterial.SetColor("_ThirdGrassColor", isSE_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isSW_Road = roadType != RoadType.None && RoadType.TowardsSouthWest == (roadType & RoadType.TowardsSouthWest);
         RoadSWMaterial.SetColor("_BaseColor", isSW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadSWMaterial.SetColor("_FirstGrassColor", isSW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadSWMaterial.SetColor("_SecondGrassColor", isSW_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadSWMaterial.SetColor("_SecondGrassColor", isSW_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadSWMaterial.SetColor("_ThirdGrassColor", isSW_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isW_Road = roadType != RoadType.None && RoadType.TowardsWest == (roadType & RoadType.TowardsWest);
         RoadWMaterial.SetColor("_BaseColor", isW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadWMaterial.SetColor("_FirstGrassColor", isW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadWMaterial.SetColor("_SecondGrassColor", isW_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadWMaterial.SetColor("_SecondGrassColor", isW_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadWMaterial.SetColor("_ThirdGrassColor", isW_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
 
@@ -473,7 +473,7 @@ public class GrassHexTile : HexTile
             || RoadType.TowardsNorthEast == (roadType & RoadType.TowardsNorthEast));
         RoadNW_NEMaterial.SetColor("_BaseColor", isNW_NE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadNW_NEMaterial.SetColor("_FirstGrassColor", isNW_NE_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadNW_NEMaterial.SetColor("_SecondGrassColor", isNW_NE_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadNW_NEMaterial.SetColor("_SecondGrassColor", isNW_NE_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadNW_NEMaterial.SetColor("_ThirdGrassColor", isNW_NE_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isW_NW_Road = roadType != RoadType.None 
@@ -481,7 +481,7 @@ public class GrassHexTile : HexTile
             || RoadType.TowardsNorthWest == (roadType & RoadType.TowardsNorthWest));
         RoadW_NWMaterial.SetColor("_BaseColor", isW_NW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadW_NWMaterial.SetColor("_FirstGrassColor", isW_NW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadW_NWMaterial.SetColor("_SecondGrassColor", isW_NW_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadW_NWMaterial.SetColor("_SecondGrassColor", isW_NW_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadW_NWMaterial.SetColor("_ThirdGrassColor", isW_NW_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isNE_E_Road = roadType != RoadType.None 
@@ -489,7 +489,7 @@ public class GrassHexTile : HexTile
             || RoadType.TowardsEast == (roadType & RoadType.TowardsEast));
         RoadNE_EMaterial.SetColor("_BaseColor", isNE_E_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadNE_EMaterial.SetColor("_FirstGrassColor", isNE_E_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadNE_EMaterial.SetColor("_SecondGrassColor", isNE_E_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadNE_EMaterial.SetColor("_SecondGrassColor", isNE_E_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadNE_EMaterial.SetColor("_ThirdGrassColor", isNE_E_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isSE_E_Road = roadType != RoadType.None 
@@ -497,7 +497,7 @@ public class GrassHexTile : HexTile
             || RoadType.TowardsEast == (roadType & RoadType.TowardsEast));
         RoadSE_EMaterial.SetColor("_BaseColor", isSE_E_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadSE_EMaterial.SetColor("_FirstGrassColor", isSE_E_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadSE_EMaterial.SetColor("_SecondGrassColor", isSE_E_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadSE_EMaterial.SetColor("_SecondGrassColor", isSE_E_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadSE_EMaterial.SetColor("_ThirdGrassColor", isSE_E_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isSE_SW_Road = roadType != RoadType.None 
@@ -505,7 +505,7 @@ public class GrassHexTile : HexTile
             || RoadType.TowardsSouthEast == (roadType & RoadType.TowardsSouthEast));
         RoadSW_SEMaterial.SetColor("_BaseColor", isSE_SW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadSW_SEMaterial.SetColor("_FirstGrassColor", isSE_SW_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadSW_SEMaterial.SetColor("_SecondGrassColor", isSE_SW_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadSW_SEMaterial.SetColor("_SecondGrassColor", isSE_SW_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadSW_SEMaterial.SetColor("_ThirdGrassColor", isSE_SW_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
         var isSW_W_Road = roadType != RoadType.None
@@ -513,7 +513,7 @@ public class GrassHexTile : HexTile
             || RoadType.TowardsSouthWest == (roadType & RoadType.TowardsSouthWest));
         RoadW_SWMaterial.SetColor("_BaseColor", isSW_W_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadW_SWMaterial.SetColor("_FirstGrassColor", isSW_W_Road ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadW_SWMaterial.SetColor("_SecondGrassColor", isSW_W_Road ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadW_SWMaterial.SetColor("_SecondGrassColor", isSW_W_Road ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadW_SWMaterial.SetColor("_ThirdGrassColor", isSW_W_Road ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
 
 
@@ -521,7 +521,7 @@ public class GrassHexTile : HexTile
         var isCenterRoad = roadType != RoadType.None;
         RoadCenterMaterial.SetColor("_BaseColor", isCenterRoad ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
         RoadCenterMaterial.SetColor("_FirstGrassColor", isCenterRoad ? GameColors.RoadColor : (IsSelected ? SelectedColor : DefaultColor));
-        RoadCenterMaterial.SetColor("_SecondGrassColor", isCenterRoad ? GameColors.RoadColor : (IsSelected ? selectedColor : grassDefault));
+        RoadCenterMaterial.SetColor("_SecondGrassColor", isCenterRoad ? GameColors.RoadColor : (IsSelected ? selectedSecond : grassSecond));
         RoadCenterMaterial.SetColor("_ThirdGrassColor", isCenterRoad ? GameColors.RoadColor : (IsSelected ? selectedThird : grassThird));
     }
 
