@@ -44,7 +44,7 @@ public class LocalizationManager : MonoBehaviour
 
 	private void Awake()
 	{
-		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+		DontDestroyOnLoad(gameObject);
 		Instance = this;
 		Languages = new List<Language>();
 		LanguageType[] languageTypes = (LanguageType[])Enum.GetValues(typeof(LanguageType));
@@ -55,7 +55,7 @@ public class LocalizationManager : MonoBehaviour
 				Languages.Add(new Language(languageType));
 			}
 		}
-		ReferenceLanguageItemCount = LoadLocalizedText(Languages.First((Language l) => l.LanguageType == LanguageType.English)).Count();
+		ReferenceLanguageItemCount = LoadLocalizedText(Languages.First(l => l.LanguageType == LanguageType.English)).Count();
 	}
 
 	public Dictionary<string, string> LoadLocalizedText(Language language)
@@ -76,14 +76,14 @@ public class LocalizationManager : MonoBehaviour
 
 	public int GetLocalizedTextItemCount()
 	{
-		return localizedTextItems.Count((KeyValuePair<string, string> l) => l.Key == GameplayConfig.TranslationEmptyKey || (l.Key != GameplayConfig.TranslationKeyNotFoundString && !string.IsNullOrEmpty(l.Value)));
+		return localizedTextItems.Count(l => l.Key == GameplayConfig.TranslationEmptyKey || (l.Key != GameplayConfig.TranslationKeyNotFoundString && !string.IsNullOrEmpty(l.Value)));
 	}
 
 	public string GetLocalizedValue(string key)
 	{
 		if (localizedTextItems.ContainsKey(key))
 		{
-			if (!(localizedTextItems[key] == string.Empty))
+			if (localizedTextItems[key] != string.Empty)
 			{
 				return localizedTextItems[key];
 			}
@@ -146,12 +146,12 @@ public class LocalizationManager : MonoBehaviour
 	{
 		try
 		{
-			localizedTextItems = LoadLocalizedText(Languages.First((Language l) => l.LanguageType == languageType));
+			localizedTextItems = LoadLocalizedText(Languages.First(l => l.LanguageType == languageType));
 			GlobalDataController.Instance.Settings.Language = languageType;
 		}
 		catch
 		{
-			localizedTextItems = LoadLocalizedText(Languages.First((Language l) => l.LanguageType == LanguageType.English));
+			localizedTextItems = LoadLocalizedText(Languages.First(l => l.LanguageType == LanguageType.English));
 			GlobalDataController.Instance.Settings.Language = LanguageType.English;
 		}
 	}
