@@ -286,7 +286,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
             else
             {                
                 // Instantiate Upgrade Icon
-                var upgradeIconGameObject = UnityEngine.Object.Instantiate(PrefabController.Instance.UICityUpgradeIcon, Vector3.zero, Quaternion.identity, UIController.Instance.BuildingUIContainer.transform);
+                var upgradeIconGameObject = Instantiate(PrefabController.Instance.UICityUpgradeIcon, Vector3.zero, Quaternion.identity, UIController.Instance.BuildingUIContainer.transform);
                 var upgradeIconScript = upgradeIconGameObject.GetComponent<UIUpgradeCityIconScript>();
                 upgradeIconScript.CityMapObjectRef = this;
 
@@ -326,12 +326,12 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
         Name = GenerateCityName(WorldController.Instance.Buildings.OfType<CityMapObject>().Select(c => c.Name));
 
         // Init Requested Resources Popup
-        RequestedResourcesPopup = UnityEngine.Object.Instantiate(PrefabController.Instance.UICityMapObjectRequestedResourcesPopup, Vector2.zero, Quaternion.identity, UIController.Instance.BuildingUIPopupContainer.transform).GetComponent<CityMapObjectRequestedResourcesPopup>();
+        RequestedResourcesPopup = Instantiate(PrefabController.Instance.UICityMapObjectRequestedResourcesPopup, Vector2.zero, Quaternion.identity, UIController.Instance.BuildingUIPopupContainer.transform).GetComponent<CityMapObjectRequestedResourcesPopup>();
         RequestedResourcesPopup.MapObjectRef = this;
         RequestedResourcesPopup.gameObject.SetActive(false);
 
         var isGrayState = (UIController.Instance.ShowConnectionMode == true && hexTile.IsSelected == false);
-        var renderers = base.GetComponentsInChildren<MeshRenderer>();
+        var renderers = GetComponentsInChildren<MeshRenderer>();
         foreach (var r in renderers)
         {
             hexTile.SetGrayState(r, isGrayState);
@@ -640,7 +640,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
         switch (this.CityType)
         {
             case CityType.Level2_WorkerCity:
-                cityGameObject = UnityEngine.Object.Instantiate(PrefabController.Instance.City_Level2_Workers_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
+                cityGameObject = Instantiate(PrefabController.Instance.City_Level2_Workers_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
                 this.AddUpgradeItem(CityUpgradeLevel.WorkerCity, UpgradeType.ResourceRequest5);
                 this.AddUpgradeItem(CityUpgradeLevel.WorkerCity, UpgradeType.TradeProductionSpeed10);
 
@@ -648,7 +648,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
                 SoundController.Instance.PlaySound(SoundController.Instance.WorkerCityUpgrade, playLooped: false);
                 break;
             case CityType.Level3_WorkerCity_Trade:
-                cityGameObject = UnityEngine.Object.Instantiate(PrefabController.Instance.City_Level3_Workers_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
+                cityGameObject = Instantiate(PrefabController.Instance.City_Level3_Workers_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
 
                 // Update the production speed according to the new city level
                 this.RemoveUpgradeItem(CityUpgradeLevel.WorkerCity, UpgradeType.ResourceRequest5);
@@ -664,7 +664,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
                 SoundController.Instance.PlaySound(SoundController.Instance.WorkerCityUpgrade, playLooped: false);
                 break;
             case CityType.Level3_WorkerCity_Industry:
-                cityGameObject = UnityEngine.Object.Instantiate(PrefabController.Instance.City_Level3_Workers_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
+                cityGameObject = Instantiate(PrefabController.Instance.City_Level3_Workers_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
 
                 // Update the production speed according to the new city level
                 this.RemoveUpgradeItem(CityUpgradeLevel.WorkerCity, UpgradeType.ResourceRequest5);
@@ -679,7 +679,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
                 SoundController.Instance.PlaySound(SoundController.Instance.WorkerCityUpgrade, playLooped: false);
                 break;
             case CityType.Level2_ScienceCity:
-                cityGameObject = UnityEngine.Object.Instantiate(PrefabController.Instance.City_Level2_Science_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
+                cityGameObject = Instantiate(PrefabController.Instance.City_Level2_Science_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
 
                 // Update the production speed according to the new city level
                 this.AddUpgradeItem(CityUpgradeLevel.ScienceCity, UpgradeType.ResourceRequest10);
@@ -690,7 +690,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
                 SoundController.Instance.PlaySound(SoundController.Instance.ScienceCityUpgrade, playLooped: false);
                 break;
             case CityType.Level3_ScienceCity_Storage:
-                cityGameObject = UnityEngine.Object.Instantiate(PrefabController.Instance.City_Level3_Science_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
+                cityGameObject = Instantiate(PrefabController.Instance.City_Level3_Science_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
 
                 // Update the production speed according to the new city level
                 this.RemoveUpgradeItem(CityUpgradeLevel.ScienceCity, UpgradeType.ResourceRequest10);
@@ -705,7 +705,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
                 SoundController.Instance.PlaySound(SoundController.Instance.ScienceCityUpgrade, playLooped: false);
                 break;
             case CityType.Level3_ScienceCity_Commerce:
-                cityGameObject = UnityEngine.Object.Instantiate(PrefabController.Instance.City_Level3_Science_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
+                cityGameObject = Instantiate(PrefabController.Instance.City_Level3_Science_Prefab, HexTileRef.transform.position, Quaternion.identity, Model.transform);
 
                 // Update the production speed according to the new city level
                 this.RemoveUpgradeItem(CityUpgradeLevel.ScienceCity, UpgradeType.ResourceRequest10);
@@ -754,7 +754,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
             particleSystem.Play();
         }
 
-        var allFlagRends = base.GetComponentsInChildren<SkinnedMeshRenderer>().Where(m => m.gameObject.layer == LayerMask.NameToLayer("Flags"));
+        var allFlagRends = GetComponentsInChildren<SkinnedMeshRenderer>().Where(m => m.gameObject.layer == LayerMask.NameToLayer("Flags"));
         foreach (var r in allFlagRends)
         {
             r.material = GetFlagMaterial();
@@ -796,7 +796,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
 
         for (int i = start; i < end; i++)
         {
-            var peopleModelGO = UnityEngine.Object.Instantiate(PrefabController.Instance.People_Villager_Prefab, base.transform.position, Quaternion.identity, base.transform);
+            var peopleModelGO = Instantiate(PrefabController.Instance.People_Villager_Prefab, transform.position, Quaternion.identity, transform);
 
             var peopleModelScript = peopleModelGO.GetComponent<PeopleVillagerScript>();
             peopleModelScript.MapObjectRef = this;
@@ -840,7 +840,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
             this.RequestedResources.Add(requestedResource);
 
             // Instantiate a new resource icon
-            var uiRequestedResourceScript = UnityEngine.Object.Instantiate(PrefabController.Instance.UIRequestedResourcePrefab, Vector3.zero, Quaternion.identity, this.RequestedResourcesPopup.RequestedResourcesContainer.transform).GetComponent<UIRequestedResource>();
+            var uiRequestedResourceScript = Instantiate(PrefabController.Instance.UIRequestedResourcePrefab, Vector3.zero, Quaternion.identity, this.RequestedResourcesPopup.RequestedResourcesContainer.transform).GetComponent<UIRequestedResource>();
 
             // Set variables
             uiRequestedResourceScript.CityMapObjectRef = this;
@@ -990,7 +990,7 @@ public class CityMapObject : StockMapObject, IConnectableMapObject, IUpgradeable
         CityUpgrades = new List<CityUpgradeItem>();
 
         // Init Connected Resource Popup
-        ConnectedResourceTypesPopup = UnityEngine.Object.Instantiate(PrefabController.Instance.UIConnectedResourcesPrefab, Vector3.zero, Quaternion.identity, UIController.Instance.BuildingUIPopupContainer.transform).GetComponent<ConnectedResourceTypesPopup>();
+        ConnectedResourceTypesPopup = Instantiate(PrefabController.Instance.UIConnectedResourcesPrefab, Vector3.zero, Quaternion.identity, UIController.Instance.BuildingUIPopupContainer.transform).GetComponent<ConnectedResourceTypesPopup>();
         ConnectedResourceTypesPopup.gameObject.SetActive(false);
         ConnectedResourceTypesPopup.MapObjectRef = this;
 
