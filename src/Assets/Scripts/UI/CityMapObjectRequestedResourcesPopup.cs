@@ -69,7 +69,7 @@ public class CityMapObjectRequestedResourcesPopup : MapObjectPopup
 
 
 			// Show game over panel
-            UnityEngine.Object.Instantiate(UIController.Instance.GameOverPanel, UIController.Instance.Canvas.transform.position, Quaternion.identity, UIController.Instance.Canvas.transform);
+            Instantiate(UIController.Instance.GameOverPanel, UIController.Instance.Canvas.transform.position, Quaternion.identity, UIController.Instance.Canvas.transform);
 
             // Play lose jingle and stop music
             SoundController.Instance.PlaySoundWithFade(SoundController.Instance.SfxSource, SoundController.Instance.JingleLose);
